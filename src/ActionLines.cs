@@ -1,0 +1,188 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using System.IO.IsolatedStorage;
+namespace Chronoblast
+{
+	public partial class ActionLines
+	{
+		/// <summary>
+		/// The speed argument is never read; scrolling always uses 64. Alpha starts at 1 so the
+		/// lines stay hidden until Draw raises it.
+		/// </summary>
+		public ActionLines(GraphicsDevice graphicsDevice, ContentManager content, float speed)
+		{
+			this.CurrentTex = 2;
+			this.speed = 64f;
+			this.mDrawColor = new Color(255, 255, 255, 1);
+			this.mnChronoBlastAlpha = 50;
+			this.LoadAssets(content);
+		}
+
+		public void LoadAssets(ContentManager content)
+		{
+			ActionLines.texture = content.Load<Texture2D>("Graphics\\BackgroundArt\\ActionLines/blue");
+		}
+
+		public void SetBGImg(Support.eSupportClass lSupportClass)
+		{
+			this.CurrentTex = this.GetBGImg(lSupportClass);
+		}
+
+		public int GetBGImg(Support.eSupportClass lSupportClass)
+		{
+			bool flag = lSupportClass == Support.eSupportClass.aoe;
+			int result;
+			if (flag)
+			{
+				result = 1;
+			}
+			else
+			{
+				bool flag2 = lSupportClass == Support.eSupportClass.bulletwipe;
+				if (flag2)
+				{
+					result = 0;
+				}
+				else
+				{
+					bool flag3 = lSupportClass == Support.eSupportClass.defensive;
+					if (flag3)
+					{
+						result = 2;
+					}
+					else
+					{
+						result = 0;
+					}
+				}
+			}
+			return result;
+		}
+
+		public void Reset()
+		{
+			this.mDrawColor.A = 1;
+		}
+
+		public void DrawStringWithShadow(SpriteFont lFont, Vector2 lPos, string lString, Color lCol, float lrScale, SpriteBatch mSpriteBatch)
+		{
+			bool flag = lFont == null;
+			if (flag)
+			{
+				lFont = Game1.font;
+			}
+			// Origin at the text's centre makes lPos the centre of the string, for both the shadow
+			// and the main pass.
+			Vector2 origin = new Vector2(lFont.MeasureString(lString).X / 2f, lFont.MeasureString(lString).Y / 2f);
+			
+			// Shadow sits 4 units down and right per unit of scale, at half the text's alpha;
+			// drawing it first keeps it behind the text.
+			mSpriteBatch.DrawString(lFont, lString, lPos + new Vector2(lrScale * 4f, lrScale * 4f), new Color(0, 0, 0, (int)(lCol.A / 2)), 0f, origin, lrScale, SpriteEffects.None, 0.5f);
+			
+			mSpriteBatch.DrawString(lFont, lString, lPos + new Vector2(0f, 0f), lCol, 0f, origin, lrScale, SpriteEffects.None, 0.5f);
+		}
+
+		public void Draw(SpriteBatch spriteBatch, GameTime gameTime, int width, int height)
+		{
+			// Lines show only while the stage is ending or in the first 6 seconds of the intro.
+			bool flag = !LevelManager.mbLevelEndTriggered && LevelManager.mrLevelIntroTime > 6f;
+			if (!flag)
+			{
+				// Scroll offset wraps into 0..height-1; e.g. time 2.5 gives 2.5*64*60 = 9600,
+				// which is 240 when height is 480.
+				int num = (int)(World.mrCumulativeGameTime * this.speed * 60f) % height;
+				bool flag2 = LevelManager.mrLevelIntroTime < 4f;
+				if (flag2)
+				{
+					// Before 4 seconds the lines are forced fully opaque.
+					this.mDrawColor.A = 255;
+				}
+				bool flag3 = LevelManager.mbLevelEndTriggered || LevelManager.mrLevelIntroTime < 3.25f;
+				if (flag3)
+				{
+					// Floor at 10 before adding 5, so fading in from the Reset value of 1 skips
+					// the invisible range.
+					bool flag4 = this.mDrawColor.A < 10;
+					if (flag4)
+					{
+						this.mDrawColor.A = 10;
+					}
+					// Adding 5 below 255 can reach at most 255, since the byte stays a multiple of
+					// 5 once it starts at 10.
+					bool flag5 = this.mDrawColor.A < 255;
+					if (flag5)
+					{
+						this.mDrawColor.A += 5;
+					}
+					// Two copies stacked one screen apart cover the gap left by the scroll offset,
+					// so the strip tiles seamlessly.
+					spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num, width, height), color: this.mDrawColor);
+					spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num - height, width, height), color: this.mDrawColor);
+					this.DrawIntroText(spriteBatch);
+				}
+				else
+				{
+					bool flag6 = World.mbChronoBlastActive && this.mDrawColor.A < this.mnChronoBlastAlpha;
+					if (flag6)
+					{
+						this.mDrawColor.A += 5;
+					}
+					// Above 10 the lines keep drawing while fading; at 10 or below they stop, so
+					// the fade ends there.
+					bool flag7 = this.mDrawColor.A > 10;
+					if (flag7)
+					{
+						bool mbChronoBlastActive = World.mbChronoBlastActive;
+						if (mbChronoBlastActive)
+						{
+							bool flag8 = this.mDrawColor.A > this.mnChronoBlastAlpha;
+							if (flag8)
+							{
+								this.mDrawColor.A -= 5;
+							}
+						}
+						else
+						{
+							// Outside time-blast the alpha drops 1 per draw, a slow fade after the
+							// intro.
+							this.mDrawColor.A -= 1;
+						}
+						spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num, width, height), color: this.mDrawColor);
+						spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num - height, width, height), color: this.mDrawColor);
+						this.DrawIntroText(spriteBatch);
+					}
+				}
+			}
+		}
+
+		private void DrawIntroText(SpriteBatch spriteBatch)
+		{
+			Color col = new Color((int)Color.Gold.R, (int)Color.Gold.G, (int)Color.Gold.B, (int)this.mDrawColor.A);
+			// Text is hidden while alpha is below 100 so the banner shows only on the brighter
+			// part of the fade.
+			bool flag = col.A < 100;
+			if (!flag)
+			{
+				bool mbLevelEndTriggered = LevelManager.mbLevelEndTriggered;
+				if (mbLevelEndTriggered)
+				{
+					string lString = "STAGE " + Config.CurrentLevel + " COMPLETE";
+					this.DrawStringWithShadow(null, new Vector2((float)(Config.ScreenWidth / 2), 300f), lString, col, 1.25f, spriteBatch);
+				}
+			}
+		}
+
+		private static Texture2D texture;
+
+		private int CurrentTex;
+
+		private float speed;
+
+		private int mnChronoBlastAlpha;
+	}
+}
