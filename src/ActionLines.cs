@@ -10,6 +10,8 @@ namespace Chronoblast
 {
 	public partial class ActionLines
 	{
+		public Color mDrawColor;
+
 		/// <summary>
 		/// The speed argument is never read; scrolling always uses 64. Alpha starts at 1 so the
 		/// lines stay hidden until Draw raises it.
@@ -28,14 +30,14 @@ namespace Chronoblast
 			ActionLines.texture = content.Load<Texture2D>("Graphics\\BackgroundArt\\ActionLines/blue");
 		}
 
-		public void SetBGImg(Support.eSupportClass lSupportClass)
+		public void SetBGImg(eSupportClass lSupportClass)
 		{
 			this.CurrentTex = this.GetBGImg(lSupportClass);
 		}
 
-		public int GetBGImg(Support.eSupportClass lSupportClass)
+		public int GetBGImg(eSupportClass lSupportClass)
 		{
-			bool flag = lSupportClass == Support.eSupportClass.aoe;
+			bool flag = lSupportClass == eSupportClass.aoe;
 			int result;
 			if (flag)
 			{
@@ -43,14 +45,14 @@ namespace Chronoblast
 			}
 			else
 			{
-				bool flag2 = lSupportClass == Support.eSupportClass.bulletwipe;
+				bool flag2 = lSupportClass == eSupportClass.bulletwipe;
 				if (flag2)
 				{
 					result = 0;
 				}
 				else
 				{
-					bool flag3 = lSupportClass == Support.eSupportClass.defensive;
+					bool flag3 = lSupportClass == eSupportClass.defensive;
 					if (flag3)
 					{
 						result = 2;

@@ -12,6 +12,11 @@ namespace Chronoblast
     /// </summary>
     public partial class Analyser
     {
+        Color[] data;
+        Color[] mColorBuffer;
+        List<Vector2> maPix;
+        GraphicsDevice mGraphics;
+
         Game1 mGame;
         Thread workerThread;
         int mnUpdates;

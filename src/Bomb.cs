@@ -11,6 +11,10 @@ namespace Chronoblast
 {
     public partial class Bomb
     {
+        public Vector2[] mPos;
+        public Color[] mColor;
+        Vector2 mOrigin;
+
         public float[] mrRot;
         public bool[] mbAsleep;
         public float[] mrTimer;

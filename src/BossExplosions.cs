@@ -9,6 +9,9 @@ namespace Chronoblast
 {
     public partial class BossExplo
     {
+        public Vector2 mPos;
+        public Color mCol;
+
         public float mrRotation;
         public float mrScale;
         public Sprite mSprite;

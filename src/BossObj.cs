@@ -7,6 +7,15 @@ namespace Chronoblast
 {
     public partial class BossObj
     {
+        public Vector2 mPosition;
+        public Vector2 mDirection;
+        public Vector2 mLockedVector;
+        public Vector2 mLockedLaserVector;
+        public Vector2 mWepPos;
+        public Vector2 mWepDir;
+        Vector2 taVec;
+        public int welravan_form1_switcher;
+
         private float shieldRot;
         public byte shieldAlpha;
 

@@ -12,6 +12,8 @@ namespace Chronoblast
 {
 	public static partial class CashBonusManager
 	{
+		public static Vector2 mVec;
+
 		public static List<CashObj> ActiveParticles = new List<CashObj>();
 		public static List<CashObj> InactiveParticles = new List<CashObj>();
 		public static List<CashObj> RenderList = new List<CashObj>();

@@ -8,6 +8,11 @@ namespace Chronoblast
 {
     public partial class CashObj
     {
+        public Vector2 Position;
+        public Vector2 Direction;
+        public Vector2 mOffsetPos;
+        public Color mDrawColor;
+
         private byte alpha;
         public System.Random rnd;
         public int mnBonusTimer = 10;

@@ -14,6 +14,10 @@ namespace Chronoblast
 {
     public partial class CollideBlock
     {
+        public Vector2 Position;
+        public Vector2 Origin;
+        public Vector2 Direction;
+
 
         /// <summary>
         /// One scrolling level tile. Its type, set from the tile index, decides its single effect.

@@ -7,6 +7,8 @@ namespace Chronoblast
 {
     public partial class Credits
     {
+        Vector2 mPosition;
+
         Game1 mGame = null;
 
         bool mbFade = false;

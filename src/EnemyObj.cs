@@ -12,6 +12,23 @@ namespace Chronoblast
 {
     public partial class EnemyObj
     {
+        public Vector2 mPosition;
+        public Vector2 Direction;
+        public Vector2 QueuedDirection;
+        public Vector2 mLastPosition;
+        public Vector2 mWeldOffset;
+        public Vector2 HorzDirectionBob;
+        public Vector2 VertDirectionBob;
+        public Vector2 WeaponFacing;
+        public Vector2 mBeamTip;
+        public Vector2 mHitBoxDimensions;
+        public Vector2 mLockedVector;
+        public Vector2 mOffsetPos;
+        public Vector2 mSpawnPos;
+        public Vector2 mTurretDirection;
+        public Vector2 taVector;
+        public Color mDrawCol;
+
         public int bulletBreakerPowerupType = 1;
         public int bulletBreakerPowerTicker;
         public int ComplexNumAttacks;

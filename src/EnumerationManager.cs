@@ -16,29 +16,6 @@ namespace Chronoblast
         packed
     }
 
-    /// <summary>
-    /// Members map one to one onto the CreateHitBox calls in HitboxManager.DeclareAllInfo.
-    /// </summary>
-    public enum eHitBoxName
-    {
-        PlayerBullet1,
-        GraceLASER,
-        SachaLASER,
-        EnemyBulletSmall,
-        EnemyBulletBig,
-        EnemyDefault,
-        EnemyDefaultBig,
-        Enemy16,
-        Enemy32,
-        Enemy64,
-        Enemy128,
-        EnemySeraphim,
-        TB9001Cockpit,
-        TB9001Body,
-        TinyBullet,
-        EspGaludaBlob
-     }
-
    	public enum eBossType
 	{
 		CARRIERBOSS,

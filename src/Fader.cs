@@ -11,6 +11,8 @@ namespace Chronoblast
 {
     public partial class Fader
     {
+        Color mColor;
+
         /// <summary>
         /// Fade-in adds 1 per Update regardless of lrStep; on passing mMaxAlpha the fader turns
         /// into a fade-out by itself.

@@ -7,6 +7,8 @@ namespace Chronoblast
 {
     public partial class FirePatternManager
     {
+        Vector2 taVector;
+
         /// <summary>
         /// Shared by every pattern manager, so random target picks draw from one sequence.
         /// </summary>

@@ -17,6 +17,9 @@ namespace Chronoblast
     /// </summary>
     public partial class Frontgun : Attachment
     {
+        public Vector2 mBeamOrigin;
+        public Vector2 DirectionSway;
+
         /// <summary>
         /// Every Frontgun registers itself here on construction. Remove and RemoveForPlayer are the
         /// only code shown that takes entries out, and ClearPlayingField empties the list.

@@ -6,6 +6,8 @@ namespace Chronoblast
 {
     internal partial class FrontWaveGun : Attachment
     {
+        static Vector2 leftGunOffset, rightGunOffset, dirLeft, dirRight, leftParticleOffset, rightParticleOffset;
+
         /// <summary>
         /// Holds every live wave gun so that RemoveForPlayer can find them. Guns are added in the
         /// constructor and must be taken out through Remove or RemoveForPlayer.

@@ -5,6 +5,8 @@ namespace Chronoblast
 
     public static partial class HUDHowTo
     {
+        static Vector2 mScreenPos;
+
         public static float posX;
         public static float posY;
         public static float helpTimer;

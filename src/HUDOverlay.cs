@@ -5,6 +5,8 @@ namespace Chronoblast
 {
     public static partial class HUDOverlay
     {
+        static Vector2 mScreenPos;
+
         public static float posX = (Config.ScreenWidth / 2);
         public static float posY = (Config.ScreenHeight / 2);
         public static float displayTimer = 0f;

@@ -12,6 +12,10 @@ namespace Chronoblast
 {
     public partial class MainMenu
     {
+        Vector2 mvBarPos;
+        Color baseColor;
+        Color selectedColor;
+
         public GamePadState lState;
 
         /// <summary>

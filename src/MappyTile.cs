@@ -9,6 +9,10 @@ namespace Chronoblast
 {
     partial class MappyTile
     {
+        public Vector2 Position;
+        public Vector2 Origin;
+        public Vector2 Direction;
+
         public static float FakeParallaxTimer = 0f;
         public static Random rnd = new Random();
         public static List<MappyTile> MappyTiles = new List<MappyTile>(); //for backgrounds or whatever doesn't really matter, no collisions

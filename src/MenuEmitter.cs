@@ -6,6 +6,8 @@ namespace Chronoblast
 {
     public static partial class MenuEmitter
     {
+        public static Vector2 mPosition;
+
         public static int numUpdates;
         /// <summary>
         /// The counter wraps to 0 on every fifth call and does nothing else.

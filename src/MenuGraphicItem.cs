@@ -6,6 +6,12 @@ namespace Chronoblast
 {
     public partial class MenuGraphicItem
     {
+        public Vector2 mPosition;
+        public Vector2 mOrigin;
+        public Color mColor;
+        public Color mBaseColor;
+        public Color mSelectedColor;
+
         #region Fields
 
         private string mName;

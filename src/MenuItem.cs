@@ -10,6 +10,12 @@ namespace Chronoblast
 {
 	public partial class MenuItem
 	{
+		public Vector2 mPosition;
+		public Vector2 FontOrigin;
+		public Color mColor;
+		public Color mBaseColor;
+		public Color mSelectedColor;
+
         #region members
 
         /// <summary>

@@ -8,6 +8,10 @@ namespace Chronoblast
 {
     public partial class NewBackground
     {
+        Vector2[] mPosFar, mPosMid, mPosFront, mLantern_Layer_Pos, mMIDDLE_LAYER_POS, mBossLoopPositions;
+        Vector2 mrEarthPos;
+        Color lDrawColor;
+
         /// <summary>
         /// Height of one background tile in pixels; Reset sets it to 720.
         /// </summary>

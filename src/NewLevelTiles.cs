@@ -14,6 +14,8 @@ namespace Chronoblast
 {
     public partial class NewLevelTiles
     {
+        public Vector2 mCameraPosition;
+
         public int TILE_SIZE = 64;
 
         public Rectangle sRect;

@@ -8,6 +8,11 @@ namespace Chronoblast
 {
     public partial class Node
     {
+        public Vector2 Position;
+        public Vector2 Direction;
+        public float Rotation;
+        public static GraphicsDevice GraphicsDevice;
+
         #region Static Fields
         /// <summary>
         /// Every constructed node adds itself here. Removal is deferred: Remove queues the node's

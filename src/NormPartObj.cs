@@ -5,6 +5,9 @@ namespace Chronoblast
 
     public partial class NormPartObj
     {
+        public Vector2 Position;
+        public Vector2 Direction;
+
         public eEffectObjType EffectType;
         public Sprite Sprite;
         public float Velocity;

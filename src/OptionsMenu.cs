@@ -11,6 +11,10 @@ namespace Chronoblast
 {
     public partial class OptionsMenu
     {
+        Vector2 mvBarPos;
+        Color baseColor;
+        Color selectedColor;
+
         public GamePadState lState;
         bool mbWasUpPressed;
         bool mbWasDownPressed;

@@ -8,6 +8,9 @@ namespace Chronoblast
 
     public partial class PG2DParticle
     {
+        public Color mDrawColor;
+        public Vector2 mSpriteTextureOrigin;
+
         // Fields
         private float mAspectRatio;
         private ContentManager mContent;

@@ -10,6 +10,9 @@ namespace Chronoblast
 {
     public partial class PG2DParticleSystem
     {
+        Vector2 mCamPos, mCamMove, mSecondaryCamPos;
+        SpriteBatch mSpriteBatch;
+
         /// <summary>
         /// Pool capacity. Init overwrites it, and every loop below uses it as the array length, so
         /// it must not change after Init.

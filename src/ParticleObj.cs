@@ -8,6 +8,10 @@ namespace Chronoblast
 
     public partial class ParticleObj
     {
+        public Vector2 Position;
+        public Vector2 Direction;
+        Vector2 mLastDirection;
+
         /// <summary>
         /// Die joins this thread when it is set; nothing shown starts it.
         /// </summary>

@@ -7,6 +7,8 @@ namespace Chronoblast
 {
 public static partial class ParticleObjManager
 {
+    static Vector2 destPosition, destAngle;
+
     //Variables.
     ///<summary>
     /// Float that holds the initial amount of blast radius which a spawned

@@ -11,6 +11,10 @@ namespace Chronoblast
 {
     public partial class PauseMenu
     {
+        Vector2 mvBarPos;
+        Color baseColor;
+        Color selectedColor;
+
         /// <summary>
         /// Gamepad state read fresh on every Update; it is kept as a field, while the edge checks
         /// use the per-player flag array instead.

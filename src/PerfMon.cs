@@ -10,6 +10,8 @@ namespace Chronoblast
 
     public partial class PerfMon
     {
+        SpriteBatch mSpriteBatch;
+
         // Fields
         private float mrLastUpdateTime;
         private float mrLastRenderTime;
@@ -601,6 +603,8 @@ namespace Chronoblast
         // Nested Types
         public partial class ProfileItem
         {
+            public Color mCol;
+
             // Fields
             public string mName;
             public float mrPreviousTime;

@@ -7,65 +7,32 @@ using Chronoblast;
 
 namespace Chronoblast
 {
-    public class PlayerShip : Ship
+    public partial class PlayerShip : Ship
     {
 
-        private Timer bombTimer;
-        public float mrRageTimer;
-        public int RAGE_LEVEL_IN_USE;
 
         //Hyper Power Up Warning Sounds
         public bool mbHYPERSOUND_ENGAGE;
-        public bool mbHYPERSOUND_WARNING;
-        public bool mbHYPERSOUND_3;
-        public bool mbHYPERSOUND_2;
-        public bool mbHYPERSOUND_1;
-        public bool mbHYPERSOUND_OVER;
 
         public bool mbDeathModeHyperUsed; //indicator for bonus points for hyper usage
 
-        public float mrShieldScaleMax;
-        public bool mbChronoBlastActive;
 
-        public float mrEnergyMax;
 
-        public float mrFlashEnergy;
-        public bool mbFlashAvailable;
 
-        public bool mbDarkCore;
 
-        public float mrComboEnergy;
-        public float mrHyperEnergy;
 
-        public int mnGunLevel;
-        public int mnLaserLevel;
 
-        public bool mbDeathTriggered;
 
-        public bool mbDying;
 
         //Deflect Effect
         public bool mbDeflectActive;
-        public float mrDeflectScale;
-        public float mrDeflectAngle;
-        public float mrDeflectMaxAngle;
-        public float mrDeflectCoolDown;
 
-        public float mInvincibilityTimer;
-        private int mInvincibilityParticleTimer;
 
-        public bool mbInvincibleToDark;
-        public bool mbInvincibleToBright;
 
         //Mana Ability
         public float mrManaAbilityTimer;
-        public bool mbManaAbilityActive;
 
-        //Animations
-        private SpriteSheet mOriginalSheet;
-        public SpriteSheet mAltSheet;
 
-        public bool mbLaserCancelBombActive;
 
         //Rage/Hyper/Bomb Toggle logic
         public void ToggleLaserBomb()

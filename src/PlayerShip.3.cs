@@ -5,75 +5,13 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Sojourn_Engine;
 
 namespace Chronoblast
 {
-    public class PlayerShip : Ship
+    public partial class PlayerShip : Ship
     {
-        Timer bombTimer;
-        public float mrRageTimer;
-        public float mrExploScale;
-        public Byte mExploAlpha;
-        public float mrFixItAngle;
-        public Int32 FramesForLaser;
-        public float mOptionRot_1;
-        public float mOptionRot_2;
-        public float mrShieldScale;
-        public float mrShieldAngle;
-        public Sprite mHitboxGlow;
-        public Boolean mbAllowedToFire;
-        public Boolean mbSouthFacing;
-        public float mrShipFacing;
-        public Rectangle mRect_LaserSrc;
-        public Rectangle mRect_LaserDest;
-        public Single mrDefenseEnergy;
-        public Boolean mbDefensiveMode;
-        public Single mrGunHeat;
-        public Single mrLaserHeat;
-        public Single mrGunHeatCoolDown;
-        public Single mrLaserHeatCoolDown;
-        public Int32 mnRankMultiplier;
-        public Single mrRankCoolDown;
-        public Boolean mbChronoBlastActive;
-        public Single mrChronoTicker;
-        public float mrChronoRotate;
         static Random rnd = new Random();
-        public int mnScoreMultiplier;
-        public float mrEnergyMax;
-        public float mrFlashEnergy;
-        public float mrAggressionEnergy;
-        public bool mbHyperMode;
-        public int mnGunLevel;
-        public bool mbFlashShieldDeployed;
-        public bool mbDeathTriggered;
-        public bool mbFirePressed;
-        public Boolean AIControlled;
-        public bool mbDying;
-        public bool mbSpawning;
-        public bool mbEjected;
-        byte mInvincibilityAlpha;
-        public float mrTempHealth;
-        public bool mbDeflectActive;
-        public float mrDeflectScale;
-        public float mrDeflectAngle;
-        bool shieldColSet;
-        float mShieldRotation;
-        public bool mbAltFireMode;
-        public float mInvincibilityTimer;
-        public float mrFlashShieldCooldown;
-        public float mrFlashShieldTimer;
-        public float mrFlashShieldLifeSpan;
-        public Rectangle mBeamHitBox;
-        public Int32 mBeamTip;
         public List<Frontgun> frontGuns = new List<Frontgun>();
-        public static List<GameNode> PlayerShips;
-        public static List<Int32> PruneIndexes = new List<Int32>();
-        public Boolean Asleep;
-        public bool mbLaserCancelBombActive;
-        int numDraws;
-        float hyperAngle;
-        float AkaneBaseAngle;
 
         public override void Draw(SpriteBatch spriteBatch)
         {

@@ -12,6 +12,26 @@ namespace Chronoblast
 {
     public partial class PlayerShip : Ship
     {
+        public Color shieldColor;
+        public Vector2 DesiredDirection;
+        public Vector2 DesiredBotDir;
+        public Vector2 m_AI_DestinationVector;
+        public Vector2 mRestPosition;
+        public Vector2 mBotPrePlannedVector;
+        public Vector2 mShotDirection;
+        public Vector2 mBeamOrigin;
+        public Vector2 mBeamTipPos;
+        public Vector2 mOptionPos_1, mOptionPos_2, mOptionPos, mOption2Pos;
+        public Vector2 mFixItPos, mFixItPos2;
+        public Vector2 mExplosionPoint;
+        public Vector2 mTimeBombPosition;
+        public Vector2 mReticlePos;
+        public Vector2 mSecDir, mSecPos, mSecSpritePos;
+        public Vector2 mStasisIconPos;
+        public Vector2 LeftLaserOffset, MidLaserOffset, RightLaserOffset;
+        public Vector2 mLeftLaserDir, mRightLaserDir;
+        public Vector2 AkaneClonePos;
+
         #region variable declaration
 
         private Timer bombTimer;
@@ -32,13 +52,11 @@ namespace Chronoblast
         private int mnLaserFramesMax;
         public bool mbAkaneCloneSet;
         public int mnAkaneShotDelay;
-        public bool mbHYPERSOUND_ENGAGE;
         public bool mbHYPERSOUND_WARNING;
         public bool mbHYPERSOUND_3;
         public bool mbHYPERSOUND_2;
         public bool mbHYPERSOUND_1;
         public bool mbHYPERSOUND_OVER;
-        public bool mbDeathModeHyperUsed;
         public float mrDDP_GREENGUN_LEFT_REST;
         public float mrDDP_GREENGUN_LEFT_ANGLE;
         public float mrDDP_GREENGUN_LEFT_MAX;
@@ -108,7 +126,6 @@ namespace Chronoblast
         public float mrRingShieldScale;
         public float mrRingShieldPulse;
         public float mrBrightShieldDistance;
-        private static Random rnd;
         public int mnScoreMultiplier;
         public float mrLeftVibrateTimeout;
         public float mrRightVibrateTimeout;
@@ -198,7 +215,6 @@ namespace Chronoblast
         public float mrShieldTimer;
         public int mnShieldLevel;
         public List<ProjectileObj> maTankFlys;
-        public bool mbDeflectActive;
         public float mrDeflectScale;
         public float mrDeflectAngle;
         public float mrDeflectMaxAngle;
@@ -241,7 +257,6 @@ namespace Chronoblast
         public float mrMana;
         public float mrManaRegain;
         public float mrManaMax;
-        public float mrManaAbilityTimer;
         public float mrManaTimer;
         public float mrManaRecharge;
         public bool mbManaAbilityActive;
@@ -277,7 +292,6 @@ namespace Chronoblast
         public float mrPhoenixManaCost;
         private bool mbTimeWarpCompensate;
 
-        public List<Frontgun> frontGuns;
 
         public static List<GameNode> PlayerShips = new List<GameNode>();
         public static List<int> PruneIndexes = new List<int>();

@@ -14,6 +14,18 @@ namespace Chronoblast
 {
     public partial class ProjectileObj
     {
+        public Vector2 Position;
+        public Vector2 Direction;
+        public Vector2 LastDirection;
+        public Vector2 OffsetPos;
+        public Vector2 OptionTarget;
+        public Vector2 mHitBoxDimensions;
+        public Vector2 mvRotCircleTravelDir;
+        public Vector2 mvRotSource;
+        public Vector2 taVector;
+        public Vector2 gravTarget;
+        public Vector2 tgtVec;
+
         public bool mbDueForPop;
         public int mnPlayerThatPopped;
         public float mrTurnAngleInRadians;

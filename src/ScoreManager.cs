@@ -6,6 +6,8 @@ namespace Chronoblast
 {
     public static partial class ScoreManager
     {
+        public static Vector2 mBossSeqAnim, mBossSeqAnim2;
+
         public static float mrSpeedBoost;
         public static int mnGameRank;
         public static int mnRankMeter;

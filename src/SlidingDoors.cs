@@ -12,6 +12,8 @@ namespace Chronoblast
 
     public partial class SlidingDoors
     {
+        Vector2 mPosition;
+
         //DOORS
         private Texture2D mDoorTex;
         private Game1 mGame;

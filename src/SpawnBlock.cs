@@ -4,6 +4,10 @@ namespace Chronoblast
 {
     public partial class SpawnBlock
     {
+        public Vector2 Position;
+        public Vector2 Origin;
+        public Vector2 Direction;
+
         public int mBaseHealth;
         public static List<SpawnBlock> SpawnBlocks = new List<SpawnBlock>();
         public int mnHealthMultiplier;

@@ -6,6 +6,10 @@ namespace Chronoblast
 {
     public partial class Sprite
     {
+        public Vector2 Origin;
+        public Color mDrawColor = Color.White;
+        public Color ShadowColor = new Color(0, 0, 0, 128);
+
         #region Declarations
         public SpriteSheet sheet;
         public int frame;

@@ -9,6 +9,11 @@ namespace Chronoblast
 {
     public partial class SubBossObj
     {
+        public Vector2 mPosition;
+        public Vector2 mDirection;
+        public Vector2 mLockedVector;
+        public Vector2[] AltWeaponFacing;
+
 
         static Random rnd = new Random();
 

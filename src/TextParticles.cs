@@ -6,6 +6,10 @@ namespace Chronoblast
 
     public partial class TextParticles
     {
+        public Vector2 mPosition;
+        public Vector2 mDirection;
+        public Color mColor;
+
         public SpriteFont mFont;
         public string mText;
         public float mVelocity;

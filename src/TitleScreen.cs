@@ -52,14 +52,14 @@ namespace Chronoblast
 						bool flag4 = flag2;
 						if (flag4)
 						{
-							this.MoveMenu(TitleScreen.eMenuDirection.Left);
+							this.MoveMenu(eMenuDirection.Left);
 						}
 						else
 						{
 							bool flag5 = flag3;
 							if (flag5)
 							{
-								this.MoveMenu(TitleScreen.eMenuDirection.Right);
+								this.MoveMenu(eMenuDirection.Right);
 							}
 							else
 							{
@@ -80,7 +80,7 @@ namespace Chronoblast
 			}
 		}
 
-		public void MoveMenu(TitleScreen.eMenuDirection lDir)
+		public void MoveMenu(eMenuDirection lDir)
 		{
 			// Blocks all input, including confirm, for mnDebounceSpeed updates after any move.
 			this.mnMoveDeBouncer = this.mnDebounceSpeed;

@@ -5,6 +5,9 @@ namespace Chronoblast
 {
     public abstract partial class Weapon
     {
+        public Vector2 Offset;
+        public Vector2 Direction;
+
 
         protected Ship Ship;
 

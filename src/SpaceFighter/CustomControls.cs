@@ -8,6 +8,8 @@ namespace SpaceFighter
 {
         public partial class CustomControls
         {
+            Vector2 mDrawBasePos;
+
             public bool mbVisible;
 
             public void SetDisplayPos(Vector2 topLeftCorner)
