@@ -168,7 +168,7 @@ namespace Chronoblast
                     {
                         if (postPro)
                         {
-                            lBatch.Draw(Config.BOMB_NONPREMUL[j].Textures[0], mPos[i], new Rectangle?(mSource), new Color(255, 255, 255, mAlpha[i]), -mrRot[j], mOrigin, mrScale[i] / 2f, SpriteEffects.None, 0f);
+                            lBatch.Draw(Config.BOMB_NONPREMUL[j].Textures[0], mPos[i], new Rectangle?(mSource), new Color(255, 255, 255, (int)mAlpha[i]), -mrRot[j], mOrigin, mrScale[i] / 2f, SpriteEffects.None, 0f);
                         }
                         else
                         {
@@ -179,7 +179,7 @@ namespace Chronoblast
                     {
                         // A negative scale mirrors the sprite on both axes; 1/1.25 draws it at 80%
                         // of the bomb scale.
-                        lBatch.Draw(Config.BOMB_NONPREMUL[0].Textures[0], mPos[i], new Rectangle?(mSource), new Color(255, 255, 255, mAlpha[i]), mrRot[2], mOrigin, -mrScale[i] / 1.25f, SpriteEffects.None, 0f);
+                        lBatch.Draw(Config.BOMB_NONPREMUL[0].Textures[0], mPos[i], new Rectangle?(mSource), new Color(255, 255, 255, (int)mAlpha[i]), mrRot[2], mOrigin, -mrScale[i] / 1.25f, SpriteEffects.None, 0f);
                     }
                     else
                     {

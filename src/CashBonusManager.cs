@@ -131,7 +131,7 @@ namespace Chronoblast
 		{
 			SpriteSheet tempsprite = Config.ParachutePenguin;
 			
-			if ( lPilot == ePilotClass.Nariko )
+			if ( lPilot == ePilotClass.Grace )
 			{
 				tempsprite = Config.EjectedGrace;
 			}

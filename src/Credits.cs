@@ -145,11 +145,11 @@ namespace Chronoblast
             // from there.
             Vector2 temp = mPosition;
             lBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-            lBatch.Draw(Config.CREDITS_Steve.Textures[0], temp, Color.White);
+            lBatch.Draw(Config.CREDITS_Seldador.Textures[0], temp, Color.White);
             // The spacing between images uses the height of the last image plus 20 px, for every
             // image.
             temp.Y += Config.CREDITS_Babies.Textures[0].Height + 20;
-            lBatch.Draw(Config.CREDITS_Kevin.Textures[0], temp, Color.White);
+            lBatch.Draw(Config.CREDITS_Lorveza.Textures[0], temp, Color.White);
             temp.Y += Config.CREDITS_Babies.Textures[0].Height + 20;
             lBatch.Draw(Config.CREDITS_Ben.Textures[0], temp, Color.White);
             temp.Y += Config.CREDITS_Babies.Textures[0].Height + 20;

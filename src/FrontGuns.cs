@@ -481,7 +481,7 @@ namespace Chronoblast
 
             float lrY = lnCenterY;
             int lnSpriteCount = 0;
-            Color lColour = new Color(255, 102, 51, lAlpha);
+            Color lColour = new Color(255, 102, 51, (int)lAlpha);
             // Makes the glow texture 64 pixels wide at a factor of 1. lrAlpha is used below as a
             // size factor, not as opacity.
             float lrScale = (64.0f / Config.mSmallGlow.Textures[0].Width);

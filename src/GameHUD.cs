@@ -294,7 +294,7 @@ namespace Chronoblast
             //giev the level bonus
             if (Config.CurrentLevel == (int)eLevels.LEVEL_3) lnDrawRank += lnTempBonus;
             if (Config.CurrentLevel == (int)eLevels.LEVEL_4) lnDrawRank += lnTempBonus * 2;
-            if (Config.CurrentLevel == (int)eLevels.LEVEL_4) lnDrawRank += lnTempBonus * 3;
+            if (Config.CurrentLevel == (int)eLevels.LEVEL_5) lnDrawRank += lnTempBonus * 3;
 
             lnDrawRank += lnAILevel * lnTempBonus;
 
@@ -381,7 +381,7 @@ namespace Chronoblast
                 lDrawPos.X -= 30;
 
 
-                lSpriteBatch.Draw(Config.HUD_HyperBG_P1.Textures[0], lPos, new Color(255, 255, 255, OverallAlpha));
+                lSpriteBatch.Draw(Config.HUD_HyperBG_P1.Textures[0], lPos, new Color(255, 255, 255, (int)OverallAlpha));
                 Vector2 lFillPos = lPos + new Vector2(15, 66);
                 float lBarWidth = 0;
                 float lPercent = 0;
@@ -406,16 +406,16 @@ namespace Chronoblast
                 {
                     if (rageFillDrawsP1 % 5 == 0)
                     {
-                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 0, 0, OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
+                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 0, 0, (int)OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
                     }
                     else
                     {
-                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 255, 255, OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
+                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 255, 255, (int)OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
                     }
                 }
                 else
                 {
-                    lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(120, 255, 120, OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
+                    lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(120, 255, 120, (int)OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
 
                 }
 
@@ -434,7 +434,7 @@ namespace Chronoblast
                 Vector2 lPos = new Vector2((int)mrGrazePos[1] - 5 - 30 - Config.HUD_HyperBG_P2.Textures[0].Width,
                     54);
                 lDrawPos.X += 32;
-                lSpriteBatch.Draw(Config.HUD_HyperBG_P2.Textures[0], lPos, new Color(255, 255, 255, OverallAlpha));
+                lSpriteBatch.Draw(Config.HUD_HyperBG_P2.Textures[0], lPos, new Color(255, 255, 255, (int)OverallAlpha));
                 Vector2 lFillPos = lPos + new Vector2(15, 66);
                 float lBarWidth = 0;
                 float lPercent = 0;
@@ -453,16 +453,16 @@ namespace Chronoblast
                 {
                     if (rageFillDrawsP1 % 5 == 0)
                     {
-                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 0, 0, OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
+                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 0, 0, (int)OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
                     }
                     else
                     {
-                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 255, 255, OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
+                        lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(255, 255, 255, (int)OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
                     }
                 }
                 else
                 {
-                    lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(120, 255, 120, OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
+                    lSpriteBatch.Draw(Config.HUD_HyperFILL.Textures[0], lFillPos, lRect, new Color(120, 255, 120, (int)OverallAlpha), fRotation, orgin, 1, SpriteEffects.None, temp);
                 }
                 string lnAmount = "" + ScoreManager.mnHyperLevel[1];
                 Vector2 center = MenuItem.mFont.MeasureString(lnAmount) / 2;
@@ -618,7 +618,7 @@ namespace Chronoblast
                         string lNum = "";
                         Rectangle _rect = new Rectangle(0, 0, 64, 64);
                         float temp = 0;
-                        Color lCol = new Color(255, 255, 255, OverallAlpha);
+                        Color lCol = new Color(255, 255, 255, (int)OverallAlpha);
                         // At 9999 or more, the chain digits pulse their blue channel with |sin| of
                         // a phase that grows 0.05 per draw. Both players share this phase.
                         if (ScoreManager.mnStageCounter[0] >= 9999)
@@ -674,7 +674,7 @@ namespace Chronoblast
                             // - 0.4 = 0.35.
                             float lrScreenDiff = 0.75f - (0.1f * lScore.Length);
                             lSpriteBatch.Draw(Config.HUD_NumberStrip.Textures[0], lDrawPos + new Vector2(i * (55.0f * lrScreenDiff), 0), _rect,
-                                new Color(255, 51, 51, OverallAlpha), temp, new Vector2(0, 0), lrScreenDiff, SpriteEffects.None, temp);
+                                new Color(255, 51, 51, (int)OverallAlpha), temp, new Vector2(0, 0), lrScreenDiff, SpriteEffects.None, temp);
                         }
                     }
                 }
@@ -721,7 +721,7 @@ namespace Chronoblast
                         lNum = "";
                         Rectangle _rect = new Rectangle(0, 0, 64, 64);
                         float temp = 0;
-                        Color lCol = new Color(255, 255, 255, OverallAlpha);
+                        Color lCol = new Color(255, 255, 255, (int)OverallAlpha);
                         if (ScoreManager.mnStageCounter[1] >= 9999)
                         {
                             chainFlasher += .05f; ;
@@ -775,7 +775,7 @@ namespace Chronoblast
                             _rect.X = lnSpritePos * 64;
                             float lrScreenDiff = 0.75f - (0.1f * lScore.Length);
                             lSpriteBatch.Draw(Config.HUD_NumberStrip.Textures[0], lDrawPos - new Vector2(k * (55.0f * lrScreenDiff), 0), _rect,
-                                new Color(255, 51, 51, OverallAlpha), temp, new Vector2(0, 0), lrScreenDiff, SpriteEffects.None, temp);
+                                new Color(255, 51, 51, (int)OverallAlpha), temp, new Vector2(0, 0), lrScreenDiff, SpriteEffects.None, temp);
                         }
                     }
                 }
@@ -820,11 +820,11 @@ namespace Chronoblast
                     comboXAnimPos = 0;
                 }
 
-                lSpriteBatch.Draw(Config.HUD_Combo_BG.Textures[0], new Vector2(ManaBars[0].X - 6, 54), new Color(255, 255, 255, OverallAlpha));
+                lSpriteBatch.Draw(Config.HUD_Combo_BG.Textures[0], new Vector2(ManaBars[0].X - 6, 54), new Color(255, 255, 255, (int)OverallAlpha));
                 // The source rectangle starts iHeight into the texture, so the visible part is the
                 // bottom slice, matching the destination's lowered Y.
                 lSpriteBatch.Draw(Config.HUD_Combo_Filler.Textures[0], ManaBars[0],
-                    new Rectangle(0, iHeight, 26, (int)iEnBarHeight), new Color(255, 255, 255, OverallAlpha));
+                    new Rectangle(0, iHeight, 26, (int)iEnBarHeight), new Color(255, 255, 255, (int)OverallAlpha));
             }
             else if (lPlayerIndex == PlayerIndex.Two)
             {
@@ -853,9 +853,9 @@ namespace Chronoblast
                     comboXAnimPos = 0;
                 }
 
-                lSpriteBatch.Draw(Config.HUD_Combo_BG.Textures[0], new Vector2(ManaBars[1].X - 6, 54), new Color(255, 255, 255, OverallAlpha));
+                lSpriteBatch.Draw(Config.HUD_Combo_BG.Textures[0], new Vector2(ManaBars[1].X - 6, 54), new Color(255, 255, 255, (int)OverallAlpha));
                 lSpriteBatch.Draw(Config.HUD_Combo_Filler.Textures[0], ManaBars[1],
-                    new Rectangle(0, iHeight, 26, (int)iEnBarHeight), new Color(255, 255, 255, OverallAlpha));
+                    new Rectangle(0, iHeight, 26, (int)iEnBarHeight), new Color(255, 255, 255, (int)OverallAlpha));
 
             }
         }
@@ -928,7 +928,7 @@ namespace Chronoblast
                 // One 18-px step per life. Zero or negative lives draw nothing.
                 for (int i = 0; i < Player.PlayerLives[0]; i++)
                 {
-                    lBatch.Draw(Config.HUDLifeDot.Textures[0], LifePos, new Color(255, 255, 255, OverallAlpha));
+                    lBatch.Draw(Config.HUDLifeDot.Textures[0], LifePos, new Color(255, 255, 255, (int)OverallAlpha));
                     LifePos.X += 18;
                 }
             }
@@ -939,7 +939,7 @@ namespace Chronoblast
                 // Player two's dots run leftward from their anchor.
                 for (int i = 0; i < Player.PlayerLives[1]; i++)
                 {
-                    lBatch.Draw(Config.HUDLifeDot.Textures[0], LifePos, new Color(255, 255, 255, OverallAlpha));
+                    lBatch.Draw(Config.HUDLifeDot.Textures[0], LifePos, new Color(255, 255, 255, (int)OverallAlpha));
                     LifePos.X -= 18;
                 }
             }
@@ -952,7 +952,7 @@ namespace Chronoblast
         {
             SpriteFont font = Game1.font;
             Vector2 center = font.MeasureString(lString) / 2;
-            lSpriteBatch.DrawString(font, lString, lPos + new Vector2(lrScale * 4), new Color(0, 0, 0, (Byte)(lCol.A / 2)), 0, center, lrScale, SpriteEffects.None, 0.5f);
+            lSpriteBatch.DrawString(font, lString, lPos + new Vector2(lrScale * 4), new Color(0, 0, 0, lCol.A / 2), 0, center, lrScale, SpriteEffects.None, 0.5f);
             lSpriteBatch.DrawString(font, lString, lPos + new Vector2(0), lCol, 0, center, lrScale, SpriteEffects.None, 0.5f);
         }
         /// <summary>
@@ -962,7 +962,7 @@ namespace Chronoblast
         {
             SpriteFont font = Game1.font;
             Vector2 center = Vector2.Zero;
-            lSpriteBatch.DrawString(font, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, (Byte)(lCol.A / 2)), 0, center, lrScale, SpriteEffects.None, 0.5f);
+            lSpriteBatch.DrawString(font, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, lCol.A / 2), 0, center, lrScale, SpriteEffects.None, 0.5f);
             lSpriteBatch.DrawString(font, lString, lPos + new Vector2(0), lCol, 0, center, lrScale, SpriteEffects.None, 0.5f);
         }
         public void DrawRightAligned(Vector2 lPos, string lString, Color lCol, float lrScale, SpriteBatch lSpriteBatch)
@@ -972,7 +972,7 @@ namespace Chronoblast
             // Zeroing Y keeps the top at lPos.
             Vector2 center = font.MeasureString(lString);
             center.Y = 0;
-            lSpriteBatch.DrawString(font, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, (Byte)(lCol.A / 2)), 0, center, lrScale, SpriteEffects.None, 0.5f);
+            lSpriteBatch.DrawString(font, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, lCol.A / 2), 0, center, lrScale, SpriteEffects.None, 0.5f);
             lSpriteBatch.DrawString(font, lString, lPos + new Vector2(0), lCol, 0, center, lrScale, SpriteEffects.None, 0.5f);
         }
         public void DebugText(SpriteBatch lBatch)

@@ -287,22 +287,22 @@ namespace Chronoblast
 			switch(lEntry.mDifficulty)
 			{
 				case (int)ePlayDifficulty.easy:
-					if(lEntry.mSuperStyle == (int)eSuperStyle.normal) { InsertINTO_Easy(lEntry); }
+					if(lEntry.mSuperStyle == (int)eSuperStyle.coop) { InsertINTO_Easy(lEntry); }
 					else { InsertINTO_Easy_Super(lEntry); }
 				break;
 				
 				case (int)ePlayDifficulty.normal:
-					if(lEntry.mSuperStyle == (int)eSuperStyle.normal) { InsertINTO_Standard(lEntry); }
+					if(lEntry.mSuperStyle == (int)eSuperStyle.coop) { InsertINTO_Standard(lEntry); }
 					else { InsertINTO_Standard_Super(lEntry); }
 				break;
 				
 				case (int)ePlayDifficulty.hard:
-					if(lEntry.mSuperStyle == (int)eSuperStyle.normal) { InsertINTO_Hard(lEntry); }
+					if(lEntry.mSuperStyle == (int)eSuperStyle.coop) { InsertINTO_Hard(lEntry); }
 					else { InsertINTO_Hard_Super(lEntry); }
 				break;
 				
 				case (int)ePlayDifficulty.expert:
-					if(lEntry.mSuperStyle == (int)eSuperStyle.normal) { InsertINTO_Expert(lEntry); }
+					if(lEntry.mSuperStyle == (int)eSuperStyle.coop) { InsertINTO_Expert(lEntry); }
 					else { InsertINTO_Expert_Super(lEntry); }
 				break;
 			}

@@ -913,7 +913,7 @@ namespace Chronoblast
 
             // The shadow is drawn first, offset by one pixel times the scale, in black at half the
             // text's alpha. The text is then drawn over it.
-            lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, (byte)(lCol.A / 2)),
+            lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, lCol.A / 2),
             0, Origin, lrScale, SpriteEffects.None, 0.5f);
 
             lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(0), lCol,
@@ -925,7 +925,7 @@ namespace Chronoblast
             SpriteFont lf = Game1.font;
             Vector2 Origin = lf.MeasureString(lString) / 2;
 
-            lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, (byte)(lCol.A / 2)),
+            lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, lCol.A / 2),
             0, Origin, lrScale, SpriteEffects.None, 0.5f);
 
             lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(0), lCol,
@@ -940,7 +940,7 @@ namespace Chronoblast
             Vector2 Origin = lf.MeasureString(lString);
             Origin.Y = 0f;
 
-            lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, (byte)(lCol.A / 2)),
+            lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(lrScale * 1), new Color(0, 0, 0, lCol.A / 2),
             0, Origin, lrScale, SpriteEffects.None, 0.5f);
 
             lSpriteBatch.DrawString(lf, lString, lPos + new Vector2(0), lCol,

@@ -13,22 +13,22 @@ namespace Chronoblast
         Sacha,
         Akane,
         Valeria,
-        icon4,
-        icon5,
-        icon6,
-        icon7,
-        icon8,
-        icon9,
-        icon10,
-        icon11,
-        icon12,
-        icon13,
-        icon14,
-        icon15,
-        icon16,
-        icon17,
-        icon18,
-        icon19,
+        GraceGrace,
+        GraceSacha,
+        GraceAkane,
+        GraceValeria,
+        SachaGrace,
+        SachaSacha,
+        SachaAkane,
+        SachaValeria,
+        AkaneGrace,
+        AkaneSacha,
+        AkaneAkane,
+        AkaneValeria,
+        ValeriaGrace,
+        ValeriaSacha,
+        ValeriaAkane,
+        ValeriaValeria,
         /// <summary>
         /// NumClasses equals 20 and must stay after the last pilot; INVALID_CLASS comes after it so
         /// it never counts as a pilot.
@@ -42,6 +42,7 @@ namespace Chronoblast
     public enum eGameModes
     {
         campaign,
-        arcade
+        arcade,
+        trial
     }
 }

@@ -77,7 +77,7 @@ namespace Chronoblast
             if (GetShipClass() == eChosenShip.gundam && mbAltFireMode && !mbDying && GetPilotClass() == ePilotClass.Sacha)
             {
                 float sizeScale = 1.5f;
-                spriteBatch.Draw(Config.MAGE_Targetting.Textures[0], Position, new Rectangle(0, 0, Config.MAGE_Targetting.Textures[0].Width, Config.MAGE_Targetting.Textures[0].Height), new Color(shieldColor.R, shieldColor.G, shieldColor.B, 190), mShieldRotation * sizeScale, new Vector2(Config.MAGE_Targetting.Textures[0].Width / 2, Config.MAGE_Targetting.Textures[0].Height / 2), 1.0f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(Config.MAGE_Targetting.Textures[0], Position, new Rectangle(0, 0, Config.MAGE_Targetting.Textures[0].Width, Config.MAGE_Targetting.Textures[0].Height), new Color((int)shieldColor.R, shieldColor.G, shieldColor.B, 190), mShieldRotation * sizeScale, new Vector2(Config.MAGE_Targetting.Textures[0].Width / 2, Config.MAGE_Targetting.Textures[0].Height / 2), 1.0f, SpriteEffects.None, 0.0f);
             }
 
             if (!mbDying)
@@ -226,19 +226,19 @@ namespace Chronoblast
 
                 if (mrShieldScale > 0.0f && !mbDying && mInvincibilityTimer > 0.0f)
                 {
-                    spriteBatch.Draw(Config.Deflectors.Textures[0], Position, new Rectangle(0, 0, Config.Deflectors.Textures[0].Width, Config.Deflectors.Textures[0].Height), new Color(shieldColor.R, shieldColor.G, shieldColor.B, 150), mrShieldAngle, new Vector2(Config.Deflectors.Textures[0].Width / 2, Config.Deflectors.Textures[0].Height / 2), mrShieldScale + 0.1f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(Config.Deflectors.Textures[0], Position, new Rectangle(0, 0, Config.Deflectors.Textures[0].Width, Config.Deflectors.Textures[0].Height), new Color((int)shieldColor.R, shieldColor.G, shieldColor.B, 150), mrShieldAngle, new Vector2(Config.Deflectors.Textures[0].Width / 2, Config.Deflectors.Textures[0].Height / 2), mrShieldScale + 0.1f, SpriteEffects.None, 0.0f);
                 }
             }
             if (mbDeflectActive && !mbDying)
             {
-                spriteBatch.Draw(Config.Deflectors.Textures[0], Position, new Rectangle(0, 0, Config.Deflectors.Textures[0].Width, Config.Deflectors.Textures[0].Height), new Color(shieldColor.R, shieldColor.G, shieldColor.B, 150), MathHelper.ToRadians(mrDeflectAngle), new Vector2(Config.Deflectors.Textures[0].Width / 2, Config.Deflectors.Textures[0].Height / 2), mrDeflectScale, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(Config.Deflectors.Textures[0], Position, new Rectangle(0, 0, Config.Deflectors.Textures[0].Width, Config.Deflectors.Textures[0].Height), new Color((int)shieldColor.R, shieldColor.G, shieldColor.B, 150), MathHelper.ToRadians(mrDeflectAngle), new Vector2(Config.Deflectors.Textures[0].Width / 2, Config.Deflectors.Textures[0].Height / 2), mrDeflectScale, SpriteEffects.None, 0.0f);
             }
 
             if (mbDying)
             {
                 // The explosion frame is 512 px square, drawn centred on the explosion point and
                 // faded by mExploAlpha.
-                spriteBatch.Draw(Config.mShipExplo.Textures[0], mExplosionPoint, new Rectangle(0, 0, 512, 512), new Color(255, 255, 255, mExploAlpha), 0, new Vector2(256.0f, 256.0f), mrExploScale, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(Config.mShipExplo.Textures[0], mExplosionPoint, new Rectangle(0, 0, 512, 512), new Color(255, 255, 255, (int)mExploAlpha), 0, new Vector2(256.0f, 256.0f), mrExploScale, SpriteEffects.None, 0.0f);
             }
         }
 

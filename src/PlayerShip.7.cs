@@ -810,7 +810,7 @@ namespace Chronoblast
 				this.mGunSheet = eProjectileSprite.plrgun5;
 			}
 
-            if (mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.beginner)
+            if (mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.easy)
             {
                 lbSpecial = true;
             }
@@ -929,7 +929,7 @@ namespace Chronoblast
 				this.mGunSheet = eProjectileSprite.plrgun5;
 			}
 
-			if (mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.beginner)
+			if (mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.easy)
 			{
 				lbSpecial = true;
 			}
@@ -1057,7 +1057,7 @@ namespace Chronoblast
 				}
 			}
 
-			if (this.mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.beginner)
+			if (this.mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.easy)
 			{
 				lbSpecial = true;
 			}
@@ -1177,7 +1177,7 @@ namespace Chronoblast
 				}
 			}
 
-            if (mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.beginner)
+            if (mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.easy)
             {
                 lbSpecial = true;
             }
@@ -1270,7 +1270,7 @@ namespace Chronoblast
 				this.mGunSheet = eProjectileSprite.lightning;
 			}
 
-			if (this.mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.beginner)
+			if (this.mbAltFireMode == true && this.mPlayStyle == ePlayDifficulty.easy)
 			{
 				lbSpecial = true;
 			}

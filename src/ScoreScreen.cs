@@ -490,7 +490,7 @@ namespace Chronoblast
 			Vector2 rOrigin = aFont.MeasureString(lString) / 2;
             // The shadow is offset by 4 pixels per unit of scale and drawn at half the text's
             // alpha.
-            lSpriteBatch.DrawString(aFont, lString, lPos + new Vector2(lrScale * 4, lrScale * 4), new Color( 0, 0, 0, (byte)(lCol.A / 2) ), 0, rOrigin, lrScale, SpriteEffects.None, 0.5f );
+            lSpriteBatch.DrawString(aFont, lString, lPos + new Vector2(lrScale * 4, lrScale * 4), new Color( 0, 0, 0, lCol.A / 2 ), 0, rOrigin, lrScale, SpriteEffects.None, 0.5f );
 			lSpriteBatch.DrawString(aFont, lString, lPos + new Vector2(0, 0), lCol, 0, rOrigin, lrScale, SpriteEffects.None, 0.5f);
 		}
 
@@ -507,7 +507,7 @@ namespace Chronoblast
 			SpriteFont aFont = Game1.font;
 
 			Vector2 rOrigin = Vector2.Zero;
-            lSpriteBatch.DrawString(aFont, lString, lPos + new Vector2(lrScale * 1, lrScale * 1), new Color(0, 0, 0, (byte)(lCol.A / 2)), 0, rOrigin, lrScale, SpriteEffects.None, 0.5f);
+            lSpriteBatch.DrawString(aFont, lString, lPos + new Vector2(lrScale * 1, lrScale * 1), new Color(0, 0, 0, lCol.A / 2), 0, rOrigin, lrScale, SpriteEffects.None, 0.5f);
             lSpriteBatch.DrawString(aFont, lString, lPos + new Vector2(0, 0), lCol, 0, rOrigin, lrScale, SpriteEffects.None, 0.5f);
 		}
 

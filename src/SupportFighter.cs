@@ -19,6 +19,7 @@ namespace Chronoblast
     {
         dps,
         aoe,
-        bulletwipe
+        bulletwipe,
+        defensive
     }
 }

@@ -77,7 +77,7 @@ namespace Chronoblast
             Vector2 lOrigin = mFont.MeasureString(this.mText) / 2; //Default Centered?
             // The shadow is offset down and to the right by 4 pixels times the scale, so it grows
             // with the text.
-            lSpriteBatch.DrawString(mFont, mText, mPosition + new Vector2(lnRescale*4), new Color(0, 0, 0, mAlpha), 0.0f, lOrigin, lnRescale, SpriteEffects.None, 0.5f);
+            lSpriteBatch.DrawString(mFont, mText, mPosition + new Vector2(lnRescale*4), new Color(0, 0, 0, (int)mAlpha), 0.0f, lOrigin, lnRescale, SpriteEffects.None, 0.5f);
             lSpriteBatch.DrawString(mFont, mText, mPosition + new Vector2(0), new Color(mColor.R,mColor.G,mColor.B,mAlpha), 0.0f, lOrigin, lnRescale, SpriteEffects.None, 0.5f);
         }
     }

@@ -162,7 +162,7 @@ namespace Chronoblast
 
             Vector2 pos = new Vector2(xLocation, yLocation);
 
-            Color lCol = new Color(255, 255, 255, mAlpha);
+            Color lCol = new Color(255, 255, 255, (int)mAlpha);
 
 
 
