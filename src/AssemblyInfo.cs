@@ -13,3 +13,4 @@ using System.Runtime.InteropServices;
 [assembly: ComVisible(false)]
 
 [assembly: AssemblyVersion("1.0.0.0")]
+[assembly: InternalsVisibleTo("Tests")]
