@@ -1086,11 +1086,11 @@ namespace Chronoblast
             List<SoundEffect> sfx = new List<SoundEffect>();
             // The charakane folder is written in lower case here, while other Akane loads use
             // charAkane.
-            akane_Death01 = content.Load<SoundEffect>("Sounds/charakane/akane_death01");
+            akane_Death01 = content.Load<SoundEffect>("Sounds/charAkane/akane_death01");
             sfx.Add(akane_Death01);
             // Both death entries load akane_death01, so this bank always plays the same line
             // whichever slot is picked.
-            akane_Death02 = content.Load<SoundEffect>("Sounds/charakane/akane_death01");
+            akane_Death02 = content.Load<SoundEffect>("Sounds/charAkane/akane_death01");
             sfx.Add(akane_Death02);
 
             InitSoundBank(soundBank, sfx, voices);

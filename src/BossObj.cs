@@ -3352,10 +3352,10 @@ namespace Chronoblast
             Vector2 lOffset = maWeldedEnemies[0].mPosition;
             lOffset.Y += 100;
 
-            maWeldedEnemies[0].mFireManager.SingleArcLine(taVec, maAngles[9], 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
-            maWeldedEnemies[0].mFireManager.SingleArcLine(taVec, maAngles[9] - 90, 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
-            maWeldedEnemies[0].mFireManager.SingleArcLine(taVec, maAngles[9] - 180, 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
-            maWeldedEnemies[0].mFireManager.SingleArcLine(taVec, maAngles[9] - 270, 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
+            maWeldedEnemies[0].mFireManager.SingleArcLine(lOffset, maAngles[9], 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
+            maWeldedEnemies[0].mFireManager.SingleArcLine(lOffset, maAngles[9] - 90, 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
+            maWeldedEnemies[0].mFireManager.SingleArcLine(lOffset, maAngles[9] - 180, 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
+            maWeldedEnemies[0].mFireManager.SingleArcLine(lOffset, maAngles[9] - 270, 1.0f, 1, 4, eProjectileBehaviour.CIRCLESHOOTER, true, eProjectileSprite.redanim1, false);
 
             // The wrap check comes after the shots, so one volley can use an angle up to 365
             // before resetting to 0.
@@ -3637,6 +3637,484 @@ namespace Chronoblast
                     randomizer = 0;
                 }
             }
+        }
+            /// <summary>
+        /// Per-frame update of the level boss, on the model of SubBossObj.UpdateEntireBoss: death
+        /// sequence, the boss type's enrage, movement and attacks, the welded parts, and the hits
+        /// of player shots inside the body's hit zone.
+        /// </summary>
+        public void UpdateEntireBoss(float lrStep)
+        {
+            if (LevelManager.mbGameOver)
+            {
+                return;
+            }
+
+            NumUpdates++;
+            if (mbBossActive == false)
+            {
+                return;
+            }
+            // Death runs on real time: explosions for 1.5 s with every ship kept invincible, then
+            // StartBossDying completes the level.
+            if (mHealth <= 0)
+            {
+                mrBossDeathTimer += Game1.trueTimeStep;
+                if (mrBossDeathTimer < 1.5f)
+                {
+                    HandleDeathSequence();
+                    for (int i = 0; i < Player.Players.Length; i++)
+                    {
+                        if (Player.Players[i].Ship != null)
+                        {
+                            Player.Players[i].Ship.SetInvincible(1);
+                        }
+                    }
+                }
+                else
+                {
+                    StartBossDying();
+                    return;
+                }
+            }
+
+            mBossSprite.Update(lrStep);
+            HandleTimers(lrStep);
+            ProcessBossType(mBossType, lrStep);
+            UpdateSubParts();
+            SetCoolDowns();
+            SetHealthRect();
+            CheckPlayerCollisions();
+
+            mMagicBox = new Rectangle((int)mPosition.X, (int)mPosition.Y, mBossSpriteSheet.TileWidth, mBossSpriteSheet.TileHeight);
+            mMagicBox.Height /= 4;
+            mMagicBox.Width = (int)((float)mMagicBox.Width * 0.9f);
+            mMagicBox.X -= (mMagicBox.Width / 2);
+            mMagicBox.Y -= (mMagicBox.Height / 2);
+
+            Vector2 lPosition = Vector2.Zero;
+            for (int i = 0; i < ProjectileObjManager.ActivePlayer.Count; i++)
+            {
+                if (ProjectileObjManager.ActivePlayer[i] == null || ProjectileObjManager.ActivePlayer[i].Asleep)
+                {
+                    continue;
+                }
+                lPosition = ProjectileObjManager.ActivePlayer[i].Position;
+                if (mMagicBox.Contains((int)lPosition.X, (int)lPosition.Y))
+                {
+                    NotifyChildDamage(ProjectileObjManager.ActivePlayer[i].Damage);
+                    ProjectileObjManager.ActivePlayer[i].Explode(false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Advances to the next form each time health falls a full mnBossEnrageAmount below the
+        /// last rage point, up to lnMaxForm. Attack counters restart, lasers go off, and the attack
+        /// timer is set back so the boss pauses (and ignores damage) for two seconds.
+        /// </summary>
+        private bool EnrageToNextForm(int lnMaxForm)
+        {
+            if (mnBossForm >= lnMaxForm || mHealth <= 0)
+            {
+                return false;
+            }
+            if (mHealth > (mnLastHealthBeforeRage - mnBossEnrageAmount))
+            {
+                return false;
+            }
+            mnLastHealthBeforeRage = mHealth;
+            mbEnraged = true;
+            mnBossForm++;
+            mnNumAttacks = 0;
+            mnAttackCycle = 0;
+            mnGenericTimer = 0;
+            mbVectorLocked = false;
+            mbLasersLocked = false;
+            for (int a = 0; a < maWeldedEnemies.Count; a++)
+            {
+                maWeldedEnemies[a].mbLaserOn = false;
+                maWeldedEnemies[a].mMaxBeamLength = 0;
+                maLaserAngles[a] = 90;
+            }
+            mrBossAttackTimer = -2f;
+            return true;
+        }
+
+        private void CARRIERBOSS_HandleEnraged(float lrStep)
+        {
+            EnrageToNextForm(1);
+        }
+
+        private void TANKBOSS_HandleEnraged(float lrStep)
+        {
+            if (EnrageToNextForm(1) && !mbSFX_TANK_DamageSustainedPlayed)
+            {
+                AudioManager.PlaySound(SoundType.Explosion);
+                mbSFX_TANK_DamageSustainedPlayed = true;
+            }
+        }
+
+        private void TENTACLES_HandleEnraged(float lrStep)
+        {
+            EnrageToNextForm(1);
+        }
+
+        private void VALERIA_HandleEnraged(float lrStep)
+        {
+            EnrageToNextForm(3);
+        }
+
+        /// <summary>
+        /// Aimed three-way bursts from the two cockpit raisers at the sides.
+        /// </summary>
+        private void CARRIERBOSS_SideGuns()
+        {
+            ClusterShot(maWeldedEnemies[7], 100, 3, 6f, 20f, eProjectileBehaviour.NORMAL, eProjectileSprite.redanim1, false);
+            ClusterShot(maWeldedEnemies[8], 100, 3, 6f, 20f, eProjectileBehaviour.NORMAL, eProjectileSprite.redanim1, false);
+        }
+
+        /// <summary>
+        /// A ring of 24 bullets from the core every 20 ticks, each ring turned 7.5° from the last.
+        /// Cycle 0 resets the counter and angle it uses.
+        /// </summary>
+        private void Carrier_DDP_Boss1_Circles()
+        {
+            mnGenericIntArray[4]++;
+            if (mnGenericIntArray[4] < 20)
+            {
+                return;
+            }
+            mnGenericIntArray[4] = 0;
+            maAngles[3] += 7.5f;
+            for (int a = 0; a < 24; a++)
+            {
+                maWeldedEnemies[0].mFireManager.SingleBullet(maWeldedEnemies[0].mPosition, Utility.AngleToVector(MathHelper.ToRadians(maAngles[3] + (a * 15))), 5f, eProjectileBehaviour.NORMAL, eProjectileSprite.bluecircleanim1, false, 0f);
+            }
+        }
+
+        /// <summary>
+        /// Straight-down columns from the six wing and shoulder guns.
+        /// </summary>
+        private void CARRIERBOSS_BarrierGuns()
+        {
+            for (int a = 1; a <= 6; a++)
+            {
+                maWeldedEnemies[a].mFireManager.SingleBullet(maWeldedEnemies[a].mPosition, new Vector2(0, 1), 8f, eProjectileBehaviour.NORMAL, eProjectileSprite.redskinny1, false, 0f);
+            }
+        }
+
+        /// <summary>
+        /// Bursts of eight aimed shots from the two lower guns, then a 12-tick pause.
+        /// </summary>
+        private void PIETER_AIMED_GATTLING()
+        {
+            if (Target == -1)
+            {
+                return;
+            }
+            if (PIETER_PAUSE > 0)
+            {
+                PIETER_PAUSE--;
+                return;
+            }
+            PIETER_COUNTER++;
+            if (PIETER_COUNTER > 8)
+            {
+                PIETER_COUNTER = 0;
+                PIETER_PAUSE = 12;
+                return;
+            }
+            if (PIETER_COUNTER == 1)
+            {
+                AudioManager.PlaySound(SoundType.Gattling);
+            }
+            Vector2 lTgtPos = PlayerShip.PlayerShips[Target].Position;
+            for (int a = 1; a <= 5; a += 4)
+            {
+                Vector2 lvDir = lTgtPos - maWeldedEnemies[a].mPosition;
+                if (lvDir == Vector2.Zero)
+                {
+                    continue;
+                }
+                maWeldedEnemies[a].mFireManager.SingleBullet(maWeldedEnemies[a].mPosition, Vector2.Normalize(lvDir), 9f, eProjectileBehaviour.NORMAL, eProjectileSprite.redanim1, false, 0f);
+            }
+        }
+
+        /// <summary>
+        /// A wide downward arc every 10 ticks from the nose, its centre stepping 5° per volley;
+        /// after five volleys the step direction flips.
+        /// </summary>
+        private void PIETER_BARRIER_WALL()
+        {
+            mnPieterBarrierDelay++;
+            if (mnPieterBarrierDelay < 10)
+            {
+                return;
+            }
+            mnPieterBarrierDelay = 0;
+            mnPieterShotCycles++;
+            if (mnPieterShotCycles > 4)
+            {
+                mnPieterShotCycles = 0;
+                mbPieter_Inverted = !mbPieter_Inverted;
+            }
+            float lrStepAng = mbPieter_Inverted ? 5f : -5f;
+            maWeldedEnemies[0].mFireManager.SingleArcLine(maWeldedEnemies[0].mPosition, 90f + (lrStepAng * mnPieterShotCycles), 150f, 14, 4f, eProjectileBehaviour.NORMAL, true, eProjectileSprite.bluecircleanim1, false);
+        }
+
+        /// <summary>
+        /// Two slow spinning streams from the outer wing guns, turning in opposite directions.
+        /// </summary>
+        private void PieterBarrageSlow()
+        {
+            leftBarrage += 6f;
+            rightBarrage -= 6f;
+            if (leftBarrage > 360f)
+            {
+                leftBarrage -= 360f;
+            }
+            if (rightBarrage < 0f)
+            {
+                rightBarrage += 360f;
+            }
+            maWeldedEnemies[3].mFireManager.SingleBullet(maWeldedEnemies[3].mPosition, Utility.AngleToVector(MathHelper.ToRadians(leftBarrage)), 3f, eProjectileBehaviour.NORMAL, eProjectileSprite.pinksquidanim1, false, 0f);
+            maWeldedEnemies[7].mFireManager.SingleBullet(maWeldedEnemies[7].mPosition, Utility.AngleToVector(MathHelper.ToRadians(rightBarrage)), 3f, eProjectileBehaviour.NORMAL, eProjectileSprite.pinksquidanim1, false, 0f);
+        }
+
+        /// <summary>
+        /// Ten aimed five-way volleys from one trailer, a ten-tick rest, then the other trailer.
+        /// </summary>
+        private void TankBarrage()
+        {
+            TANK_BARRAGE_SHOT_COUNTER++;
+            if (TANK_BARRAGE_SHOT_COUNTER > 20)
+            {
+                TANK_BARRAGE_SHOT_COUNTER = 0;
+                TANK_BARRAGE_COUNT++;
+            }
+            if (TANK_BARRAGE_SHOT_COUNTER > 10)
+            {
+                return;
+            }
+            if (!mbSFX_TANK_BulletBarragePlayed)
+            {
+                AudioManager.PlaySound(SoundType.Gattling);
+                mbSFX_TANK_BulletBarragePlayed = true;
+            }
+            ClusterShot(maWeldedEnemies[9 + (TANK_BARRAGE_COUNT % 2)], 100, 5, 6f, 40f, eProjectileBehaviour.NORMAL, eProjectileSprite.redanim1, false);
+        }
+
+        /// <summary>
+        /// Expert second form: the face guns with a barrage on top every second tick.
+        /// </summary>
+        private void TANK_Form2()
+        {
+            TANK_Form4();
+            if (Target != -1 && mnNumAttacks % 2 == 0)
+            {
+                TankBarrage();
+            }
+        }
+
+        private void TANK_Process_Beam_Pattern1()
+        {
+            TANK_LASER_TRACKING();
+        }
+
+        /// <summary>
+        /// Every 10th tick of its phase: aimed spreads from the two outer trailers and fans
+        /// straight down from the three rear guns.
+        /// </summary>
+        private void TANK_Rearguns_Pattern1()
+        {
+            if (tankForm1Counter % 10 != 0)
+            {
+                return;
+            }
+            if (Target != -1)
+            {
+                ClusterShot(maWeldedEnemies[9], 100, 3, 5f, 30f, eProjectileBehaviour.NORMAL, eProjectileSprite.blueskinnyanim1, false);
+                ClusterShot(maWeldedEnemies[10], 100, 3, 5f, 30f, eProjectileBehaviour.NORMAL, eProjectileSprite.blueskinnyanim1, false);
+            }
+            for (int a = 11; a <= 13; a++)
+            {
+                maWeldedEnemies[a].mFireManager.SingleArcLine(maWeldedEnemies[a].mPosition, 90f, 60f, 5, 4f, eProjectileBehaviour.NORMAL, true, eProjectileSprite.redanim1, false);
+            }
+        }
+
+        private void TANK_Faceguns_Pattern1()
+        {
+            ClusterShot(maWeldedEnemies[7], 100, 5, 7f, 50f, eProjectileBehaviour.NORMAL, eProjectileSprite.redanim1, false);
+            ClusterShot(maWeldedEnemies[8], 100, 5, 7f, 50f, eProjectileBehaviour.NORMAL, eProjectileSprite.redanim1, false);
+        }
+
+        /// <summary>
+        /// Six-armed spirals from the two mid guns, turning in opposite directions, with the
+        /// bullet colour alternating each volley.
+        /// </summary>
+        private void TANK_Faceguns_PatternOriginal()
+        {
+            mrTankSpiralAngle += 12f;
+            mnTankBulletColor++;
+            eProjectileSprite lSprite = (mnTankBulletColor % 2 == 0) ? eProjectileSprite.redanim1 : eProjectileSprite.bluecircleanim1;
+            for (int a = 0; a < 6; a++)
+            {
+                maWeldedEnemies[5].mFireManager.SingleBullet(maWeldedEnemies[5].mPosition, Utility.AngleToVector(MathHelper.ToRadians(mrTankSpiralAngle + (a * 60))), 5f, eProjectileBehaviour.NORMAL, lSprite, false, 0f);
+                maWeldedEnemies[6].mFireManager.SingleBullet(maWeldedEnemies[6].mPosition, Utility.AngleToVector(MathHelper.ToRadians(-(mrTankSpiralAngle + (a * 60)))), 5f, eProjectileBehaviour.NORMAL, lSprite, false, 0f);
+            }
+        }
+
+        /// <summary>
+        /// A beam of four quick dark-cored shots from the part toward the locked player position.
+        /// </summary>
+        private void TANK_BEAM(Vector2 lvSrc, EnemyObj lPart)
+        {
+            Vector2 lvDir = mLockedVector - lvSrc;
+            if (lvDir == Vector2.Zero)
+            {
+                return;
+            }
+            lvDir.Normalize();
+            for (int a = 0; a < 4; a++)
+            {
+                lPart.mFireManager.SingleBullet(lvSrc, lvDir, 8f + (a * 1.5f), eProjectileBehaviour.NORMAL, eProjectileSprite.blueskinnyanim1, true, 0f);
+            }
+        }
+
+        /// <summary>
+        /// Expert later forms: counts its own attack ticks, sends aimed spreads from the four
+        /// tentacle guns in turn, and a wide accelerating fan from the cockpit.
+        /// </summary>
+        private void TentacleAttacks_Unrefined()
+        {
+            mnNumAttacks++;
+            if (mnNumAttacks % 12 == 0)
+            {
+                tentacleGunTracker++;
+                ClusterShot(maWeldedEnemies[1 + (tentacleGunTracker % 4)], 100, 9, 5f, 80f, eProjectileBehaviour.NORMAL, eProjectileSprite.pinksquidanim1, false);
+            }
+            if (mnNumAttacks % 40 == 0)
+            {
+                maWeldedEnemies[0].mFireManager.SingleArcLine(maWeldedEnemies[0].mPosition, 90f, 180f, 21, 3f, eProjectileBehaviour.ACCEL, true, eProjectileSprite.redanim1, false);
+            }
+        }
+
+        /// <summary>
+        /// Two three-way streams from the lower tentacles, swept left and right by
+        /// mrTentacleSweeper, every sixth call.
+        /// </summary>
+        private void Tentacles_TankStyle()
+        {
+            tentacleGunTracker++;
+            if (tentacleGunTracker % 6 != 0)
+            {
+                return;
+            }
+            float lrSweep = 90f + ((float)Math.Sin(mrTentacleSweeper) * 50f);
+            maWeldedEnemies[5].mFireManager.SingleArcLine(maWeldedEnemies[5].mPosition, lrSweep, 20f, 3, 5f, eProjectileBehaviour.NORMAL, true, eProjectileSprite.redanim1, false);
+            maWeldedEnemies[6].mFireManager.SingleArcLine(maWeldedEnemies[6].mPosition, 180f - lrSweep, 20f, 3, 5f, eProjectileBehaviour.NORMAL, true, eProjectileSprite.redanim1, false);
+        }
+
+        /// <summary>
+        /// A tight aimed cluster of dark-cored blobs from the lower body.
+        /// </summary>
+        private void ValeriaDeathBall()
+        {
+            if (Target == -1)
+            {
+                return;
+            }
+            ClusterShot(maWeldedEnemies[0], 100, 5, 6f, 30f, eProjectileBehaviour.NORMAL, eProjectileSprite.purpleblob1, true);
+        }
+
+        /// <summary>
+        /// Eight-way rings from the two arms, turning 9° per volley, the second arm mirrored.
+        /// </summary>
+        private void ValeriaGraceAttack()
+        {
+            mrTempBaseAng += 9f;
+            for (int a = 0; a < 8; a++)
+            {
+                maWeldedEnemies[1].mFireManager.SingleBullet(maWeldedEnemies[1].mPosition, Utility.AngleToVector(MathHelper.ToRadians(mrTempBaseAng + (a * 45))), 5f, eProjectileBehaviour.NORMAL, eProjectileSprite.greenanim1, false, 0f);
+                maWeldedEnemies[2].mFireManager.SingleBullet(maWeldedEnemies[2].mPosition, Utility.AngleToVector(MathHelper.ToRadians(-(mrTempBaseAng + (a * 45)))), 5f, eProjectileBehaviour.NORMAL, eProjectileSprite.greenanim1, false, 0f);
+            }
+        }
+
+        /// <summary>
+        /// Form 1: four arms from the lower body, each turning on its own final angle and all
+        /// together on ultimateCircleAngle, plus a death ball every 60 ticks.
+        /// </summary>
+        private void VALERIA_Ultimate_Attack(float lrStep)
+        {
+            if (!mbBossActive) return;
+            if (!mbBossIntroDone) return;
+            if (mrBossAttackTimer < 0) return;
+
+            mrTimeStepFix += lrStep * 60;
+            if (mrTimeStepFix < mrTimeStepThresh) return;
+            mrTimeStepFix = 0;
+
+            AcquireTarget();
+            mnNumAttacks++;
+            ultimateCircleAngle += 3f;
+            if (mnNumAttacks % 4 == 0)
+            {
+                for (int a = 0; a < mrValFinalAngles.Length; a++)
+                {
+                    mrValFinalAngles[a] += 11f;
+                    maWeldedEnemies[0].mFireManager.SingleBullet(maWeldedEnemies[0].mPosition, Utility.AngleToVector(MathHelper.ToRadians(mrValFinalAngles[a] + ultimateCircleAngle)), 5f, eProjectileBehaviour.NORMAL, eProjectileSprite.purpleblob1, false, 0f);
+                }
+            }
+            if (mnNumAttacks % 60 == 0)
+            {
+                ValeriaDeathBall();
+            }
+        }
+
+        /// <summary>
+        /// Form 3: spinning four-way crosses from the two arms every third tick, mirrored, and
+        /// a grace ring every 90 ticks.
+        /// </summary>
+        private void VALERIA_Inbachi_Attack(float lrStep)
+        {
+            if (!mbBossActive) return;
+            if (!mbBossIntroDone) return;
+            if (mrBossAttackTimer < 0) return;
+
+            mrTimeStepFix += lrStep * 60;
+            if (mrTimeStepFix < mrTimeStepThresh) return;
+            mrTimeStepFix = 0;
+
+            AcquireTarget();
+            mnNumAttacks++;
+            maAngles[6] += 5;
+            if (mnNumAttacks % 3 == 0)
+            {
+                for (int a = 0; a < 4; a++)
+                {
+                    maWeldedEnemies[1].mFireManager.SingleBullet(maWeldedEnemies[1].mPosition, Utility.AngleToVector(MathHelper.ToRadians(maAngles[6] + (90 * a))), 12f, eProjectileBehaviour.NORMAL, eProjectileSprite.bluecircleanim1, false, 0f);
+                    maWeldedEnemies[2].mFireManager.SingleBullet(maWeldedEnemies[2].mPosition, Utility.AngleToVector(MathHelper.ToRadians(-(maAngles[6] + (90 * a)))), 12f, eProjectileBehaviour.NORMAL, eProjectileSprite.bluecircleanim1, false, 0f);
+                }
+            }
+            if (mnNumAttacks % 90 == 0)
+            {
+                ValeriaGraceAttack();
+            }
+        }
+
+        /// <summary>
+        /// Draws the shield centred on the boss, turned by shieldRot and faded by shieldAlpha;
+        /// lnScale scales it. Needs a batch already begun.
+        /// </summary>
+        private void DrawBossShield(SpriteBatch lSpriteBatch, int lnScale)
+        {
+            Texture2D lTex = Config.BOSS_Valeria_Shield.Textures[0];
+            if (lTex == null)
+            {
+                return;
+            }
+            lSpriteBatch.Draw(lTex, mPosition, null, new Color(255, 255, 255, (int)shieldAlpha), shieldRot, new Vector2(lTex.Width / 2f, lTex.Height / 2f), (float)lnScale, SpriteEffects.None, 0f);
         }
     }
 }

@@ -201,6 +201,7 @@ namespace Chronoblast
 			};
 			
 			mGame.mButtonSettingsList.maSavedSettings.Add( lSettings );
+			mGame.mSaveManager.SaveControls();
 		}
 		
 		public void LoadSettings()

@@ -347,8 +347,8 @@ namespace Chronoblast
 					mbIsLeftPressed [playerSlot] = false;
 					mbIsRightPressed [playerSlot] = false;
 					// Each direction accepts the left stick past half travel, the D-pad, or the
-					// keyboard. mKey is never refreshed in this class, so the keyboard only counts
-					// if something else updates it.
+					// keyboard.
+					mKey = Keyboard.GetState ();
 					mbIsUpPressed [playerSlot] = (state.ThumbSticks.Left.Y >= 0.5f || state.DPad.Up == ButtonState.Pressed || mKey.IsKeyDown (Keys.Up));
 					mbIsDownPressed [playerSlot] = (state.ThumbSticks.Left.Y <= -0.5f || state.DPad.Down == ButtonState.Pressed || mKey.IsKeyDown (Keys.Down));
 					mbIsLeftPressed [playerSlot] = (state.ThumbSticks.Left.X <= -0.5f || state.DPad.Left == ButtonState.Pressed || mKey.IsKeyDown (Keys.Left));
@@ -658,6 +658,7 @@ namespace Chronoblast
 				if (!mbIsGreenPressed [lnPLR]) {
 					mbAntiMong [lnPLR] = false;
 				}
+				mKey = Keyboard.GetState ();
 				mbIsUpPressed [lnPLR] = (state.ThumbSticks.Left.Y >= 0.5f || state.DPad.Up == ButtonState.Pressed || mKey.IsKeyDown (Keys.Up));
 				mbIsDownPressed [lnPLR] = (state.ThumbSticks.Left.Y <= -0.5f || state.DPad.Down == ButtonState.Pressed || mKey.IsKeyDown (Keys.Down));
 				mbIsGreenPressed [lnPLR] = (state.IsButtonDown (Buttons.A) || state.Buttons.A == ButtonState.Pressed || mKey.IsKeyDown (Keys.A));
@@ -694,6 +695,7 @@ namespace Chronoblast
 		{
 			GamePadState padState = GamePad.GetState (playerIndex, GamePadDeadZone.Circular);
 			if (!mbControls_Are_Set [lnPLR]) {
+				mKey = Keyboard.GetState ();
 				mbIsUpPressed [lnPLR] = (padState.ThumbSticks.Left.Y >= 0.5f || padState.DPad.Up == ButtonState.Pressed || mKey.IsKeyDown (Keys.Up));
 				mbIsDownPressed [lnPLR] = (padState.ThumbSticks.Left.Y <= -0.5f || padState.DPad.Down == ButtonState.Pressed || mKey.IsKeyDown (Keys.Down));
 				mbIsGreenPressed [lnPLR] = (padState.IsButtonDown (Buttons.A) || padState.Buttons.A == ButtonState.Pressed || mKey.IsKeyDown (Keys.A));

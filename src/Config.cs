@@ -603,7 +603,7 @@ namespace Chronoblast
         /// it loads the same folder as the rest.
         /// </summary>
         public static SpriteSheet HYPER_RING = new SpriteSheet(@"Graphics\PlayerShips\hyperring", 1, 1, 1, SpriteSheetMode.NoDamageTexture);
-        public static SpriteSheet HYPER_DOT = new SpriteSheet(@"graphics\PlayerShips\hyperdot", 1, 1, 1, SpriteSheetMode.NoDamageTexture);
+        public static SpriteSheet HYPER_DOT = new SpriteSheet(@"Graphics\PlayerShips\hyperdot", 1, 1, 1, SpriteSheetMode.NoDamageTexture);
 
         /// <summary>
         /// The same file is loaded again below as BossMeter, giving two separate sheet objects.

@@ -5,6 +5,15 @@ using Microsoft.Xna.Framework;
 
 namespace Chronoblast
 {
+    /// <summary>
+    /// Index into ScoreManager.mnGemRank, which has one slot per gem colour.
+    /// </summary>
+    public enum eGems
+    {
+        RED,
+        GREEN
+    }
+
     public partial class FirePatternManager
     {
         Vector2 taVector;
@@ -27,6 +36,195 @@ namespace Chronoblast
         /// </summary>
         public int[] mnCounters;
         public List<float[,]> maGaps;
+
+        public FirePatternManager(EnemyObj lMaster)
+        {
+            mMyMaster = lMaster;
+            maAngles = new float[10];
+            mnCounters = new int[10];
+            maGaps = new List<float[,]>();
+            PRESET_TB9K_ResetSideLasers();
+        }
+
+        /// <summary>
+        /// One enemy bullet along lDir. lrSkew curves it by that many degrees per frame.
+        /// </summary>
+        public ProjectileObj SingleBullet(Vector2 lvSrcPos, Vector2 lDir, float lrSpeed, eProjectileBehaviour lBehave, eProjectileSprite lSprite, bool lbDarkCore, float lrSkew)
+        {
+            ProjectileObj laProjectile = ProjectileObjManager.DoProjectile(lSprite, lvSrcPos, lDir, lrSpeed, 5f, Config.nulltexture, false, PlayerIndex.One, false, lBehave, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+            laProjectile.mbDarkCore = lbDarkCore;
+            laProjectile.mrSkew = lrSkew;
+            return laProjectile;
+        }
+
+        /// <summary>
+        /// As SingleBullet, but the bullet keeps its speed (no speed ramps).
+        /// </summary>
+        public ProjectileObj SingleNonMultipliedBullet(Vector2 lvSrcPos, Vector2 lDir, float lrSpeed, eProjectileBehaviour lBehave, eProjectileSprite lSprite, bool lbDarkCore, float lrSkew)
+        {
+            ProjectileObj laProjectile = ProjectileObjManager.DoNonMultipliedProjectile(lSprite, lvSrcPos, lDir, lrSpeed, 5f, Config.nulltexture, false, PlayerIndex.One, false, lBehave, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+            laProjectile.mbDarkCore = lbDarkCore;
+            laProjectile.mrSkew = lrSkew;
+            return laProjectile;
+        }
+
+        public void SingleArcLine(Vector2 lvSrcPos, float lrDegrees, float lrSpread, int lnBullets, float lrSpeed, eProjectileBehaviour lBehave, bool lbNoSpeedMul, eProjectileSprite lSprite, bool lbDarkCore)
+        {
+            SingleArcLine(lvSrcPos, lrDegrees, lrSpread, lnBullets, lrSpeed, lBehave, lbNoSpeedMul, lSprite, lbDarkCore, eHitBoxName.EnemyBulletSmall);
+        }
+
+        /// <summary>
+        /// Fires lnBullets spaced evenly from one edge of the spread to the other, centred on
+        /// lrDegrees; a single bullet goes straight along lrDegrees. Angles are in degrees.
+        /// </summary>
+        public void SingleArcLine(Vector2 lvSrcPos, float lrDegrees, float lrSpread, int lnBullets, float lrSpeed, eProjectileBehaviour lBehave, bool lbNoSpeedMul, eProjectileSprite lSprite, bool lbDarkCore, eHitBoxName lHitbox)
+        {
+            float lrStep = 0;
+            maAngles[0] = lrDegrees;
+            if (lnBullets > 1)
+            {
+                lrStep = lrSpread / (lnBullets - 1);
+                maAngles[0] = lrDegrees - lrSpread / 2;
+            }
+            for (int i = 0; i < lnBullets; i++)
+            {
+                ProjectileObj laProjectile = ProjectileObjManager.DoProjectile(lSprite, lvSrcPos, AngleToVector(MathHelper.ToRadians(maAngles[0])), lrSpeed, 5f, Config.nulltexture, lbNoSpeedMul, PlayerIndex.One, false, lBehave, 0, lHitbox, mMyMaster.mnEnemyIndexTag);
+                laProjectile.mbDarkCore = lbDarkCore;
+                maAngles[0] += lrStep;
+            }
+        }
+
+        /// <summary>
+        /// Rings of blobs inside a cone of lrSpread degrees around lrDegrees: lnBullets in the
+        /// first ring down to 1 in the last, each ring 0.5 slower (floored at 2), so the shot
+        /// arrives as a clump.
+        /// </summary>
+        public void BlobShot(eProjectileSprite lSprite, Vector2 lvSrcPos, float lrSpread, float lrDegrees, int lnBullets, float lrSpeed)
+        {
+            for (int i = lnBullets; i > 0; i--)
+            {
+                float lrRingSpeed = lrSpeed - 0.5f * (lnBullets - i);
+                if (lrRingSpeed < 2f)
+                {
+                    lrRingSpeed = 2f;
+                }
+                SingleArcLine(lvSrcPos, lrDegrees, lrSpread * i / lnBullets, i, lrRingSpeed, eProjectileBehaviour.NORMAL, false, lSprite, false);
+            }
+        }
+
+        /// <summary>
+        /// lnBullets across the arc; the centre bullet is fastest and each step out is 1 slower
+        /// (floored at 2), so the shots fly as an arrowhead.
+        /// </summary>
+        public void ConeAlongArc(Vector2 lvSrcPos, float lrDegrees, float lrSpread, int lnBullets, float lrSpeed, eProjectileBehaviour lBehave, eProjectileSprite lSprite)
+        {
+            float lrStep = 0;
+            maAngles[1] = lrDegrees;
+            if (lnBullets > 1)
+            {
+                lrStep = lrSpread / (lnBullets - 1);
+                maAngles[1] = lrDegrees - lrSpread / 2;
+            }
+            for (int i = 0; i < lnBullets; i++)
+            {
+                float lrBulletSpeed = lrSpeed - Math.Abs(maAngles[1] - lrDegrees) / Math.Max(lrStep, 1f);
+                if (lrBulletSpeed < 2f)
+                {
+                    lrBulletSpeed = 2f;
+                }
+                ProjectileObjManager.DoProjectile(lSprite, lvSrcPos, AngleToVector(MathHelper.ToRadians(maAngles[1])), lrBulletSpeed, 5f, Config.nulltexture, false, PlayerIndex.One, false, lBehave, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+                maAngles[1] += lrStep;
+            }
+        }
+
+        /// <summary>
+        /// A cone of decelerating bullets that stall at speed 3, with a dispersing line down
+        /// the middle.
+        /// </summary>
+        public void StallingConeLine(Vector2 lvSrcPos, float lrDegrees, float lrSpread, int lnBullets, float lrSpeed)
+        {
+            SingleArcLine(lvSrcPos, lrDegrees, lrSpread, lnBullets, lrSpeed, eProjectileBehaviour.DECEL, false, eProjectileSprite.redanim4, false);
+            DispersingLineShot(lvSrcPos, lrDegrees, lnBullets, lrSpeed);
+        }
+
+        /// <summary>
+        /// A full ring, one bullet every lrStepDegrees. They first fall back into the source and
+        /// then accelerate outward to a cap of 8.
+        /// </summary>
+        public void SingularityExplosion(float lrStepDegrees, Vector2 lvSrcPos)
+        {
+            for (float lrAngle = 0; lrAngle < 360f; lrAngle += lrStepDegrees)
+            {
+                ProjectileObj laProjectile = ProjectileObjManager.DoProjectile(eProjectileSprite.purpleblob1, lvSrcPos, AngleToVector(MathHelper.ToRadians(lrAngle)), -2f, 5f, Config.nulltexture, false, PlayerIndex.One, false, eProjectileBehaviour.ACCEL, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+                laProjectile.mbHasAdditiveGlow = true;
+                laProjectile.mbSpeedCap = true;
+                laProjectile.mrSpeedCap = 8f;
+            }
+        }
+
+        /// <summary>
+        /// lnBullets aimed at lvTarget, each 0.25 faster than the one before, so they stretch
+        /// into a ribbon along the line.
+        /// </summary>
+        public void RibbonFire(Vector2 lvSrcPos, Vector2 lvTarget, float lrSpeed, eProjectileBehaviour lBehave, eProjectileSprite lSprite, int lnBullets)
+        {
+            taVector = lvTarget - lvSrcPos;
+            if (taVector == Vector2.Zero)
+            {
+                taVector = new Vector2(0, 1);
+            }
+            taVector.Normalize();
+            for (int i = 0; i < lnBullets; i++)
+            {
+                ProjectileObjManager.DoProjectile(lSprite, lvSrcPos, taVector, lrSpeed + 0.25f * i, 5f, Config.nulltexture, false, PlayerIndex.One, false, lBehave, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+            }
+        }
+
+        /// <summary>
+        /// lnBullets fanned 15 degrees apart around lrDegrees. They curve (TURNSIDE) in
+        /// alternating directions, so repeated calls draw writhing tentacles.
+        /// </summary>
+        public void TentacleFire(Vector2 lvSrcPos, float lrDegrees, int lnBullets, float lrSpeed)
+        {
+            for (int i = 0; i < lnBullets; i++)
+            {
+                float lrAngle = lrDegrees + (i - (lnBullets - 1) / 2f) * 15f;
+                ProjectileObj laProjectile = ProjectileObjManager.DoProjectile(eProjectileSprite.pinksquidanim1, lvSrcPos, AngleToVector(MathHelper.ToRadians(lrAngle)), lrSpeed, 5f, Config.nulltexture, false, PlayerIndex.One, false, eProjectileBehaviour.TURNSIDE, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+                laProjectile.mrTurnAngleInRadians = MathHelper.ToRadians((i % 2 == 0) ? 0.5f : -0.5f);
+            }
+        }
+
+        /// <summary>
+        /// Side laser of the TB9K: each call fires one laser shot from lvSrcPos. It starts
+        /// maAngles[3] degrees outward of the line to the target (45 after the reset) and closes
+        /// in by 3 degrees per shot. The attack ends after 20 shots.
+        /// </summary>
+        public void PRESET_TB9K_FireSideLasers(Vector2 lvTarget, Vector2 lvSrcPos, bool lbRight, bool lbLeft)
+        {
+            mMyMaster.FireInterval = 0.05f;
+            mThisAttackCoolDown = 1f;
+            mnCounters[0]++;
+            if (mnCounters[0] > 20)
+            {
+                EndAttackSequence();
+                PRESET_TB9K_ResetSideLasers();
+                return;
+            }
+            float lrTarget = MathHelper.ToDegrees(VectorToAngle(lvTarget - lvSrcPos));
+            if (lbRight)
+            {
+                ProjectileObjManager.DoProjectile(eProjectileSprite.blueskinnyanim1, lvSrcPos, AngleToVector(MathHelper.ToRadians(lrTarget - maAngles[3])), 12, 25, Config.nulltexture, true, PlayerIndex.One, false, eProjectileBehaviour.LASERINFINITE, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+            }
+            if (lbLeft)
+            {
+                ProjectileObjManager.DoProjectile(eProjectileSprite.blueskinnyanim1, lvSrcPos, AngleToVector(MathHelper.ToRadians(lrTarget + maAngles[3])), 12, 25, Config.nulltexture, true, PlayerIndex.One, false, eProjectileBehaviour.LASERINFINITE, 0, eHitBoxName.EnemyBulletSmall, mMyMaster.mnEnemyIndexTag);
+            }
+            maAngles[3] -= 3f;
+            if (maAngles[3] < 0f)
+            {
+                maAngles[3] = 0f;
+            }
+        }
 
         public float VectorToAngle(Vector2 vector)
         {

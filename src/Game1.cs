@@ -469,7 +469,7 @@ namespace Chronoblast
 
         private bool HandleStorageDevice()
         {
-            return true;
+            return mSaveManager.HandleStorage(mActivePlayerIndex);
         }
         #endregion
 
@@ -740,12 +740,12 @@ namespace Chronoblast
         {
         }
 
-        public static CollideBlockCollisionGrid mCollideBlockCollGrid = new CollideBlockCollisionGrid();
-        public static EnemyCollisionGrid mEnemyCollGrid = new EnemyCollisionGrid(72, 16f, 45f);
-        public static EnemyProjectileGrid mEnemyProjGrid = new EnemyProjectileGrid(18f, 32, 16f);
-        public static InefficientEnemyProjectileGrid mLargeEnemyProjGrid = new InefficientEnemyProjectileGrid(18,128,18);
-        public static PlayerProjectileGrid mPlayerProjGrid = new PlayerProjectileGrid(36f);
-        public static CashTokenCollisionGrid mCashCollGrid = new CashTokenCollisionGrid(36, 32, 32);
+        public static CollideBlockCollisionGrid mCollideBlockCollGrid = new CollideBlockCollisionGrid(64, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
+        public static EnemyCollisionGrid mEnemyCollGrid = new EnemyCollisionGrid(72, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
+        public static EnemyProjectileGrid mEnemyProjGrid = new EnemyProjectileGrid(18f, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
+        public static InefficientEnemyProjectileGrid mLargeEnemyProjGrid = new InefficientEnemyProjectileGrid(18, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
+        public static PlayerProjectileGrid mPlayerProjGrid = new PlayerProjectileGrid(36f, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
+        public static CashTokenCollisionGrid mCashCollGrid = new CashTokenCollisionGrid(36, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
 
         public Microsoft.Xna.Framework.Graphics.Texture2D mTEX_FetchData;
 
@@ -757,8 +757,15 @@ namespace Chronoblast
         public static bool mbTRIAL_MODE_HACK = false;
         #endregion
 
+        /// <summary>
+        /// The Options screen writes its values back every frame, so it takes the loaded ones.
+        /// </summary>
         public void ParseLoadedData(Microsoft.Xna.Framework.PlayerIndex lPlayerLoaded)
         {
+            if (mScreenAdjust != null)
+            {
+                mScreenAdjust.GetCurrentSettings();
+            }
         }
     }
 }

@@ -223,7 +223,7 @@ namespace Chronoblast
 
                         lBatch.Draw(Config.mHighScoreCharIcons[whichChar].Textures[0], drawPos, Color.White);
 
-                        bool superStyle = mGame.mHighScoreManager.mHighScores_Easy[i].mSuperStyle;
+                        bool superStyle = mGame.mHighScoreManager.mHighScores_Easy[i].mSuperStyle != (int)eSuperStyle.coop;
 
                         drawPos.X += (float)(superStyle ? 69 : 69);
 
@@ -275,7 +275,7 @@ namespace Chronoblast
 
                         lBatch.Draw(Config.mHighScoreCharIcons[whichChar].Textures[0], drawPos, Color.White);
 
-                        bool superStyle = mGame.mHighScoreManager.mHighScores_Easy_Super[i].mSuperStyle;
+                        bool superStyle = mGame.mHighScoreManager.mHighScores_Easy_Super[i].mSuperStyle != (int)eSuperStyle.coop;
 
                         drawPos.X += (float)(superStyle ? 69 : 69);
 
@@ -321,7 +321,7 @@ namespace Chronoblast
 
                         lBatch.Draw(Config.mHighScoreCharIcons[whichChar].Textures[0], drawPos, Color.White);
 
-                        bool superStyle = mGame.mHighScoreManager.mHighScores_Standard[i].mSuperStyle;
+                        bool superStyle = mGame.mHighScoreManager.mHighScores_Standard[i].mSuperStyle != (int)eSuperStyle.coop;
 
                         drawPos.X += (float)(superStyle ? 69 : 69);
 
@@ -369,7 +369,7 @@ namespace Chronoblast
 
                         lBatch.Draw(Config.mHighScoreCharIcons[whichChar].Textures[0], drawPos, Color.White);
 
-                        bool superStyle = mGame.mHighScoreManager.mHighScores_Standard_Super[i].mSuperStyle;
+                        bool superStyle = mGame.mHighScoreManager.mHighScores_Standard_Super[i].mSuperStyle != (int)eSuperStyle.coop;
 
                         drawPos.X += (float)(superStyle ? 69 : 69);
 
@@ -415,7 +415,7 @@ namespace Chronoblast
 
                         lBatch.Draw(Config.mHighScoreCharIcons[whichChar].Textures[0], drawPos, Color.White);
 
-                        bool superStyle = mGame.mHighScoreManager.mHighScores_Hard[i].mSuperStyle;
+                        bool superStyle = mGame.mHighScoreManager.mHighScores_Hard[i].mSuperStyle != (int)eSuperStyle.coop;
 
                         drawPos.X += (float)(superStyle ? 69 : 69);
 
@@ -463,7 +463,7 @@ namespace Chronoblast
 
                         lBatch.Draw(Config.mHighScoreCharIcons[whichChar].Textures[0], drawPos, Color.White);
 
-                        bool superStyle = mGame.mHighScoreManager.mHighScores_Hard_Super[i].mSuperStyle;
+                        bool superStyle = mGame.mHighScoreManager.mHighScores_Hard_Super[i].mSuperStyle != (int)eSuperStyle.coop;
 
                         drawPos.X += (float)(superStyle ? 69 : 69);
 

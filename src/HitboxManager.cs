@@ -44,6 +44,27 @@ namespace Chronoblast
 		    CreateHitBox(eHitBoxName.TinyBullet, 4, 4);
 		    CreateHitBox(eHitBoxName.EspGaludaBlob, 90, 90);
         }
+
+        public static void CreateHitBox(eHitBoxName lName, int lnWidth, int lnHeight)
+        {
+            maHitBoxes.Add(new HitBox { mHBName = lName, width = lnWidth, height = lnHeight });
+        }
+
+        /// <summary>
+        /// Returns the first box registered for the name. A name that was never registered gets
+        /// the smallest enemy bullet box, 8x8.
+        /// </summary>
+        public static Vector2 GetDimensions(eHitBoxName lName)
+        {
+            for (int i = 0; i < maHitBoxes.Count; i++)
+            {
+                if (maHitBoxes[i].mHBName == lName)
+                {
+                    return new Vector2(maHitBoxes[i].width, maHitBoxes[i].height);
+                }
+            }
+            return new Vector2(8, 8);
+        }
     }
     /// <summary>
     /// This stores one named box size; it holds no position.

@@ -186,7 +186,8 @@ namespace Chronoblast
             bool lbIsSignedIn;
 
             // Any nonzero stick value counts as a direction, because the pad state is read with no
-            // dead zone. mKey is read here but never assigned in this file.
+            // dead zone.
+            mKey = Keyboard.GetState();
             lbUp = lState.ThumbSticks.Left.Y > 0 || lState.DPad.Up == ButtonState.Pressed || mKey.IsKeyDown(Keys.Up);
             lbDown = lState.ThumbSticks.Left.Y < 0 || lState.DPad.Down == ButtonState.Pressed || mKey.IsKeyDown(Keys.Down);
             lbLeft = lState.ThumbSticks.Left.X < 0 || lState.DPad.Left == ButtonState.Pressed || mKey.IsKeyDown(Keys.Left);
@@ -314,7 +315,7 @@ namespace Chronoblast
             Config.mbPlayBackReplay = false;
         
 
-             Player thePlayer = Player.GetFirstAvailablePlayer();
+             int thePlayer = Player.GetFirstAvailablePlayer();
           
           
              // The index matches the order items were created in the constructor. Reordering those
@@ -405,9 +406,8 @@ namespace Chronoblast
                     Config.DemoMode = false;
                     Config.mbPlayBackReplay = false;
                     mGame.SetGameState(eGameState.AdjustScreen);
-                    mGame.mScreenAdjust.ResetConditions();
-                    // This sets the screen-adjust delay directly after its reset, so it ends at 60
-                    // whatever ResetConditions assigns.
+                    mGame.mScreenAdjust.GetCurrentSettings();
+                    // The screen-adjust delay is set after the settings are read, so it ends at 60.
                     mGame.mScreenAdjust.initialDelay = 60;
                     break;
                 case 4:

@@ -132,6 +132,8 @@ namespace Chronoblast
             }
 
             mUpdateThread = new Thread(UpdateInternal);
+            mUpdateThread.IsBackground = true;
+            mbQuit = false;
 
             mUpdateThread.Start();
 
@@ -237,16 +239,20 @@ namespace Chronoblast
         {
             Thread.Sleep(1);
 
+            if (mUpdateThread != null)
+            {
+                mbQuit = true;
+                if (mUpdateThread != Thread.CurrentThread)
+                {
+                    mUpdateThread?.Join();
+                }
+                mUpdateThread = null;
+            }
+
             if (mNetworkSession != null)
             {
                 mNetworkSession.Dispose();
                 mNetworkSession = null;
-            }
-
-            if (mUpdateThread != null)
-            {
-                mUpdateThread.Abort();
-                mUpdateThread = null;
             }
 
             meStatus = NetworkManager.eStatus.NotStarted;
@@ -420,10 +426,7 @@ namespace Chronoblast
 
         public void Exiting(object sender, EventArgs e)
         {
-            if (mUpdateThread != null)
-            {
-                mUpdateThread.Abort();
-            }
+            mbQuit = true;
         }
 
         private EventHandler<GamerJoinedEventArgs> session_GamerJoined_handler = null;
@@ -613,9 +616,9 @@ namespace Chronoblast
                 {
                     SetStatus("Awaiting join!");
 
-                    NetworkSession.BeginJoin(mSessionList[0], new AsyncCallback(joinCompleteResult), mSessionJoinObject);
-
                     meStatus = NetworkManager.eStatus.AwaitingJoin;                    
+
+                    NetworkSession.BeginJoin(mSessionList[0], new AsyncCallback(joinCompleteResult), mSessionJoinObject);
                 }
 
                 if ((meStatus == NetworkManager.eStatus.Hosting) || (meStatus == NetworkManager.eStatus.Connected))
@@ -647,7 +650,7 @@ namespace Chronoblast
                 lInternalPacketSendTimer.Stop();
 
             }
-            while (mbQuit == false);
+            while (mbQuit == false && mUpdateThread == Thread.CurrentThread);
         }
 
         private void ReadPackets()

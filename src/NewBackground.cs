@@ -166,5 +166,38 @@ namespace Chronoblast
         {
 
         }
+
+        /// <summary>
+        /// Stacks the middle layer tiles upward from the screen top, like ResetPositions does.
+        /// </summary>
+        public void SetMidLayer()
+        {
+            mMIDDLE_LAYER_POS[0] = new Vector2(0f, 0f);
+            for (int i = 1; i < mMIDDLE_LAYER_POS.Length; i++)
+            {
+                mMIDDLE_LAYER_POS[i].X = 0f;
+                mMIDDLE_LAYER_POS[i].Y = mMIDDLE_LAYER_POS[i - 1].Y - mHeight;
+            }
+        }
+
+        /// <summary>
+        /// Draws the current level's backdrop over the playfield, scrolled by the background
+        /// distance. Needs a batch already begun.
+        /// </summary>
+        public void Draw(SpriteBatch lBatch)
+        {
+            Texture2D lTex = mLevelTextures[(Config.CurrentLevel + mLevelTextures.Length - 1) % mLevelTextures.Length];
+            if (lTex == null || mHeight <= 0)
+            {
+                return;
+            }
+            float lrOffset = World.mBGDistanceScrolled % mHeight;
+            int lnWidth = (int)(Config.ScreenWidth - (Config.VertBorderWidth * 2));
+            for (int i = 0; i < 2; i++)
+            {
+                mPosFar[i] = new Vector2(Config.VertBorderWidth, lrOffset - (i * mHeight));
+                lBatch.Draw(lTex, new Rectangle((int)mPosFar[i].X, (int)mPosFar[i].Y, lnWidth, (int)mHeight + 1), new Color(mDrawColor));
+            }
+        }
     }
 }

@@ -655,12 +655,14 @@ namespace Chronoblast
             if (thread == null)
             {
                 thread = new Thread(new ThreadStart(this.UpdateKickThread));
-                // Aborts the worker when the game exits, since its loop otherwise stays blocked in
-                // WaitOne.
+                // A background thread cannot hold the process open. On exit the worker is also
+                // told to quit and woken once, since its loop otherwise stays blocked in WaitOne.
+                thread.IsBackground = true;
                 game.Exiting += (sender, args) => {
                     if (thread != null)
                     {
-                        thread.Abort();
+                        mbQuit = true;
+                        ewh.Set();
                     }
                 };
                 thread.Start();

@@ -48,10 +48,11 @@ public static partial class ParticleObjManager
     public static List<int> PruneIndexes = new List<int>();
 
     ///<summary>
-    /// Unused at the moment - does nothing.
+    /// Creates the random source the emitters below draw from.
     ///</summary>
     public static void Initialize()
     {
+        rnd = new Random();
     }
 
     ///<summary>
@@ -117,6 +118,33 @@ public static partial class ParticleObjManager
         // gives x and cos gives y, so an angle of 0 points straight down the y axis.
         destPosition += new Vector2((float)Math.Sin(angle), (float)Math.Cos(angle)) * blastRadius;
         destAngle = new Vector2((float)Math.Sin(angle), (float)Math.Cos(angle));
+    }
+
+    ///<summary>
+    /// Emits (int)lrCount particles of the sheet's first texture into lSystem at lPosition. Each
+    /// gets lDirection plus a random push of up to lrSpeed px per 60 Hz frame, starts at
+    /// lrScale and grows by lrGrowth per second up to lrScale + lrGrowth, and lives lrLife
+    /// seconds after lrDelay. The colour is given 0-255 and passed on normalised.
+    ///</summary>
+    public static void DoParticle(PG2DParticleSystem lSystem, SpriteSheet lSheet, Vector2 lPosition, Vector2 lDirection, float lrDelay, int red, int green, int blue, float lrScale, float lrCount, float lrSpeed, float lrLife, float lrGrowth)
+    {
+        Vector4 lColor = new Vector4(red / 255f, green / 255f, blue / 255f, 1f);
+        int lnCount = (int)lrCount;
+        for (int i = 0; i < lnCount; i++)
+        {
+            float lrAngle = (float)(rnd.NextDouble() * MathHelper.TwoPi);
+            float lrPush = (float)rnd.NextDouble() * lrSpeed * 60f;
+            Vector2 lMom = (lDirection + new Vector2((float)Math.Cos(lrAngle), (float)Math.Sin(lrAngle)) * lrPush);
+            lSystem.AddDirectionalExpandingParticle(lPosition, lMom, lSheet.Textures[0], false, true, lrScale, lrLife, lColor, 0f, lrScale + lrGrowth, lrGrowth, lrDelay);
+        }
+    }
+
+    public static void UpdateActives(float lrStep)
+    {
+        for (int i = 0; i < ActiveParticles.Count; i++)
+        {
+            ActiveParticles[i].Update();
+        }
     }
 
     public static void ParticleDiedTrigger(ParticleObj mEffect)

@@ -529,8 +529,7 @@ namespace Chronoblast
             padState = GamePad.GetState(controllerIndex, GamePadDeadZone.None);
 
             #region Assign button presses to variables
-            // keyState is never refreshed in this class, so the keyboard half of these checks
-            // reads whatever state was last stored in it.
+            keyState = Keyboard.GetState();
             upPressed = padState.IsButtonDown(Buttons.DPadUp) || keyState.IsKeyDown(Keys.Up);
 
             downPressed = padState.IsButtonDown(Buttons.DPadDown) || keyState.IsKeyDown(Keys.Down);
@@ -652,7 +651,7 @@ namespace Chronoblast
                     bool lAlreadyExists = false;
                     for (int i = 0; i < Players.Length; i++)
                     {
-                        if (Players[i].ControllerIndex == this.ControllerIndex)
+                        if (Players[i] != this && Players[i].ControllerIndex == this.ControllerIndex)
                         {
                             lAlreadyExists = true;
                             break;

@@ -378,7 +378,7 @@ namespace Chronoblast
                 {
                     vStartSpawnPos += vNormal * mrDist;
 
-                    Game1.PGParticleSystem.AddDirectionalExpandingParticle(vStartSpawnPos, Vector2.Zero, Config.ParticleSmallSimple.Textures[0], false, true, vecLength, 0.1f, vShieldColor, 0, lifeTime, 0.5f);
+                    Game1.PGParticleSystem.AddDirectionalExpandingParticle(vStartSpawnPos, Vector2.Zero, Config.ParticleSmallSimple.Textures[0], false, true, vecLength, 0.1f, vShieldColor, 0, lifeTime, 0.5f, 0f);
                 }
 
                 lnOriginY -= beamDecrement;
@@ -508,7 +508,7 @@ namespace Chronoblast
                 {
                     vStartSpawnPos += vNormal * mrDist;
 
-                    Game1.PGParticleSystem.AddDirectionalExpandingParticle(vStartSpawnPos, Vector2.Zero, Config.ParticleSmallSimple.Textures[0], false, true, vecLength, 0.1f, vShieldColor, 0, lifeTime, 0.5f);
+                    Game1.PGParticleSystem.AddDirectionalExpandingParticle(vStartSpawnPos, Vector2.Zero, Config.ParticleSmallSimple.Textures[0], false, true, vecLength, 0.1f, vShieldColor, 0, lifeTime, 0.5f, 0f);
                 }
 
                 lnOriginY -= beamDecrement;

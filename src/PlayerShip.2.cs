@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System.Timers;
 using Chronoblast;
+using eCharacterType = Chronoblast.ePilotClass; // the pilot type GetPilotClass returns
 
 namespace Chronoblast
 {

@@ -739,9 +739,9 @@ namespace Chronoblast
 			// The glow grows with base damage times laser level. For example, base 0.5 at level 2
 			// gives a scale of 3.
 			blah.mOptionGlowScale = 2f + this.mrOptionBaseDamage * this.mnLaserLevel;
-			blah.mcRed = PlayerShip.shieldColor.R;
-			blah.mcGreen = PlayerShip.shieldColor.G;
-			blah.mcBlue = PlayerShip.shieldColor.B;
+			blah.mcRed = this.shieldColor.R;
+			blah.mcGreen = this.shieldColor.G;
+			blah.mcBlue = this.shieldColor.B;
 			blah.spriteRot = MathHelper.ToRadians(mrOptionAngle);
 
 			// Rage overrides the shield colour tint.

@@ -699,9 +699,9 @@ mGunDamage, Config.nulltexture, false, MyPlayerIndex, true, eProjectileBehaviour
         {
             AudioManager.PlaySound(SoundType.PlayerLaser);
 
-            // In TTK mode the mana cost is charged before the intro and fire-timer checks, so a
+            // In campaign mode the mana cost is charged before the intro and fire-timer checks, so a
             // shot blocked by those still spends mana.
-            if (GameModeManager.GetGameMode() == eGameMode.TTK)
+            if (GameModeManager.GetGameMode() == eGameModes.campaign)
             {
 
                 mrManaTimer = 0f;

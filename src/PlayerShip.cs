@@ -28,7 +28,8 @@ namespace Chronoblast
         public Vector2 mReticlePos;
         public Vector2 mSecDir, mSecPos, mSecSpritePos;
         public Vector2 mStasisIconPos;
-        public Vector2 LeftLaserOffset, MidLaserOffset, RightLaserOffset;
+        // FireLaser's beams leave from the ship's barrels, the same points as the wave gun's.
+        public Vector2 LeftLaserOffset = new Vector2(-23f, -22f), MidLaserOffset = new Vector2(0f, -22f), RightLaserOffset = new Vector2(23f, -22f);
         public Vector2 mLeftLaserDir, mRightLaserDir;
         public Vector2 AkaneClonePos;
 

@@ -932,9 +932,9 @@ namespace Chronoblast
                 }
                 this.Position.X = Player.Players[(int)myPlayerIndex].Ship.Position.X;
                 this.Position.X = this.Position.X + this.laserXOffset;
-                // For Lucia, the laser segment is dropped once it is more than 32 px above the
+                // For Akane, the laser segment is dropped once it is more than 32 px above the
                 // beam tip, or when alt fire is released.
-                if (Player.Players[(int)myPlayerIndex].Ship.GetPilotClass().Equals(ePilotClass.LUCIA))
+                if (Player.Players[(int)myPlayerIndex].Ship.GetPilotClass().Equals(ePilotClass.Akane))
                 {
                     if ((this.Position.Y < (Player.Players[(int)myPlayerIndex].Ship.mBeamTipPos.Y - 32)))
                     {

@@ -95,11 +95,19 @@ namespace Chronoblast
         /// <summary>
         /// Fills the inactive pool with InitialProjectilePool objects, so InitialProjectilePool
         /// must be set before this is called. mRnd uses a fixed seed of 100, so its random sequence
-        /// repeats from run to run.
+        /// repeats from run to run. The four workers are built here so QuitGame can dispose them,
+        /// but they only run once InitThreads is called; until then updates stay on this thread.
         /// </summary>
         public static void Initialize(Game1 lGame)
         {
-
+            mbBulletCancelQueued = new bool[2];
+            if (mPool1 == null)
+            {
+                mPool1 = new ThreadWorker();
+                mPool2 = new ThreadWorker();
+                mPool3 = new ThreadWorker();
+                mPool4 = new ThreadWorker();
+            }
 
             for (int i = 0; i < InitialProjectilePool; i++)
             {
@@ -109,6 +117,153 @@ namespace Chronoblast
             }
             mGame = lGame;
             mRnd = new Random(100);
+        }
+
+        /// <summary>
+        /// Fires one shot. Player shots reuse a sleeping slot of ActivePlayer; enemy shots take
+        /// the last inactive object (or a new one) and join ActiveProjectiles. The explosion sheet
+        /// and skew are passed on to Reset, which does not use them.
+        /// </summary>
+        public static ProjectileObj DoProjectile(eProjectileSprite lSprite, Vector2 lPosition, Vector2 lDirection, float lrSpeed, float lrDamage, SpriteSheet lExplosionSheet, bool lbNoSpeedMul, PlayerIndex lPlayer, bool lbSetPlayerIndex, eProjectileBehaviour lBehaviour, int lnSkew, eHitBoxName lHitBox, int lnEnemyIndex)
+        {
+            ProjectileObj lProj = null;
+            if (lbSetPlayerIndex)
+            {
+                for (int i = 0; i < ActivePlayer.Count; i++)
+                {
+                    if (ActivePlayer[i] != null && ActivePlayer[i].Asleep)
+                    {
+                        lProj = ActivePlayer[i];
+                        break;
+                    }
+                }
+            }
+            bool lbNewSlot = (lProj == null);
+            if (lbNewSlot)
+            {
+                if (InactiveProjectiles.Count > 0)
+                {
+                    lProj = InactiveProjectiles[InactiveProjectiles.Count - 1];
+                    InactiveProjectiles.RemoveAt(InactiveProjectiles.Count - 1);
+                }
+                else
+                {
+                    lProj = new ProjectileObj();
+                }
+            }
+
+            lProj.Reset(Config.ProjectileGridSheet, lPosition, lDirection, lrSpeed, lrDamage, lExplosionSheet, lPlayer, lbSetPlayerIndex, lBehaviour, lnSkew, lHitBox);
+            lProj.noSpeedMul = lbNoSpeedMul;
+            lProj.mnEnemyIndex = lnEnemyIndex;
+            lProj.mHitBoxDimensions = HitboxManager.GetDimensions(lHitBox);
+            lProj.mSpriteIndex = lSprite;
+            lProj.SetSpriteParams();
+            lProj.ProcessOverrides();
+            lProj.SetHitBox();
+
+            if (lbSetPlayerIndex)
+            {
+                if (lbNewSlot)
+                {
+                    ActivePlayer.Add(lProj);
+                }
+            }
+            else
+            {
+                ActiveProjectiles.Add(lProj);
+                if (ActiveProjectiles.Count > World.mnPeakProjectiles)
+                {
+                    World.mnPeakProjectiles = ActiveProjectiles.Count;
+                }
+            }
+            return lProj;
+        }
+
+        /// <summary>
+        /// The same shot with the speed ramps of ProjectileObj.Update switched off, so it keeps
+        /// the speed it was fired at.
+        /// </summary>
+        public static ProjectileObj DoNonMultipliedProjectile(eProjectileSprite lSprite, Vector2 lPosition, Vector2 lDirection, float lrSpeed, float lrDamage, SpriteSheet lExplosionSheet, bool lbNoSpeedMul, PlayerIndex lPlayer, bool lbSetPlayerIndex, eProjectileBehaviour lBehaviour, int lnSkew, eHitBoxName lHitBox, int lnEnemyIndex)
+        {
+            ProjectileObj lProj = DoProjectile(lSprite, lPosition, lDirection, lrSpeed, lrDamage, lExplosionSheet, lbNoSpeedMul, lPlayer, lbSetPlayerIndex, lBehaviour, lnSkew, lHitBox, lnEnemyIndex);
+            lProj.noSpeedMul = true;
+            return lProj;
+        }
+
+        /// <summary>
+        /// Player-only path: the shot always takes an ActivePlayer slot.
+        /// </summary>
+        public static ProjectileObj DoPlayerProj(eProjectileSprite lSprite, Vector2 lPosition, Vector2 lDirection, float lrSpeed, float lrDamage, SpriteSheet lExplosionSheet, bool lbNoSpeedMul, PlayerIndex lPlayer, bool lbSetPlayerIndex, eProjectileBehaviour lBehaviour, int lnSkew, eHitBoxName lHitBox, int lnEnemyIndex)
+        {
+            return DoProjectile(lSprite, lPosition, lDirection, lrSpeed, lrDamage, lExplosionSheet, lbNoSpeedMul, lPlayer, true, lBehaviour, lnSkew, lHitBox, lnEnemyIndex);
+        }
+
+        /// <summary>
+        /// Cancels every live enemy bullet and credits it to lnPlayer. With lbCash each bullet
+        /// turns into a white cash return that pays out to that player; without it (the bomb) the
+        /// bullet is popped silently. Player shots and bullets already returning or nullified are
+        /// left alone.
+        /// </summary>
+        public static void BulletCancel(bool lbCash, int lnPlayer)
+        {
+            for (int i = 0; i < ActiveProjectiles.Count; i++)
+            {
+                ProjectileObj lProj = ActiveProjectiles[i];
+                if (lProj == null || lProj.Asleep || lProj.TaggedAsPlayer)
+                {
+                    continue;
+                }
+                if (lProj.ProjBehaviour == eProjectileBehaviour.CASH_RETURN || lProj.ProjBehaviour == eProjectileBehaviour.nullified)
+                {
+                    continue;
+                }
+                maCancelledBulletPositions.Add(new Vector4(lProj.Position.X, lProj.Position.Y, lnPlayer, lbCash ? 1 : 0));
+                lProj.myPlayerIndex = (PlayerIndex)lnPlayer;
+                if (lbCash)
+                {
+                    lProj.ProjBehaviour = eProjectileBehaviour.CASH_RETURN;
+                    lProj.mcRed = 255;
+                    lProj.mcBlue = 255;
+                    lProj.mcGreen = 255;
+                    lProj.Velocity = 0.0f;
+                    lProj.mbAwaitingActivation = true;
+                    lProj.mbTurnEvil = false;
+                    lProj.mbIsEvil = false;
+                    lProj.mbDarkCore = false;
+                    lProj.mbFullWhite = true;
+                    lProj.mbForceGlow = true;
+                    lProj.mrAdditiveGlowScale = 2f;
+                    lProj.SetSpriteParams();
+                }
+                else
+                {
+                    lProj.Explode(true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Moves every queued index from ActiveProjectiles to the inactive pool, highest first so
+        /// the lower indices stay valid. -1 (a bullet no longer listed) and repeats are skipped.
+        /// </summary>
+        public static void CleanUp()
+        {
+            PruneIndexes.Sort();
+            int lnLast = -1;
+            for (int i = PruneIndexes.Count - 1; i >= 0; i--)
+            {
+                int lnIdx = PruneIndexes[i];
+                if (lnIdx < 0 || lnIdx == lnLast || lnIdx >= ActiveProjectiles.Count)
+                {
+                    continue;
+                }
+                lnLast = lnIdx;
+                ActiveProjectiles[lnIdx].Asleep = true;
+                ActiveProjectiles[lnIdx].mbHasBeenListed = false;
+                InactiveProjectiles.Add(ActiveProjectiles[lnIdx]);
+                ActiveProjectiles.RemoveAt(lnIdx);
+            }
+            PruneIndexes.Clear();
         }
         /// <summary>
         /// Fires InitialProjectilePool throwaway debris bullets far off screen at (-600, -600), so
@@ -192,9 +347,9 @@ namespace Chronoblast
             mbSlowMo = false;
         }
         /// <summary>
-        /// Updates player bullets on this thread, then wakes the four workers for the enemy list.
-        /// Go returns immediately, so call WaitForThreadsToComplete before touching
-        /// ActiveProjectiles.
+        /// Updates player bullets on this thread, then wakes the four workers for the enemy list
+        /// (after InitThreads) or updates it here in three segments. Go returns immediately, so
+        /// call WaitForThreadsToComplete before touching ActiveProjectiles.
         /// </summary>
         public static void UpdateWithThreading()
         {
@@ -211,10 +366,19 @@ namespace Chronoblast
                 }
             }
 
-            mPool1.Go();
-            mPool2.Go();
-            mPool3.Go();
-            mPool4.Go();
+            if (mbThreading)
+            {
+                mPool1.Go();
+                mPool2.Go();
+                mPool3.Go();
+                mPool4.Go();
+            }
+            else
+            {
+                UpdateActives(Game1.timeStep, 0);
+                UpdateActives(Game1.timeStep, 1);
+                UpdateActives(Game1.timeStep, 2);
+            }
             if (mrEnemyFireSoundTimer < 1f)
             {
                 mrEnemyFireSoundTimer += Game1.trueTimeStep;
@@ -313,6 +477,40 @@ namespace Chronoblast
 
 
         }
+        /// <summary>
+        /// Draws every awake shot from the projectile grid sheet in its own batch: player shots
+        /// at Position, enemy shots at OffsetPos (shifted by the horizontal scroll), turned by
+        /// spriteRot and tinted with their colour.
+        /// </summary>
+        public static void Draw(SpriteBatch lBatch)
+        {
+            Texture2D lTexture = Config.ProjectileGridSheet.Textures[0];
+            if (lTexture == null)
+            {
+                return;
+            }
+            lBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
+            for (int i = 0; i < ActivePlayer.Count; i++)
+            {
+                DrawOne(lBatch, lTexture, ActivePlayer[i], ActivePlayer[i].Position);
+            }
+            for (int i = 0; i < ActiveProjectiles.Count; i++)
+            {
+                DrawOne(lBatch, lTexture, ActiveProjectiles[i], ActiveProjectiles[i].OffsetPos);
+            }
+            lBatch.End();
+        }
+
+        private static void DrawOne(SpriteBatch lBatch, Texture2D lTexture, ProjectileObj lProj, Vector2 lPos)
+        {
+            if (lProj == null || lProj.Asleep || lProj.mbNoDraw || lProj.frameLife == 0)
+            {
+                return;
+            }
+            Vector2 lOrigin = new Vector2(lProj.mSpriteBox.Width / 2, lProj.mSpriteBox.Height / 2);
+            lBatch.Draw(lTexture, lPos, lProj.mSpriteBox, new Color(lProj.mcRed, lProj.mcGreen, lProj.mcBlue, lProj.mcAlpha), lProj.spriteRot, lOrigin, 1f, SpriteEffects.None, 0f);
+        }
+
         public static void DrawDarkCores(SpriteBatch spriteBatch, eRenderProjectileList lRenderList)
         {
         }

@@ -110,6 +110,54 @@ namespace Chronoblast
             TrueReset();
         }
 
+        /// <summary>
+        /// Adds to the player's score, times that player's multiplier (at least 1). Bosses grant
+        /// to both slots, so a player who is not in the game gets nothing.
+        /// </summary>
+        public static void GrantScore(int lnIDX, long amount)
+        {
+            if (!Player.PlayerActive[lnIDX])
+                return;
+            int lnMultiplier = mnMultiplier[lnIDX];
+            if (lnMultiplier < 1)
+                lnMultiplier = 1;
+            mnRealScore[lnIDX] += amount * lnMultiplier;
+        }
+
+        /// <summary>
+        /// A combo kill adds one unit of hyper crystal power (0 to 500, see PlayerShip.ChronoBlast)
+        /// and counts as a hyper kill.
+        /// </summary>
+        public static void AwardHyper(PlayerIndex lPlayer)
+        {
+            int lnIDX = (int)lPlayer;
+            mnHyperKills[lnIDX]++;
+            mHyperCollected[lnIDX] += 1;
+            if (mHyperCollected[lnIDX] > 500f)
+                mHyperCollected[lnIDX] = 500f;
+        }
+
+        /// <summary>
+        /// End-of-stage tally: score, chain and best chain of each active player, centred in the
+        /// playfield. It opens its own batch.
+        /// </summary>
+        public static void Draw(SpriteBatch lBatch)
+        {
+            lBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
+            float lrX = Config.ScreenWidth / 2;
+            float lrY = 200;
+            for (int lnIDX = 0; lnIDX < mnRealScore.Length; lnIDX++)
+            {
+                if (!Player.PlayerActive[lnIDX])
+                    continue;
+                DrawStringWithShadow(new Vector2(lrX, lrY), "PLAYER " + (lnIDX + 1), Color.White, 1f, lBatch);
+                DrawStringWithShadow(new Vector2(lrX, lrY + 40), "SCORE " + mnRealScore[lnIDX], Color.White, 1f, lBatch);
+                DrawStringWithShadow(new Vector2(lrX, lrY + 80), "CHAIN " + mnKillChainAmount[lnIDX] + "  MAX " + mnMaxChain[lnIDX], Color.White, 1f, lBatch);
+                lrY += 160;
+            }
+            lBatch.End();
+        }
+
         public static void GrantGPBonus(int lnIDX, float amount)
         {
 

@@ -7,9 +7,23 @@ using Microsoft.Xna.Framework.Content;
 
 namespace Chronoblast
 {
+    /// <summary>
+    /// What a ship does with one shot: its weapons call it with the shot's direction and position.
+    /// </summary>
+    public delegate void FireAction(Vector2 direction, Vector2 position);
+
     public class Ship : GameNode
     {
         public Weapon Weapon;
+        public FireAction FireAction;
+
+        /// <summary>
+        /// Unit vector for an angle in radians; 0 gives (1, 0).
+        /// </summary>
+        public static Vector2 AngleToVector(float angle)
+        {
+            return new Vector2((float)System.Math.Cos(angle), (float)System.Math.Sin(angle));
+        }
 
         public Ship(SpriteSheet spriteSheet)
             : base(spriteSheet)

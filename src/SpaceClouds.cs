@@ -19,6 +19,19 @@ namespace Chronoblast
         public float mrCloudSpeed = 0.0083333333333f;
 
         /// <summary>
+        /// One cloud layer. A struct, so each Add keeps its own copy of the values.
+        /// </summary>
+        public struct CloudLayer
+        {
+            public float mrAnimSpeed;
+            public Color mCol;
+            public float mrScale;
+            public float mrDensity;
+        }
+
+        List<CloudLayer> maClouds;
+
+        /// <summary>
         /// mGame is set before CreateStaticMap because that method takes the graphics device from
         /// it. A speed below 1 pixel per frame throws, and a speed of exactly 1 is accepted.
         /// </summary>

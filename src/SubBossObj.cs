@@ -819,10 +819,10 @@ namespace Chronoblast
                 lVelocity.Y = 250;
                 lrAmount = 1f;
                 lParticlePosition = lPosOne;
-                Game1.PGParticleSystem.AddDirectionalExpandingParticle(lParticlePosition, lVelocity, Config.mSmallGlow.Textures[0], false, true, lrAmount, lrDuration, lColour, 0, lrAmount , -0.1f);
+                Game1.PGParticleSystem.AddDirectionalExpandingParticle(lParticlePosition, lVelocity, Config.mSmallGlow.Textures[0], false, true, lrAmount, lrDuration, lColour, 0, lrAmount , -0.1f, 0f);
                 lParticlePosition = lPosTwo;
                 // The second trail is given a larger size value than the first.
-                Game1.PGParticleSystem.AddDirectionalExpandingParticle(lParticlePosition, lVelocity, Config.mSmallGlow.Textures[0], false, true, lrAmount, lrDuration, lColour, 0, 2, -0.1f);
+                Game1.PGParticleSystem.AddDirectionalExpandingParticle(lParticlePosition, lVelocity, Config.mSmallGlow.Textures[0], false, true, lrAmount, lrDuration, lColour, 0, 2, -0.1f, 0f);
                 mrEngineTimer = 0;
             }
         }

@@ -44,5 +44,42 @@ namespace Chronoblast
                 mnCounter = 0;
             }
         }
+
+        ///<summary>
+        /// Clears every spawner and restarts the frame count and the random sequence.
+        ///</summary>
+        public static void Reset()
+        {
+            mnCounter = 0;
+            maBullets = new List<Vector4>();
+            maDeadIndices = new List<int>();
+            mRnd = new Random();
+        }
+
+        ///<summary>
+        /// Each spawner is (x, y) = position, z = base angle in degrees, w = shots left. It fires
+        /// one suicide bullet within 10 degrees of its angle; the bullet backs off, then locks on
+        /// a player. Spawners with no shots left are removed, highest index first.
+        ///</summary>
+        public static void RunSpawns()
+        {
+            for (int i = 0; i < maBullets.Count; i++)
+            {
+                Vector4 lSpawn = maBullets[i];
+                float lrAngle = MathHelper.ToRadians(lSpawn.Z + mRnd.Next(-10, 11));
+                ProjectileObjManager.DoProjectile(eProjectileSprite.pinksquidanim2, new Vector2(lSpawn.X, lSpawn.Y), new Vector2((float)Math.Cos(lrAngle), (float)Math.Sin(lrAngle)), -2f, 1f, Config.nulltexture, false, PlayerIndex.One, false, eProjectileBehaviour.SUICIDEBULLET, 0, eHitBoxName.EnemyBulletSmall, -1);
+                lSpawn.W -= 1;
+                maBullets[i] = lSpawn;
+                if (lSpawn.W <= 0)
+                {
+                    maDeadIndices.Add(i);
+                }
+            }
+            for (int i = maDeadIndices.Count - 1; i >= 0; i--)
+            {
+                maBullets.RemoveAt(maDeadIndices[i]);
+            }
+            maDeadIndices.Clear();
+        }
     }
 }

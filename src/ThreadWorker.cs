@@ -71,8 +71,21 @@ namespace Chronoblast
         {
             m_Todo = new ManualResetEvent(false);
             m_Thread = new Thread(new ThreadStart(Worker));
+            // A background thread cannot keep the process alive if the game ends without Dispose.
+            m_Thread.IsBackground = true;
             m_Thread.Start();
 
+        }
+        /// <summary>
+        /// Sets the index range this worker updates. The affinity is only stored: the desktop
+        /// runtime schedules threads itself.
+        /// </summary>
+        public void init(Game1 lGame, int lnStartIdx, int lnEndIdx, int lnCpuAffinity)
+        {
+            mGame = lGame;
+            startIdx = lnStartIdx;
+            endIdx = lnEndIdx;
+            cpu_Affinity = lnCpuAffinity;
         }
         public bool IsWorking { get; protected set;  }
         /// <summary>

@@ -1,11 +1,14 @@
 // Stand-in for the online session service (XNA's Microsoft.Xna.Framework.Net), kept inside the process.
 // Sessions made with BeginCreate are held in one list that BeginFind searches and BeginJoin joins; each
 // NetworkSession object is one member's view of a shared session. Data sent to a gamer waits in its queue.
+// There is no host migration: when the host leaves, the session ends and the others see no Host.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using Microsoft.Xna.Framework.GamerServices;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 
 namespace Microsoft.Xna.Framework.Net
 {
@@ -254,13 +257,13 @@ namespace Microsoft.Xna.Framework.Net
                     {
                         lView.GamerLeft(lView, new GamerLeftEventArgs(mLocal));
                     }
-                    if (lbHostLeft && lView.HostChanged != null)
-                    {
-                        lView.HostChanged(lView, new HostChangedEventArgs());
-                    }
                 }
             }
         }
+
+        // What the service answers to every find or join while set, as when the network is lost (tests set it).
+        internal static Exception mFindFailure;
+        internal static Exception mJoinFailure;
 
         private static IAsyncResult Complete(object result, AsyncCallback callback, object state)
         {
@@ -302,6 +305,10 @@ namespace Microsoft.Xna.Framework.Net
         public static IAsyncResult BeginFind(NetworkSessionType sessionType, int maxLocalGamers, NetworkSessionProperties searchProperties, AsyncCallback callback, object asyncState)
         {
             List<AvailableNetworkSession> lFound = new List<AvailableNetworkSession>();
+            if (mFindFailure != null)
+            {
+                return Complete(mFindFailure, callback, asyncState);
+            }
             lock (SharedSession.mSessions)
             {
                 foreach (SharedSession lShared in SharedSession.mSessions)
@@ -331,7 +338,11 @@ namespace Microsoft.Xna.Framework.Net
             lock (SharedSession.mSessions)
             {
                 SharedSession lShared = availableSession.mSession;
-                if (!SharedSession.mSessions.Contains(lShared) || lShared.mGamers.Count >= lShared.mnMaxGamers)
+                if (mJoinFailure != null)
+                {
+                    lResult = mJoinFailure;
+                }
+                else if (!SharedSession.mSessions.Contains(lShared) || lShared.mGamers.Count >= lShared.mnMaxGamers)
                 {
                     lResult = new InvalidOperationException("The session is no longer available");
                 }
