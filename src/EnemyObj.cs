@@ -299,6 +299,10 @@ namespace Chronoblast
             framelife = 0;
             bulletBreakerPowerTicker = 0;
             dragonTracker = 0f;
+            mbDying = false;
+            myBoss = null;
+            mbMasterDragon = false;
+            tailSeg = 0f;
             tankSpawnerYOffset = 0f;
             battleshipattacks = 0; //used as a check done to make a boss "spawner" transform into another boss type
             mbVerticalCannon = false;
@@ -2176,6 +2180,367 @@ namespace Chronoblast
             mOffsetPos = (lBossPosition += mWeldOffset);
         }
 
+
+        /// <summary>
+        /// Per-frame driver: timers, the behaviour routine, movement, turret, hitbox, player
+        /// collisions, firing and off-screen removal. Welded boss parts are placed by their boss
+        /// and only keep their hitbox and collisions here.
+        /// </summary>
+        public void Update(float lrStep)
+        {
+            if (Asleep)
+            {
+                return;
+            }
+            framelife++;
+            mrActivityTimer += lrStep;
+            mLastPosition = mPosition;
+            HandleDamageFX(lrStep);
+            if (mrDamageMeterTimeout > 0f)
+            {
+                mrDamageMeterTimeout -= lrStep;
+            }
+            for (int i = 0; i < HyperDamageTicks.Length; i++)
+            {
+                if (HyperDamageTicks[i] > 0)
+                {
+                    HyperDamageTicks[i]--;
+                }
+            }
+            UpdateMageTags(lrStep);
+
+            if (Behaviour == eEnemyBehaviour.weldedtoboss)
+            {
+                // Parts outlive a removed boss only parked off screen; they leave with it.
+                if ((mbSubBoss && (mSubBossParent == null || !mSubBossParent.mbBossActive)) || (!mbSubBoss && (mBossParent == null || !mBossParent.mbBossActive)))
+                {
+                    Die();
+                    return;
+                }
+                UpdateHitBox();
+                LaserCancelling();
+                CheckPlayerCollisions(mPosition);
+                return;
+            }
+
+            float lrFrames = Game1.timeStep * 60f;
+            if (Behaviour == eEnemyBehaviour.battleshipturret && Parent != null)
+            {
+                // Turrets ride on the battleship at their fixed offset.
+                mPosition = Parent.mPosition + mBattleShipOffset;
+            }
+            else if (Behaviour == eEnemyBehaviour.dragontail && Parent != null)
+            {
+                // Each segment trails the one before it at tailSeg pixels.
+                Vector2 lvToParent = Parent.mPosition - mPosition;
+                float lrDist = lvToParent.Length();
+                if (lrDist > tailSeg && lrDist > 0f)
+                {
+                    Direction = lvToParent / lrDist;
+                    mPosition = Parent.mPosition - (Direction * tailSeg);
+                    mbDirtyDirection = true;
+                }
+            }
+            else
+            {
+                if (Behaviour == eEnemyBehaviour.dragontail && myBoss != null && Sprite.sheet != Config.mChronoDragonTail_Destroyed)
+                {
+                    // A segment cut from the chain turns into wreckage and falls away.
+                    SetSpriteSheet(Config.mChronoDragonTail_Destroyed);
+                    Direction = new Vector2(0f, 1f);
+                    mbDirtyDirection = true;
+                }
+                RunBehaviour(lrStep);
+                mPosition += Direction * Velocity * lrFrames;
+                if (mbGroundBased && !World.mbPauseForBattleship)
+                {
+                    mPosition.Y += World.mScrollSpeed * lrFrames;
+                }
+            }
+
+            if (mbDirtyDirection || mbTrainHeadRot || Behaviour == eEnemyBehaviour.homer || Behaviour == eEnemyBehaviour.dragonhead)
+            {
+                if (Direction != Vector2.Zero)
+                {
+                    spriteRot = VectorToAngle(Direction) - MathHelper.PiOver2;
+                }
+                mbDirtyDirection = false;
+            }
+
+            if (mbSpawnTanks)
+            {
+                SpawnTanks();
+            }
+
+            Sprite.Update(lrStep);
+            if (mbHasTurret)
+            {
+                UpdateTurret();
+                TurretSprite.Update(lrStep);
+            }
+            UpdateHitBox();
+            LaserCancelling();
+            CheckPlayerCollisions(mPosition);
+            if (!mbIsBuilding)
+            {
+                RunFireTimer(lrStep);
+            }
+
+            // The 400-pixel border spares fresh spawns: top spawns start at Y -320 and side
+            // spawns 200 pixels outside the playfield.
+            if (CheckOffScreen(this, 400))
+            {
+                Die();
+            }
+        }
+
+        private void RunBehaviour(float lrStep)
+        {
+            switch (Behaviour)
+            {
+                case eEnemyBehaviour.hairpindown:
+                    HairpinDownLogic();
+                    break;
+                case eEnemyBehaviour.hairpinup:
+                    HairpinUpLogic(200f, 250f);
+                    break;
+                case eEnemyBehaviour.hairpinleft:
+                case eEnemyBehaviour.hairpin_side:
+                    HairpinLeftLogic(200f, 250f);
+                    break;
+                case eEnemyBehaviour.swayleftright:
+                    SwayLeftRightLogic(60);
+                    break;
+                case eEnemyBehaviour.snakehoriz:
+                    BobUpDownLogic(32);
+                    LeftRightFencesLogic();
+                    break;
+                case eEnemyBehaviour.stationary:
+                    BobUpDownLogic(16);
+                    break;
+                case eEnemyBehaviour.invader:
+                    InvaderLogic();
+                    break;
+                case eEnemyBehaviour.bounce:
+                    BouncerLogic();
+                    BounceLogic();
+                    break;
+                case eEnemyBehaviour.gunship:
+                    GunshipLogic();
+                    break;
+                case eEnemyBehaviour.gunshipnonpersist:
+                    GunshipLogicNonpersist(lrStep);
+                    break;
+                case eEnemyBehaviour.dropin:
+                    DropInLogic(lrStep);
+                    break;
+                case eEnemyBehaviour.homer:
+                    HomerLogic();
+                    break;
+                case eEnemyBehaviour.dragonhead:
+                    dragonTracker += lrStep;
+                    HomerLogic();
+                    break;
+                case eEnemyBehaviour.trainChild:
+                    TrainChildLogic();
+                    break;
+                case eEnemyBehaviour.trainMaster:
+                    TrainAttackLogic();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Garages let out a tank every 90 frames, five at most.
+        /// </summary>
+        private void SpawnTanks()
+        {
+            mnTankSpawnTicker--;
+            if (mnTankSpawnTicker > 0 || mnTanksSpawned >= 5)
+            {
+                return;
+            }
+            mnTankSpawnTicker = 90;
+            mnTanksSpawned++;
+            EnemyObj lTank = EnemyObjManager.DoNewEnemy(true, Config.EnemyMechaTank, Config.EnemyMechaTankTurret, eEnemyBehaviour.simplescroll, mPosition + new Vector2(0f, tankSpawnerYOffset), 3f, 1f, false, new Vector2(0f, 1f), eHitBoxName.Enemy64);
+            lTank.mbGroundBased = true;
+        }
+
+        /// <summary>
+        /// Blows the enemy up: explosions, the explosion sound, cash when lbCash or lbSplit is
+        /// set, a score popup unless silent, then Die.
+        /// </summary>
+        public void Explode(bool lbCash, bool lbSplit, PlayerIndex lPlayer, bool lbSilent)
+        {
+            if (Asleep || mbDying)
+            {
+                return;
+            }
+            mbDying = true;
+            mbLaserOn = false;
+            mrBeamWidth = 0f;
+            for (int i = 0; i < mnNumExplosions; i++)
+            {
+                Vector2 lvOffset = new Vector2(random.Next(-16, 17) * i, random.Next(-16, 17) * i);
+                NormPartObjManager.DoParticle(Config.Explosion, mPosition + lvOffset, Direction, 0f, eEffectObjType.explosion);
+            }
+            AudioManager.PlaySound(SoundType.Explosion);
+            if (lbCash || lbSplit)
+            {
+                CashBonusManager.SpawnCash(mnCashWorth, mPosition, 1, lPlayer);
+            }
+            if (!lbSilent && mnDecidedScore > 0)
+            {
+                TextParticleManager.DoNewString(mPosition, new Vector2(0f, -1f), 1f, mnDecidedScore.ToString(), Color.White, (int)lPlayer);
+            }
+            Die();
+        }
+
+        /// <summary>
+        /// Builds the beam from mPosition at angleDeg (90 points down) to the screen edge, widens
+        /// it toward mnBeamWidth, and hurts every ship whose hitbox the beam touches.
+        /// </summary>
+        public void NewLASER(float angleDeg, float lrStep, bool darkCore)
+        {
+            mbDarkCore = darkCore;
+            mrBeamWidth += mrBeamIncrement * (lrStep * 60f);
+            if (mrBeamWidth > mnBeamWidth)
+            {
+                mrBeamWidth = mnBeamWidth;
+            }
+            Vector2 lvDir = Utility.AngleToVector(MathHelper.ToRadians(angleDeg));
+            // Length to the first screen edge along the beam.
+            float lrLength = 2000f;
+            if (lvDir.X > 0.0001f) lrLength = Math.Min(lrLength, (Config.ScreenWidth - mPosition.X) / lvDir.X);
+            if (lvDir.X < -0.0001f) lrLength = Math.Min(lrLength, -mPosition.X / lvDir.X);
+            if (lvDir.Y > 0.0001f) lrLength = Math.Min(lrLength, (Config.ScreenHeight - mPosition.Y) / lvDir.Y);
+            if (lvDir.Y < -0.0001f) lrLength = Math.Min(lrLength, -mPosition.Y / lvDir.Y);
+            if (lrLength < 0f)
+            {
+                lrLength = 0f;
+            }
+            mMaxBeamLength = (int)lrLength;
+            mBeamTip = mPosition + (lvDir * mMaxBeamLength);
+            int lnHalf = (int)(mrBeamWidth / 2f);
+            mBeamHitBox = new Rectangle((int)Math.Min(mPosition.X, mBeamTip.X) - lnHalf, (int)Math.Min(mPosition.Y, mBeamTip.Y) - lnHalf,
+                (int)Math.Abs(mBeamTip.X - mPosition.X) + (lnHalf * 2), (int)Math.Abs(mBeamTip.Y - mPosition.Y) + (lnHalf * 2));
+
+            for (int i = 0; i < Player.Players.Length; i++)
+            {
+                PlayerShip lShip = Player.Players[i].Ship;
+                if (lShip == null || lShip.mbDying || lShip.mbDeathTriggered)
+                {
+                    continue;
+                }
+                mPlayerLaserBox = lShip.Hitbox;
+                mrKnownShipShieldRadius[i] = Math.Max(mPlayerLaserBox.Width, mPlayerLaserBox.Height) / 2f;
+                if (!mBeamHitBox.Intersects(mPlayerLaserBox))
+                {
+                    continue;
+                }
+                // Distance from the ship centre to the beam line.
+                Vector2 lvShip = new Vector2(mPlayerLaserBox.Center.X, mPlayerLaserBox.Center.Y) - mPosition;
+                float lrAlong = MathHelper.Clamp(Vector2.Dot(lvShip, lvDir), 0f, mMaxBeamLength);
+                float lrAway = Vector2.Distance(lvShip, lvDir * lrAlong);
+                if (lrAway <= (mrBeamWidth / 2f) + mrKnownShipShieldRadius[i])
+                {
+                    lShip.TakeDamage(9000f);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Draws the beam body from mPosition to mBeamTip, then its tip. The additive pass draws
+        /// the glow, the alpha pass the dark core. Needs a batch already begun.
+        /// </summary>
+        public void DrawLASER(SpriteBatch lBatch, int lnAlpha, bool lbAdditive)
+        {
+            if (Asleep || (!mbLaserOn && mrBeamWidth <= 0f) || mMaxBeamLength <= 0)
+            {
+                return;
+            }
+            if (!lbAdditive && !mbDarkCore)
+            {
+                return;
+            }
+            int lnIndex = mbDarkCore ? 2 : 0;
+            Texture2D lBeam = Config.mAlphaLaser[lnIndex].Textures[0];
+            Texture2D lTip = Config.mAlphaLaserTips[lnIndex].Textures[0];
+            if (lBeam == null)
+            {
+                return;
+            }
+            Color lCol = lbAdditive ? new Color(255, 255, 255, lnAlpha) : new Color(0, 0, 0, lnAlpha);
+            Vector2 lvBeam = mBeamTip - mPosition;
+            float lrRot = VectorToAngle(lvBeam) - MathHelper.PiOver2;
+            mRect_LaserSrc = new Rectangle(0, 0, lBeam.Width, lBeam.Height);
+            mRect_LaserDest = new Rectangle((int)mPosition.X, (int)mPosition.Y, (int)Math.Max(mrBeamWidth, 1f), mMaxBeamLength);
+            lBatch.Draw(lBeam, mRect_LaserDest, mRect_LaserSrc, lCol, lrRot, new Vector2(lBeam.Width / 2f, 0f), SpriteEffects.None, 0f);
+            if (lTip != null)
+            {
+                lBatch.Draw(lTip, mBeamTip, null, lCol, lrRot, new Vector2(lTip.Width / 2f, lTip.Height / 2f), mrBeamWidth / mnBeamWidth, SpriteEffects.None, 0f);
+            }
+        }
+
+        /// <summary>
+        /// Narrows the beam by one increment per call; at zero width its hitbox is cleared.
+        /// </summary>
+        public void FADELaser()
+        {
+            mrBeamWidth -= mrBeamIncrement;
+            if (mrBeamWidth <= 0f)
+            {
+                mrBeamWidth = 0f;
+                mBeamHitBox = new Rectangle(0, 0, 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// Chains eight tail segments behind a fresh dragon head, each parented to the one
+        /// before it, as SpawnTrain links a train.
+        /// </summary>
+        public void SpawnDragonTail()
+        {
+            mbMasterDragon = true;
+            EnemyObj lLast = this;
+            float lrSeg = Config.mChronoDragonTail.TileWidth * 0.75f;
+            for (int i = 0; i < 8; i++)
+            {
+                EnemyObj lSeg = EnemyObjManager.DoNewEnemy(true, Config.mChronoDragonTail, null, eEnemyBehaviour.dragontail, lLast.mPosition - (Direction * lrSeg), 60f, Velocity, false, Direction, mHitBoxName);
+                lSeg.SetParent(lLast);
+                lSeg.myBoss = this;
+                lSeg.tailSeg = lrSeg;
+                lLast = lSeg;
+            }
+        }
+
+        /// <summary>
+        /// Draws the enemy, its turret on top, tinted red while the damage flash runs. Submerged
+        /// enemies are left to DrawSubmergedHack. Needs a batch already begun.
+        /// </summary>
+        public void Draw(SpriteBatch spriteBatch)
+        {
+            if (Asleep || mbSubmerged)
+            {
+                return;
+            }
+            Vector2 lvPos = mPosition;
+            lvPos.X += World.mrHorizontalOffset;
+            Color lCol = mDrawCol;
+            if (DmgEffectTimer > 0f)
+            {
+                lCol = new Color(255, 96, 96, (int)mDrawCol.A);
+            }
+            Sprite.DrawWithAlpha(spriteBatch, lvPos, spriteRot, 0f, lCol.R, lCol.G, lCol.B, lCol.A, 0.5f);
+            if (FGSprite != null)
+            {
+                FGSprite.DrawWithAlpha(spriteBatch, lvPos, spriteRot, 0f, lCol.R, lCol.G, lCol.B, lCol.A, 0.5f);
+            }
+            if (mbHasTurret)
+            {
+                TurretSprite.DrawWithAlpha(spriteBatch, lvPos, mb8dirTurret ? spriteRot : mrTurretRotation, 0f, lCol.R, lCol.G, lCol.B, lCol.A, 0.5f);
+            }
+        }
 
         public void DrawStringWithShadow(SpriteFont lFont, Vector2 lPos, string lString, Color lCol, float lrScale, SpriteBatch mSpriteBatch)
         {

@@ -310,6 +310,9 @@ namespace Chronoblast
             LevelManager.Update(timeStep);
             Timer.Update(timeStep);
             EnemyObjManager.Update(timeStep);
+            LevelSubBoss.UpdateEntireBoss(timeStep);
+            LevelBoss.UpdateEntireBoss(timeStep);
+            EnemyObjManager.CleanUp();
             ProjectileObjManager.Update(timeStep);
             ParticleObjManager.Update(timeStep);
             NormPartObjManager.Update(timeStep);
@@ -431,16 +434,32 @@ namespace Chronoblast
             DrawBackground(gameTime, spriteBatch);
             GameDraw(spriteBatch, gameTime);
 
+            LevelSubBoss.Draw(spriteBatch);
+            LevelBoss.Draw(spriteBatch);
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-            EnemyObjManager.Draw(spriteBatch);
-            Node.DrawNodes(spriteBatch);
-            CashBonusManager.Draw(spriteBatch);
+            for (int i = 0; i < EnemyObjManager.ActiveEnemies.Count; i++)
+            {
+                EnemyObjManager.ActiveEnemies[i].Draw(spriteBatch);
+            }
+            for (int i = 0; i < Node.Nodes.Count; i++)
+            {
+                Node.Nodes[i].Draw(spriteBatch);
+            }
+            for (int i = 0; i < ProjectileObjManager.ActivePlayer.Count; i++)
+            {
+                ProjectileObjManager.ActivePlayer[i].Draw(spriteBatch);
+            }
+            for (int i = 0; i < ProjectileObjManager.ActiveProjectiles.Count; i++)
+            {
+                ProjectileObjManager.ActiveProjectiles[i].Draw(spriteBatch);
+            }
             TextParticleManager.Draw(spriteBatch);
             spriteBatch.End();
             ProjectileObjManager.DrawEnemyLasers(spriteBatch);
-            ProjectileObjManager.Draw(spriteBatch);
-            LevelSubBoss.Draw(spriteBatch);
-            LevelBoss.Draw(spriteBatch);
+            CashBonusManager.Draw(spriteBatch);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
+            BossExplosions.Draw(spriteBatch, true);
+            spriteBatch.End();
 
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             mGameHud.DrawHuds(spriteBatch);

@@ -50,7 +50,7 @@ namespace Chronoblast
         public bool mNetworkSessionDisabled = false;
 
         public Thread mUpdateThread;
-        private EventHandler<EventArgs> exiting_handler;
+        private EventHandler<ExitingEventArgs> exiting_handler;
 
         public PacketWriter mPacketWriter;
         public PacketReader mPacketReader;
@@ -123,7 +123,7 @@ namespace Chronoblast
 
             SetStatus("Preparing");
 
-            exiting_handler = new EventHandler<EventArgs>(Exiting);
+            exiting_handler = new EventHandler<ExitingEventArgs>(Exiting);
             mGame.Exiting += exiting_handler;            
 
             if (mUpdateThread != null)

@@ -403,12 +403,25 @@ namespace Chronoblast
             }
         }
 
+        /// <summary>
+        /// Draws the shot's tile of the projectile grid sheet inside the caller's batch: player
+        /// shots at Position, enemy shots at OffsetPos (which a shot only has after its first
+        /// update), turned by spriteRot and tinted with its colour.
+        /// </summary>
         public void Draw(SpriteBatch spriteBatch)
         {
             if ((this.Asleep))
             {
                 return;
             }
+            Texture2D lTexture = Config.ProjectileGridSheet.Textures[0];
+            if (lTexture == null || mbNoDraw || (!TaggedAsPlayer && frameLife == 0))
+            {
+                return;
+            }
+            Vector2 lPos = TaggedAsPlayer ? Position : OffsetPos;
+            Vector2 lOrigin = new Vector2(mSpriteBox.Width / 2, mSpriteBox.Height / 2);
+            spriteBatch.Draw(lTexture, lPos, mSpriteBox, new Color(mcRed, mcGreen, mcBlue, mcAlpha), spriteRot, lOrigin, 1f, SpriteEffects.None, 0f);
         }
 
         public Vector2 AngleToVector(float angle)

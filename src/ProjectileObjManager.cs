@@ -477,40 +477,6 @@ namespace Chronoblast
 
 
         }
-        /// <summary>
-        /// Draws every awake shot from the projectile grid sheet in its own batch: player shots
-        /// at Position, enemy shots at OffsetPos (shifted by the horizontal scroll), turned by
-        /// spriteRot and tinted with their colour.
-        /// </summary>
-        public static void Draw(SpriteBatch lBatch)
-        {
-            Texture2D lTexture = Config.ProjectileGridSheet.Textures[0];
-            if (lTexture == null)
-            {
-                return;
-            }
-            lBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-            for (int i = 0; i < ActivePlayer.Count; i++)
-            {
-                DrawOne(lBatch, lTexture, ActivePlayer[i], ActivePlayer[i].Position);
-            }
-            for (int i = 0; i < ActiveProjectiles.Count; i++)
-            {
-                DrawOne(lBatch, lTexture, ActiveProjectiles[i], ActiveProjectiles[i].OffsetPos);
-            }
-            lBatch.End();
-        }
-
-        private static void DrawOne(SpriteBatch lBatch, Texture2D lTexture, ProjectileObj lProj, Vector2 lPos)
-        {
-            if (lProj == null || lProj.Asleep || lProj.mbNoDraw || lProj.frameLife == 0)
-            {
-                return;
-            }
-            Vector2 lOrigin = new Vector2(lProj.mSpriteBox.Width / 2, lProj.mSpriteBox.Height / 2);
-            lBatch.Draw(lTexture, lPos, lProj.mSpriteBox, new Color(lProj.mcRed, lProj.mcGreen, lProj.mcBlue, lProj.mcAlpha), lProj.spriteRot, lOrigin, 1f, SpriteEffects.None, 0f);
-        }
-
         public static void DrawDarkCores(SpriteBatch spriteBatch, eRenderProjectileList lRenderList)
         {
         }

@@ -64,7 +64,7 @@ namespace Chronoblast
         public static int[] mnDamageDone = new int[2];
         public static float mrGPTIMER;
 
-        public static Sprite[] mGemSprite = new Sprite[2];
+        public static Sprite[] mGemSprite = { new Sprite(Config.nulltexture), new Sprite(Config.nulltexture) };
         public static int[] mnSpriteIndexes = new int[2];
 
         public static bool mbBossSeqAnimTriggered;

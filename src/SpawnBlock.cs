@@ -161,5 +161,175 @@ namespace Chronoblast
             // ProcessEntityType runs after Position is set, so it sees the final spawn point.
             ProcessEntityType(tileIndex);
         }
-    }
+            /// <summary>
+        /// Spawns the tile's enemy or bonus at the spawn point, heading along Direction, with the
+        /// modifier's speed and mBaseHealth scaled by mnHealthMultiplier. Gunships, trains and
+        /// ground pieces keep their own behaviour (mbBehaveOverride).
+        /// </summary>
+        public void ProcessEntityType(int lnTileIndex)
+        {
+            SpriteSheet lSheet = null;
+            SpriteSheet lTurret = null;
+            bool lbOrganic = false;
+            bool lbGround = false;
+            eHitBoxName lHitbox = eHitBoxName.Enemy64;
+            eEnemyBehaviour lBehaviour = mIntendedBehaviour;
+            mbBehaveOverride = false;
+            int lnMultiplier = mnHealthMultiplier < 1 ? 1 : mnHealthMultiplier;
+            switch ((MappyTileType)lnTileIndex)
+            {
+                case MappyTileType.entBonusPowerUp:
+                    CashBonusManager.SpawnBonus(true, eBonusType.powerup, Position, false);
+                    return;
+                case MappyTileType.entBonusStasis:
+                    CashBonusManager.SpawnBonus(true, eBonusType.stasis, Position, false);
+                    return;
+                case MappyTileType.entBonusPhoenix:
+                    CashBonusManager.SpawnBonus(true, eBonusType.phoenix, Position, false);
+                    return;
+                case MappyTileType.entGoldBar:
+                    CashBonusManager.SpawnBonus(true, eBonusType.goldbar, Position, false);
+                    return;
+                case MappyTileType.entEnemyScrapTrain:
+                    mBaseHealth = 20;
+                    EnemyObjManager.SpawnTrain(true, 4, Config.EnemyGunTrain, Config.EnemyGunTrain, null, Position, Direction, mBaseHealth * lnMultiplier, mBaseHealth * lnMultiplier, mrModdedSpeed, eEnemyBehaviour.trainMaster, false, eHitBoxName.Enemy64);
+                    return;
+                case MappyTileType.entEnemyMini:
+                case MappyTileType.entEnemyDarkMini:
+                    lSheet = Config.EnemyPOPCORNCOLLECTION;
+                    lHitbox = eHitBoxName.Enemy32;
+                    mBaseHealth = 1;
+                    break;
+                case MappyTileType.entEnemyTank:
+                case MappyTileType.entMechaTank:
+                    lSheet = Config.EnemyMechaTank;
+                    lTurret = Config.EnemyMechaTankTurret;
+                    lbGround = true;
+                    mBaseHealth = 8;
+                    break;
+                case MappyTileType.entMechaTankDark:
+                    lSheet = Config.EnemyDarkMechaTank;
+                    lTurret = Config.EnemyMechaTankTurret;
+                    lbGround = true;
+                    mBaseHealth = 8;
+                    break;
+                case MappyTileType.entEnemyGunship:
+                    lSheet = Config.EnemyBigInterceptor;
+                    lBehaviour = eEnemyBehaviour.gunship;
+                    mbBehaveOverride = true;
+                    lHitbox = eHitBoxName.Enemy128;
+                    mBaseHealth = 150;
+                    break;
+                case MappyTileType.entEnemyGunshipNonPersist:
+                    lSheet = Config.EnemyBigInterceptor;
+                    lBehaviour = eEnemyBehaviour.gunshipnonpersist;
+                    mbBehaveOverride = true;
+                    lHitbox = eHitBoxName.Enemy128;
+                    mBaseHealth = 150;
+                    break;
+                case MappyTileType.entFighterDARK:
+                    lSheet = Config.EnemyFIGHTER_DARK;
+                    lHitbox = eHitBoxName.Enemy32;
+                    mBaseHealth = 3;
+                    break;
+                case MappyTileType.entFIGHTERLIGHT:
+                    lSheet = Config.EnemyFIGHTER_LIGHT;
+                    lHitbox = eHitBoxName.Enemy32;
+                    mBaseHealth = 3;
+                    break;
+                case MappyTileType.entBugMantis:
+                case MappyTileType.entBugMoth:
+                case MappyTileType.entBugBeetle:
+                    // The bugs have no sheet of their own.
+                    lSheet = Config.EnemyBumbleBike;
+                    lbOrganic = true;
+                    lHitbox = eHitBoxName.Enemy32;
+                    mBaseHealth = 3;
+                    break;
+                case MappyTileType.entBumbleBike:
+                    lSheet = Config.EnemyBumbleBike;
+                    lHitbox = eHitBoxName.Enemy32;
+                    mBaseHealth = 3;
+                    break;
+                case MappyTileType.entBulletBreaker:
+                    lSheet = Config.BulletBreaker;
+                    mBaseHealth = 20;
+                    break;
+                case MappyTileType.entSubmarine:
+                    lSheet = Config.EnemySubmarine;
+                    mBaseHealth = 20;
+                    break;
+                case MappyTileType.entWaterMiniDARK:
+                    lSheet = Config.EnemyWaterMini;
+                    lHitbox = eHitBoxName.Enemy32;
+                    mBaseHealth = 3;
+                    break;
+                case MappyTileType.entBigCannonLeft:
+                case MappyTileType.entBigCannonRight:
+                case MappyTileType.entDarkCannonLeft:
+                case MappyTileType.entDarkCannonRight:
+                    lSheet = Config.EnemyBigAssCannon;
+                    lBehaviour = eEnemyBehaviour.simplescroll;
+                    mbBehaveOverride = true;
+                    lbGround = true;
+                    mBaseHealth = 80;
+                    break;
+                case MappyTileType.entEnemyTankGarage:
+                    lSheet = Position.X < Config.ScreenWidth / 2 ? Config.TankSpawnerBG : Config.TankSpawnerBG_RIGHT;
+                    lBehaviour = eEnemyBehaviour.simplescroll;
+                    mbBehaveOverride = true;
+                    lbGround = true;
+                    lHitbox = eHitBoxName.Enemy128;
+                    mBaseHealth = 200;
+                    break;
+                case MappyTileType.Building_Factory:
+                    lSheet = Config.BuildingOne;
+                    lBehaviour = eEnemyBehaviour.simplescroll;
+                    mbBehaveOverride = true;
+                    lbGround = true;
+                    lHitbox = eHitBoxName.Enemy128;
+                    mBaseHealth = 300;
+                    break;
+                case MappyTileType.entBattleship:
+                    lSheet = Config.EnemyBattleship;
+                    lBehaviour = eEnemyBehaviour.simplescroll;
+                    mbBehaveOverride = true;
+                    lbGround = true;
+                    lHitbox = eHitBoxName.Enemy128;
+                    mBaseHealth = 2000;
+                    break;
+                default:
+                    return;
+            }
+
+            // Ground pieces roll with the scenery, so they add little speed of their own.
+            float lrSpeed = lbGround ? 0f : mrModdedSpeed;
+            if (lSheet == Config.EnemyMechaTank || lSheet == Config.EnemyDarkMechaTank)
+            {
+                lrSpeed = 1f;
+            }
+            EnemyObj lEnemy = EnemyObjManager.DoNewEnemy(true, lSheet, lTurret, lBehaviour, Position, mBaseHealth * lnMultiplier, lrSpeed, lbOrganic, Direction, lHitbox);
+            lEnemy.mSpawnSide = mEnemySpawnSide;
+            lEnemy.mbGroundBased = lbGround;
+            lEnemy.mbBulletBreaker = (lSheet == Config.BulletBreaker);
+            switch ((MappyTileType)lnTileIndex)
+            {
+                case MappyTileType.entBigCannonLeft:
+                case MappyTileType.entDarkCannonLeft:
+                    lEnemy.mbCannonLeft = true;
+                    break;
+                case MappyTileType.entEnemyTankGarage:
+                    lEnemy.mbIsBuilding = true;
+                    lEnemy.mbSpawnTanks = true;
+                    break;
+                case MappyTileType.Building_Factory:
+                    lEnemy.mbIsBuilding = true;
+                    break;
+                case MappyTileType.entBattleship:
+                    lEnemy.mbIsBattleship = true;
+                    lEnemy.SpawnBattleShip();
+                    break;
+            }
+        }
+}
 }
