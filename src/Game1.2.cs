@@ -116,6 +116,8 @@ namespace Chronoblast
             NormPartObjManager.Initialize();
             CashBonusManager.Initialize();
             TextParticleManager.Init();
+            BossExplosions.init();
+            SuicideBulletSpawners.Reset();
             ShopItemsList.InitItems();
             AudioContent.Initialize();
             ProjectileObjManager.Initialize(this);
@@ -306,6 +308,7 @@ namespace Chronoblast
             }
             timeStep = trueTimeStep * mGameSpeedPercent / 100f;
 
+            RefreshCollisionGrids();
             Player.Update(gameTime);
             LevelManager.Update(timeStep);
             Timer.Update(timeStep);
@@ -314,10 +317,19 @@ namespace Chronoblast
             LevelBoss.UpdateEntireBoss(timeStep);
             EnemyObjManager.CleanUp();
             ProjectileObjManager.Update(timeStep);
+            ProjectileObjManager.UpdateWithThreading();
+            ProjectileObjManager.WaitForThreadsToComplete();
+            ProjectileObjManager.ProcessNecessaryBulletCancels();
+            ProjectileObjManager.CleanUp();
             ParticleObjManager.Update(timeStep);
             NormPartObjManager.Update(timeStep);
             CashBonusManager.Update(timeStep);
+            CashBonusManager.CleanUp();
             TextParticleManager.UpdateActives(timeStep);
+            TextParticleManager.CleanUp();
+            PGParticleSystem.Update(timeStep, Vector2.Zero);
+            PGPBlobs.Update(timeStep, Vector2.Zero);
+            PGPExplosions.Update(timeStep, Vector2.Zero);
             BossExplosions.Update(timeStep);
             SuicideBulletSpawners.Update();
             Node.UpdateNodes(timeStep);
@@ -326,6 +338,25 @@ namespace Chronoblast
             HUDHowTo.Update(gameTime);
             mScreenFader.Update(timeStep);
             mDoors.Update();
+        }
+
+        /// <summary>
+        /// The grids are rebuilt from this frame's positions before anything asks them.
+        /// </summary>
+        private static void RefreshCollisionGrids()
+        {
+            mCollideBlockCollGrid.mbDirty = true;
+            mCollideBlockCollGrid.Refresh();
+            mEnemyCollGrid.mbDirty = true;
+            mEnemyCollGrid.Refresh();
+            mEnemyProjGrid.mbDirty = true;
+            mEnemyProjGrid.Refresh();
+            mLargeEnemyProjGrid.mbDirty = true;
+            mLargeEnemyProjGrid.Refresh();
+            mPlayerProjGrid.mbDirty = true;
+            mPlayerProjGrid.Refresh();
+            mCashCollGrid.mbDirty = true;
+            mCashCollGrid.Refresh();
         }
 
         /// <summary>
@@ -457,6 +488,9 @@ namespace Chronoblast
             spriteBatch.End();
             ProjectileObjManager.DrawEnemyLasers(spriteBatch);
             CashBonusManager.Draw(spriteBatch);
+            PGParticleSystem.Render(BlendState.Additive, SpriteSortMode.Deferred, 1f);
+            PGPBlobs.Render(BlendState.Additive, SpriteSortMode.Deferred, 1f);
+            PGPExplosions.Render(BlendState.Additive, SpriteSortMode.Deferred, 1f);
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
             BossExplosions.Draw(spriteBatch, true);
             spriteBatch.End();

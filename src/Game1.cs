@@ -743,7 +743,7 @@ namespace Chronoblast
         public static CollideBlockCollisionGrid mCollideBlockCollGrid = new CollideBlockCollisionGrid(64, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
         public static EnemyCollisionGrid mEnemyCollGrid = new EnemyCollisionGrid(72, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
         public static EnemyProjectileGrid mEnemyProjGrid = new EnemyProjectileGrid(18f, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
-        public static InefficientEnemyProjectileGrid mLargeEnemyProjGrid = new InefficientEnemyProjectileGrid(18, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
+        public static InefficientEnemyProjectileGrid mLargeEnemyProjGrid = new InefficientEnemyProjectileGrid(128, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
         public static PlayerProjectileGrid mPlayerProjGrid = new PlayerProjectileGrid(36f, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
         public static CashTokenCollisionGrid mCashCollGrid = new CashTokenCollisionGrid(36, new Microsoft.Xna.Framework.Rectangle(0, 0, Config.ScreenWidth, Config.ScreenHeight), null);
 

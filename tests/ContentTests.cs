@@ -36,6 +36,7 @@ namespace Tests
         {
             // Touching Config runs its static initialisers, which register every sheet.
             Assert.NotNull(Config.Explosion);
+            ForgetLoadedTextures();
             Game = new ContentTestGame();
             ((IGraphicsDeviceManager)Game.Graphics).CreateDevice();
             Assert.NotNull(Game.GraphicsDevice);
@@ -45,6 +46,21 @@ namespace Tests
         public void Dispose()
         {
             Game.Dispose();
+            ForgetLoadedTextures();
+        }
+
+        /// <summary>
+        /// The sheets are statics shared with the other tests' game: drop textures that belong to
+        /// another device (or to this one once disposed) so each LoadContent starts clean.
+        /// </summary>
+        static void ForgetLoadedTextures()
+        {
+            foreach ((string _, SpriteSheet s) in ContentTests.ConfigSheets())
+            {
+                Array.Clear(s.Textures, 0, s.Textures.Length);
+            }
+            SpriteSheet.mPackedSprites = null;
+            SpriteSheet.SpriteSourceRectangles.Clear();
         }
     }
 
@@ -64,7 +80,7 @@ namespace Tests
         }
 
         /// <summary>Every SpriteSheet held by a Config static field or array.</summary>
-        static IEnumerable<(string, SpriteSheet)> ConfigSheets()
+        internal static IEnumerable<(string, SpriteSheet)> ConfigSheets()
         {
             foreach (FieldInfo f in typeof(Config).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {

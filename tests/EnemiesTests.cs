@@ -25,6 +25,7 @@ namespace Tests
 
         private static void ClearEnemies()
         {
+            EnemyObjManager.CleanUp();
             EnemyObjManager.PurgeAll();
             EnemyObjManager.CleanUp();
             for (int i = 0; i < EnemyObjManager.InactiveEnemies.Count; i++)
