@@ -89,6 +89,7 @@ namespace Tests
             ClearEnemies();
             Player.SpawnShip(PlayerIndex.One);
             PlayerShip lShip = Player.Players[0].Ship;
+            Player.PlayerActive[0] = true;
             try
             {
                 lShip.Position = new Vector2(640, 650);
@@ -110,6 +111,7 @@ namespace Tests
             }
             finally
             {
+                Player.PlayerActive[0] = false;
                 Player.Players[0].Ship = null;
                 PlayerShip.PlayerShips.Remove(lShip);
                 ClearEnemies();

@@ -6,30 +6,26 @@ using Xunit;
 
 namespace Chronoblast.Tests
 {
-    // One game for all the network tests: it is made but never run.
-    public class NetworkGameFixture
-    {
-        public readonly Game1 Game = new Game1();
-    }
-
     // NetworkManager as the game starts it, on the in-process session stand-in. A second gamer
     // (another GAMER_TAG) finds and joins the game's session through the stand-in.
-    public class NetworkTests : IClassFixture<NetworkGameFixture>, IDisposable
+    [Collection("Game")]
+    public class NetworkTests : IDisposable
     {
         private const string HOST_TAG = "NetHost";
         private const string PEER_TAG = "NetPeer";
         private static readonly TimeSpan TIMEOUT = TimeSpan.FromSeconds(10);
 
         private readonly Game1 mGame;
+        private readonly GameFixture mFixture;
         private readonly string mSavedTag = Environment.GetEnvironmentVariable("GAMER_TAG");
         private NetworkManager mNet;
         private NetworkSession mPeer;
         private NetworkSession mOther;
 
-        public NetworkTests(NetworkGameFixture fixture)
+        public NetworkTests(GameFixture fixture)
         {
+            mFixture = fixture;
             mGame = fixture.Game;
-            mGame.mConsole = new garrovanConsole(mGame, null, 1280, 720, 25, 0.5f);
             mGame.mHighScoreManager = new HighScoreManager(mGame);
             Environment.SetEnvironmentVariable("GAMER_TAG", HOST_TAG);
         }
@@ -56,7 +52,8 @@ namespace Chronoblast.Tests
         // As Game1 does once the game is loaded and a profile is signed in.
         private void Start()
         {
-            mNet = new NetworkManager(mGame);
+            mNet = mGame.mNetworkManager;
+            mNet.ABORTFORSIGNOUT();
             mNet.Prepare();
         }
 
@@ -102,7 +99,11 @@ namespace Chronoblast.Tests
         [Fact]
         public void WithNoOtherPeerTheGameHostsASessionAlone()
         {
-            Start();
+            // A sign-out stops it; the game starts it again for whoever signs in next.
+            mGame.ForceSignOut();
+            mNet = mGame.mNetworkManager;
+            Assert.Equal(NetworkManager.eStatus.NotStarted, mNet.meStatus);
+            Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.MainMenu, 600));
 
             Assert.True(WaitFor(() => mNet.meStatus == NetworkManager.eStatus.Hosting), "status " + mNet.meStatus);
             Assert.Equal(HOST_TAG, mNet.mNetworkSession.Host.Gamertag);

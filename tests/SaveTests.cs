@@ -8,26 +8,30 @@ using Xunit;
 
 namespace Tests
 {
-    // Each test gets its own save folder through SAVE_DIR, and a "restart" is a new Game1 whose
-    // SaveGameManager selects storage and loads, as Game1.HandleStorageDevice does at start.
+    // Each test gets its own save folder through SAVE_DIR, and a "restart" gives the game new
+    // managers whose SaveGameManager selects storage and loads, as Game1.HandleStorageDevice does.
+    [Collection("Game")]
     public class SaveTests : IDisposable
     {
         private readonly string mDir = Path.Combine(Path.GetTempPath(), "savetests_" + Guid.NewGuid().ToString("N"));
 
-        public SaveTests()
+        private readonly GameFixture mFixture;
+
+        public SaveTests(GameFixture fixture)
         {
+            mFixture = fixture;
             Environment.SetEnvironmentVariable("SAVE_DIR", mDir);
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("SAVE_DIR", null);
+            Environment.SetEnvironmentVariable("SAVE_DIR", mFixture.SaveDir);
             try { Directory.Delete(mDir, true); } catch { }
         }
 
-        private static Game1 StartGame()
+        private Game1 StartGame()
         {
-            Game1 lGame = new Game1();
+            Game1 lGame = mFixture.Game;
             lGame.mHighScoreManager = new HighScoreManager(lGame);
             lGame.mButtonSettingsList = new ButtonManagerMasterSettingsList();
             lGame.mSaveManager = new SaveGameManager(lGame);
@@ -48,8 +52,8 @@ namespace Tests
         [Fact]
         public void SaveScore_RecordedScoreIsInItsTableInOrderAfterReload()
         {
-            using (Game1 lGame = StartGame())
             {
+                Game1 lGame = StartGame();
                 // As LevelManager.EndGameSession records solo and co-op runs, then ReturnToLobby saves.
                 lGame.mHighScoreManager.CreateAndInsertScore("Alice", 500, ePlayDifficulty.hard, ePilotClass.Sacha, eSuperStyle.soloplay);
                 lGame.mHighScoreManager.CreateAndInsertScore("Bob", 900, ePlayDifficulty.hard, ePilotClass.Grace, eSuperStyle.soloplay);
@@ -58,8 +62,8 @@ namespace Tests
                 WaitForSaves(lGame.mSaveManager);
             }
 
-            using (Game1 lGame = StartGame())
             {
+                Game1 lGame = StartGame();
                 HighScoreManager lScores = lGame.mHighScoreManager;
                 Assert.Equal(new[] { "Bob", "Alice" }, lScores.mHighScores_Hard_Super.ConvertAll(e => e.mGamerTag));
                 Assert.Equal(900L, lScores.mHighScores_Hard_Super[0].mnRealScore);
@@ -76,8 +80,8 @@ namespace Tests
         {
             try
             {
-                using (Game1 lGame = StartGame())
                 {
+                    Game1 lGame = StartGame();
                     // What OptionsMenu.ApplySettings and the sprite toggle leave in Config before cancel saves.
                     Config.mrScreenScale = 1.25f;
                     Config.mrScreenRotation = 1.5f;
@@ -89,8 +93,8 @@ namespace Tests
                 Config.mrScreenRotation = 0f;
                 Config.UseClearSprites = false;
 
-                using (Game1 lGame = StartGame())
                 {
+                    Game1 lGame = StartGame();
                     Assert.Equal(1.25f, Config.mrScreenScale);
                     Assert.Equal(1.5f, Config.mrScreenRotation);
                     Assert.True(Config.UseClearSprites);
@@ -107,16 +111,16 @@ namespace Tests
         [Fact]
         public void SaveControls_MappingComesBackForItsGamertagOnly()
         {
-            using (Game1 lGame = StartGame())
             {
+                Game1 lGame = StartGame();
                 ButtonManager lButtons = new ButtonManager(lGame, PlayerIndex.One, "Alice");
                 lButtons.SetCustomButton(ButtonInstruction.laser, Buttons.X);
                 lButtons.SaveSettings();
                 WaitForSaves(lGame.mSaveManager);
             }
 
-            using (Game1 lGame = StartGame())
             {
+                Game1 lGame = StartGame();
                 ButtonManager lAlice = new ButtonManager(lGame, PlayerIndex.One, "Alice");
                 lAlice.LoadSettings();
                 ButtonManager lBob = new ButtonManager(lGame, PlayerIndex.Two, "Bob");
@@ -135,8 +139,8 @@ namespace Tests
             File.WriteAllText(Path.Combine(lContainer, "screensettings.sav"), "<ResolutionSaveData><mrScreenScale>x");
             float lrScale = Config.mrScreenScale;
 
-            using (Game1 lGame = StartGame())
             {
+                Game1 lGame = StartGame();
                 Assert.Equal(0, lGame.mHighScoreManager.GetNumScores());
                 Assert.Empty(lGame.mHighScoreManager.mHighScores_Hard_Super);
                 Assert.Equal(lrScale, Config.mrScreenScale);
