@@ -462,7 +462,9 @@ namespace Chronoblast
 
         private void DrawPlaying(GameTime gameTime)
         {
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             DrawBackground(gameTime, spriteBatch);
+            spriteBatch.End();
             GameDraw(spriteBatch, gameTime);
 
             LevelSubBoss.Draw(spriteBatch);

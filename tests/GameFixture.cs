@@ -25,6 +25,7 @@ public class GameFixture : IDisposable
         Environment.SetEnvironmentVariable("SAVE_DIR", SaveDir);
         Directory.SetCurrentDirectory(AppContext.BaseDirectory);
         Game = new Game1();
+        Game.IsFixedTimeStep = false;
         mPlatform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
         mPump = mPlatform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
         mRunQueued = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
