@@ -94,6 +94,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ACompletedLevelShowsTheResultsThenTheNextLevel()
+        {
+            StartLevelOne();
+            mFixture.Step(300);
+            LevelManager.DoLevelComplete();
+            Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.ArcadeScoreScreen, 20000), "state " + Game1.GameState);
+            Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.Playing, 20000), "state " + Game1.GameState);
+            Assert.Equal(2, Config.CurrentLevel);
+            LevelManager.ReturnToLobby();
+        }
+
+        [Fact]
+        public void LosingTheLastLifeOffersAContinueThenEndsTheGame()
+        {
+            StartLevelOne();
+            mFixture.Step(300);
+            Player.PlayerLives[0] = 0;
+            Player.Players[0].Ship = null;
+            Assert.True(mFixture.StepUntil(() => World.mbPaused, 60));
+            Assert.Equal(ePauseType.ContinuePause, Game1.mPauseMenu.mPauseType);
+            // Nobody takes the continue: the count runs out, then the game is over.
+            Assert.True(mFixture.StepUntil(() => LevelManager.mbGameOver, 20000));
+            Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.MainMenu, 20000), "state " + Game1.GameState);
+        }
+
+        [Fact]
         public void PauseResumeAndPauseAgainThenLeaveTheGame()
         {
             StartLevelOne();
