@@ -47,6 +47,12 @@ namespace Tests
         private void StartLevelOne()
         {
             ChooseMenuItem(1, eGameState.CharSelect);
+            JoinAndConfirm();
+            Assert.Equal(1, Config.CurrentLevel);
+        }
+
+        private void JoinAndConfirm()
+        {
             mFixture.Step(100);
             mFixture.Tap(Keys.P);
             for (int i = 0; i < 40 && Game1.GameState == eGameState.CharSelect; i++)
@@ -54,7 +60,6 @@ namespace Tests
                 mFixture.Tap(Keys.Space, 6);
             }
             Assert.Equal(eGameState.Playing, Game1.GameState);
-            Assert.Equal(1, Config.CurrentLevel);
             Assert.True(Player.PlayerActive[0]);
         }
 
@@ -117,6 +122,21 @@ namespace Tests
             // Nobody takes the continue: the count runs out, then the game is over.
             Assert.True(mFixture.StepUntil(() => LevelManager.mbGameOver, 20000));
             Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.MainMenu, 20000), "state " + Game1.GameState);
+        }
+
+        [Fact]
+        public void PractiseStartsOnTheChosenStageAndRank()
+        {
+            ChooseMenuItem(2, eGameState.PractiseMenu);
+            Game1.mPractiseMenu.mnStage = 4;
+            Game1.mPractiseMenu.mnRankLevel = 7;
+            Game1.mPractiseMenu.StartSession();
+            Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.CharSelect, 10));
+            JoinAndConfirm();
+            Assert.Equal(3, Config.CurrentLevel);
+            Assert.Equal(7, ScoreManager.mnGameRank);
+            LevelManager.ReturnToLobby();
+            GameModeManager.mbGameIsInPractiseMode = false;
         }
 
         [Fact]
