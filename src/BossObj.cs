@@ -13,7 +13,6 @@ namespace Chronoblast
         public Vector2 mLockedLaserVector;
         public Vector2 mWepPos;
         public Vector2 mWepDir;
-        Vector2 taVec;
         public int welravan_form1_switcher;
 
         private float shieldRot;
@@ -3638,7 +3637,8 @@ namespace Chronoblast
                 }
             }
         }
-            /// <summary>
+
+        /// <summary>
         /// Per-frame update of the level boss, on the model of SubBossObj.UpdateEntireBoss: death
         /// sequence, the boss type's enrage, movement and attacks, the welded parts, and the hits
         /// of player shots inside the body's hit zone.

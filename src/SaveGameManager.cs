@@ -210,15 +210,23 @@ namespace Chronoblast
                                 HighScoreSaveData lScores = new HighScoreSaveData();
                                 lScores.mEntries = new List<ScoreEntry>();
                                 HighScoreManager lManager = mGame.mHighScoreManager;
+                                // The tables stay locked only while they are copied.
                                 lManager.LockForDiskIO();
-                                lScores.mEntries.AddRange(lManager.mHighScores_Easy);
-                                lScores.mEntries.AddRange(lManager.mHighScores_Easy_Super);
-                                lScores.mEntries.AddRange(lManager.mHighScores_Standard);
-                                lScores.mEntries.AddRange(lManager.mHighScores_Standard_Super);
-                                lScores.mEntries.AddRange(lManager.mHighScores_Hard);
-                                lScores.mEntries.AddRange(lManager.mHighScores_Hard_Super);
-                                lScores.mEntries.AddRange(lManager.mHighScores_Expert);
-                                lScores.mEntries.AddRange(lManager.mHighScores_Expert_Super);
+                                try
+                                {
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Easy);
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Easy_Super);
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Standard);
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Standard_Super);
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Hard);
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Hard_Super);
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Expert);
+                                    lScores.mEntries.AddRange(lManager.mHighScores_Expert_Super);
+                                }
+                                finally
+                                {
+                                    lManager.UnlockForDiskIO();
+                                }
                                 WriteFile(lContainer, HSFileName, typeof(HighScoreSaveData), lScores);
                             }
                             if (mbResolutionSaveRequested)
@@ -258,7 +266,6 @@ namespace Chronoblast
                         }
                         finally
                         {
-                            mGame.mHighScoreManager.UnlockForDiskIO();
                             mbSafeToAccessDisk = true;
                         }
                     }
