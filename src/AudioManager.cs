@@ -1084,8 +1084,6 @@ namespace Chronoblast
         public static void InitAkaneDeaths(ContentManager content, SoundEffectInstance[] soundBank, int voices)
         {
             List<SoundEffect> sfx = new List<SoundEffect>();
-            // The charakane folder is written in lower case here, while other Akane loads use
-            // charAkane.
             akane_Death01 = content.Load<SoundEffect>("Sounds/charAkane/akane_death01");
             sfx.Add(akane_Death01);
             // Both death entries load akane_death01, so this bank always plays the same line

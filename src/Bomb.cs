@@ -121,6 +121,44 @@ namespace Chronoblast
                 }
             }
         }
+        /// <summary>
+        /// Once a frame: each awake bomb grows for its first second, then recedes and fades for
+        /// its last, damaging the enemies it covers, and sleeps when its time is up. A slot with
+        /// no time left sleeps on its first update.
+        /// </summary>
+        public void Update(float lrStep)
+        {
+            for (int j = 0; j < mrRot.Length; j++)
+            {
+                mrRot[j] += (j + 1) * lrStep;
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                if (mbAsleep[i])
+                {
+                    continue;
+                }
+                mrTimer[i] -= lrStep;
+                if (mrTimer[i] <= 0)
+                {
+                    Die(i);
+                    continue;
+                }
+                mnUpdates[i]++;
+                mbReceding[i] = mrTimer[i] < 1f;
+                if (mbReceding[i])
+                {
+                    mrScale[i] -= lrStep;
+                    mAlpha[i] = (byte)(100 * mrTimer[i]);
+                }
+                else
+                {
+                    mrScale[i] += lrStep;
+                }
+                DamageNearEnemies(i);
+            }
+        }
+
         public void Die(int plr)
         {
             mbAsleep[plr] = true;

@@ -598,10 +598,6 @@ namespace Chronoblast
         public static SpriteSheet HUD_Combo_Filler = new SpriteSheet(@"Graphics\HUD\hypermeter\foreground", 1, 1, 1, SpriteSheetMode.NoDamageTexture);
         public static SpriteSheet HUD_Combo_BG = new SpriteSheet(@"Graphics\HUD\hypermeter\background", 1, 1, 1, SpriteSheetMode.NoDamageTexture);
 
-        /// <summary>
-        /// This path starts with lower-case "graphics". On a file system that is not case sensitive
-        /// it loads the same folder as the rest.
-        /// </summary>
         public static SpriteSheet HYPER_RING = new SpriteSheet(@"Graphics\PlayerShips\hyperring", 1, 1, 1, SpriteSheetMode.NoDamageTexture);
         public static SpriteSheet HYPER_DOT = new SpriteSheet(@"Graphics\PlayerShips\hyperdot", 1, 1, 1, SpriteSheetMode.NoDamageTexture);
 

@@ -149,7 +149,7 @@ namespace Chronoblast
             GameModeManager.InitPlayingConditions();
             if (GameModeManager.mbGameIsInPractiseMode)
             {
-                ScoreManager.mnGameRank = Config.PRACTISE_RANK;
+                World.RANK = Config.PRACTISE_RANK;
             }
             else
             {
@@ -275,10 +275,15 @@ namespace Chronoblast
         /// </summary>
         private void UpdateLoading(GameTime gameTime)
         {
-            mLoadScreen.Update(gameTime);
             diskRotate += trueTimeStep * 4f;
             loadscrollX -= trueTimeStep * 120f;
-            if (!mbSprites_Are_Loaded || !mLoadScreen.mbGameLoaded)
+            // The game's loads start once the sprites' are done: both use the one ContentManager.
+            if (!mbSprites_Are_Loaded)
+            {
+                return;
+            }
+            mLoadScreen.Update(gameTime);
+            if (!mLoadScreen.mbGameLoaded)
             {
                 return;
             }
@@ -315,16 +320,14 @@ namespace Chronoblast
             EnemyObjManager.Update(timeStep);
             LevelSubBoss.UpdateEntireBoss(timeStep);
             LevelBoss.UpdateEntireBoss(timeStep);
-            EnemyObjManager.CleanUp();
+            mBomb.Update(timeStep);
             ProjectileObjManager.Update(timeStep);
             ProjectileObjManager.UpdateWithThreading();
             ProjectileObjManager.WaitForThreadsToComplete();
             ProjectileObjManager.ProcessNecessaryBulletCancels();
-            ProjectileObjManager.CleanUp();
             ParticleObjManager.Update(timeStep);
             NormPartObjManager.Update(timeStep);
             CashBonusManager.Update(timeStep);
-            CashBonusManager.CleanUp();
             TextParticleManager.UpdateActives(timeStep);
             TextParticleManager.CleanUp();
             PGParticleSystem.Update(timeStep, Vector2.Zero);
@@ -333,6 +336,8 @@ namespace Chronoblast
             BossExplosions.Update(timeStep);
             SuicideBulletSpawners.Update();
             Node.UpdateNodes(timeStep);
+            // The pools are pruned once everything that reads this frame's grids has run.
+            Cleanup();
             mGameHud.Update(gameTime);
             HUDOverlay.Update(gameTime);
             HUDHowTo.Update(gameTime);
@@ -496,6 +501,7 @@ namespace Chronoblast
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
             BossExplosions.Draw(spriteBatch, true);
             spriteBatch.End();
+            mBomb.Draw(spriteBatch, false);
 
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             mGameHud.DrawHuds(spriteBatch);

@@ -314,6 +314,7 @@ namespace Chronoblast
 
         public static void ProcessRandomRankShit(float lrStep)
         {
+            ScoreManager.CheckRankUp();
         } //ProcessRandomRankShit
 
         /// <summary>
@@ -630,8 +631,24 @@ namespace Chronoblast
             else return false;
         }// CheckCompletionConditions
 
+        /// <summary>
+        /// Shows the tally and runs each active player's stage counter into the kill chain, which
+        /// CashIn pays at 500 a link ("Counter x500"). A full counter of 9999 is run down within
+        /// the 10 s after which the ships may leave.
+        /// </summary>
         public static void ShowScoreScreen()
         {
+            ScoreManager.mbShowScreen = true;
+            int lnStep = (int)Math.Ceiling(1000f * Game1.timeStep);
+            for (int i = 0; i < 2; i++)
+            {
+                if (Player.PlayerActive[i] && ScoreManager.mnStageCounter[i] > 0)
+                {
+                    int lnMove = Math.Min(lnStep, ScoreManager.mnStageCounter[i]);
+                    ScoreManager.mnStageCounter[i] -= lnMove;
+                    ScoreManager.mnKillChainAmount[i] += lnMove;
+                }
+            }
         }// ShowScoreScreen
 
         /// <summary>

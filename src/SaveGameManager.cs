@@ -337,7 +337,7 @@ namespace Chronoblast
             }
         }
         /// <summary>
-        /// Same wait-then-abort sequence as SaveScreenSettings(object, EventArgs).
+        /// Same wait-then-stop sequence as SaveScreenSettings(object, EventArgs).
         /// </summary>
         private void SaveControls(object lStuff, EventArgs e)
         {
@@ -363,7 +363,7 @@ namespace Chronoblast
             }
         }
         /// <summary>
-        /// Same wait-then-abort sequence as SaveScreenSettings(object, EventArgs).
+        /// Same wait-then-stop sequence as SaveScreenSettings(object, EventArgs).
         /// </summary>
         private void SaveHighScores(object lStuff, EventArgs e)
         {

@@ -313,8 +313,27 @@ namespace Chronoblast
             mrSpeedBoost = 0;
         }
 
-        private static void CheckRankUp()
+        /// <summary>
+        /// World.RANK counts each 40000 of the rank meter, as the HUD's rank meter adds it up with
+        /// 40000 for each no-miss stage, each hyper rank boost, levels 3 to 5 (1 to 3) and the
+        /// pilots' difficulty (the last ship's: easy 0, normal and hard 1, expert 7). Practise
+        /// adds its Rank Boost; the rank stops at World.MAXRANK.
+        /// </summary>
+        public static void CheckRankUp()
         {
+            int lnRank = mnRankMeter / 40000 + GameModeManager.mnNoMisses + GameModeManager.mnHYPER_RANK_BOOST;
+            if (Config.CurrentLevel >= (int)eLevels.LEVEL_3)
+                lnRank += Config.CurrentLevel - (int)eLevels.LEVEL_2;
+            int lnDifficulty = 0;
+            foreach (Player lPlayer in Player.Players)
+            {
+                if (lPlayer.Ship != null)
+                    lnDifficulty = lPlayer.Ship.mPlayStyle == ePlayDifficulty.expert ? 7 : (lPlayer.Ship.mPlayStyle == ePlayDifficulty.easy ? 0 : 1);
+            }
+            lnRank += lnDifficulty;
+            if (GameModeManager.mbGameIsInPractiseMode)
+                lnRank += Config.PRACTISE_RANK;
+            World.RANK = System.Math.Min(lnRank, World.MAXRANK);
         }
 
         private static void CapMushiCounter(int lnPLR)

@@ -1,4 +1,6 @@
+using System.Reflection;
 using Chronoblast;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -103,21 +105,53 @@ namespace Tests
         {
             StartLevelOne();
             mFixture.Step(300);
+            ScoreManager.mnStageCounter[0] = 500;
             LevelManager.DoLevelComplete();
             Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.ArcadeScoreScreen, 20000), "state " + Game1.GameState);
+            Assert.Equal(0, ScoreManager.mnStageCounter[0]);
             Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.Playing, 20000), "state " + Game1.GameState);
             Assert.Equal(2, Config.CurrentLevel);
             LevelManager.ReturnToLobby();
         }
 
+        /// <summary>
+        /// Runs frames until player one's ship has flown in and its spawn invincibility is over.
+        /// </summary>
+        private PlayerShip ShipInControl()
+        {
+            Assert.True(mFixture.StepUntil(() => Player.Players[0].Ship != null && !Player.Players[0].Ship.mbSpawning, 20000));
+            return Player.Players[0].Ship;
+        }
+
+        /// <summary>
+        /// Hits the ship each frame, with no bomb blocks or extra health left, until a hit lands
+        /// after its invincibility.
+        /// </summary>
+        private void Kill(PlayerShip lShip)
+        {
+            Assert.True(mFixture.StepUntil(() =>
+            {
+                ScoreManager.mnShieldBombEnergyBlocks[0] = 0;
+                lShip.mrTempHealth = 0;
+                lShip.TakeDamage(1f);
+                return lShip.Health <= 0;
+            }, 5000));
+        }
+
         [Fact]
-        public void LosingTheLastLifeOffersAContinueThenEndsTheGame()
+        public void AShipKilledInPlayRespawnsWithALifeFewerAndTheLastOffersAContinue()
         {
             StartLevelOne();
-            mFixture.Step(300);
+            PlayerShip lShip = ShipInControl();
+            int lnLives = Player.PlayerLives[0];
+            Kill(lShip);
+            Assert.True(mFixture.StepUntil(() => Player.Players[0].Ship != lShip && Player.Players[0].Ship != null, 20000));
+            Assert.Equal(lnLives - 1, Player.PlayerLives[0]);
+            Assert.DoesNotContain(lShip, PlayerShip.PlayerShips);
+
             Player.PlayerLives[0] = 0;
-            Player.Players[0].Ship = null;
-            Assert.True(mFixture.StepUntil(() => World.mbPaused, 60));
+            Kill(ShipInControl());
+            Assert.True(mFixture.StepUntil(() => World.mbPaused, 20000));
             Assert.Equal(ePauseType.ContinuePause, Game1.mPauseMenu.mPauseType);
             // Nobody takes the continue: the count runs out, then the game is over.
             Assert.True(mFixture.StepUntil(() => LevelManager.mbGameOver, 20000));
@@ -134,7 +168,11 @@ namespace Tests
             Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.CharSelect, 10));
             JoinAndConfirm();
             Assert.Equal(3, Config.CurrentLevel);
-            Assert.Equal(7, ScoreManager.mnGameRank);
+            // Rank Boost 7 plus level 3's own rank once the level runs; the rank sets the pace of
+            // the level's sub-boss attacks.
+            Assert.True(mFixture.StepUntil(() => World.RANK == 8, 600), "rank " + World.RANK);
+            FieldInfo lAttacks = typeof(SubBossObj).GetField("mnNumAttacks", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True(mFixture.StepUntil(() => (int)lAttacks.GetValue(Game1.LevelSubBoss) > 10, 20000));
             LevelManager.ReturnToLobby();
             GameModeManager.mbGameIsInPractiseMode = false;
         }
@@ -155,6 +193,44 @@ namespace Tests
             mFixture.Tap(Keys.Space);
             Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.MainMenu, 60));
             Assert.False(Player.PlayerActive[0]);
+        }
+
+        [Fact]
+        public void PauseRestartRespawnsTheShipAndANewGameFollowsTheLeave()
+        {
+            StartLevelOne();
+            PlayerShip lShip = ShipInControl();
+            PauseWithStart();
+            typeof(PauseMenu).GetField("mnChosenMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game1.mPauseMenu, 1);
+            mFixture.Tap(Keys.Space);
+            Assert.True(mFixture.StepUntil(() => Player.Players[0].Ship != lShip && Player.Players[0].Ship != null, 20000));
+
+            PauseWithStart();
+            mFixture.Tap(Keys.K, 12);
+            mFixture.Tap(Keys.K, 12);
+            mFixture.Tap(Keys.Space);
+            Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.MainMenu, 60));
+            mFixture.Step(70);
+            StartLevelOne();
+            Assert.NotNull(ShipInControl());
+            LevelManager.ReturnToLobby();
+        }
+
+        [Fact]
+        public void ABombDamagesTheEnemyBesideItAndSleepsAfterItsTime()
+        {
+            StartLevelOne();
+            PlayerShip lShip = ShipInControl();
+            EnemyObj lEnemy = EnemyObjManager.DoNewEnemy(true, Config.EnemyFIGHTER_DARK, null, eEnemyBehaviour.simplescroll, lShip.Position - new Vector2(0, 100), 100000f, 0f, false, new Vector2(0, 1), eHitBoxName.Enemy32);
+            lEnemy.mrActivityTimer = 1f;
+            ScoreManager.mnShieldBombEnergyBlocks[0] = 1;
+            mFixture.Hold(Keys.B);
+            Assert.True(mFixture.StepUntil(() => !Game1.mBomb.mbAsleep[0], 10));
+            mFixture.Hold();
+            float lrHealth = lEnemy.Health;
+            Assert.True(mFixture.StepUntil(() => lEnemy.Health < lrHealth, 3000));
+            Assert.True(mFixture.StepUntil(() => Game1.mBomb.mbAsleep[0], 3000));
+            LevelManager.ReturnToLobby();
         }
 
         [Fact]

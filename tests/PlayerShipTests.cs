@@ -102,12 +102,8 @@ namespace Tests
             for (int i = 0; i < 400 && !ship.Asleep; i++) Frame(ship, Vector2.Zero);
             Assert.True(ship.Asleep);                  // exploded, sank, and removed after 2 s
             Assert.True(Player.PlayerHasDied[0]);
-
-            PlayerShip.CleanUp();
-            Assert.Null(Player.Players[0].Ship);
-            Player.Players[0].Respawn(PlayerIndex.One);
-            Assert.NotNull(Player.Players[0].Ship);
-            Assert.Equal(2, Player.PlayerLives[0]);
+            Assert.Contains(PlayerShip.PlayerShips.IndexOf(ship), PlayerShip.PruneIndexes);
+            PlayerShip.PruneIndexes.Clear();
         }
 
         [Fact]
