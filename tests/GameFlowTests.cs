@@ -159,6 +159,28 @@ namespace Tests
         }
 
         [Fact]
+        public void TwoStandInPadsJoinAndPlayStartsInCoop()
+        {
+            ChooseMenuItem(1, eGameState.CharSelect);
+            mFixture.Step(100);
+            mFixture.Tap(Keys.P);
+            mFixture.Tap(Keys.Multiply);
+            Assert.True(Player.PlayerActive[1]);
+            Assert.Equal(PlayerIndex.Two, Player.Players[1].ControllerIndex);
+            // Pad two (keypad 0 = A) picks its pilot; pad one then confirms until play starts.
+            for (int i = 0; i < 40 && Game1.CharSelectScreen.mPlayerSelectionProgress[1] < 2; i++)
+            {
+                mFixture.Tap(Keys.NumPad0, 6);
+            }
+            JoinAndConfirm();
+            Assert.True(GameModeManager.mbCoopMode);
+            mFixture.Step(300);
+            Assert.NotNull(Player.Players[0].Ship);
+            Assert.NotNull(Player.Players[1].Ship);
+            LevelManager.ReturnToLobby();
+        }
+
+        [Fact]
         public void PractiseStartsOnTheChosenStageAndRank()
         {
             ChooseMenuItem(2, eGameState.PractiseMenu);
