@@ -13,6 +13,7 @@ namespace Tests
             Game1.trueTimeStep = 1f / 60f;
             World.mbPaused = false;
             World.mbPauseForBattleship = false;
+            World.mbEventInProgress = false;
             World.mrHorizontalOffset = 0;
             World.mScrollSpeed = 2f;
             LevelManager.mbGameOver = false;
