@@ -138,22 +138,23 @@ namespace Chronoblast
         }
 
         /// <summary>
-        /// End-of-stage tally: score, chain and best chain of each active player, centred in the
-        /// playfield. It opens its own batch.
+        /// End-of-stage tally: score and chain of each active player, above the STAGE COMPLETE
+        /// banner. In co-op player 1 stands left of centre and player 2 right, as the level's
+        /// Counter and Survive columns below do. It opens its own batch.
         /// </summary>
         public static void Draw(SpriteBatch lBatch)
         {
             lBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-            float lrX = Config.ScreenWidth / 2;
-            float lrY = 200;
+            bool lbCoop = Player.PlayerActive[0] && Player.PlayerActive[1];
+            float lrY = 185;
             for (int lnIDX = 0; lnIDX < mnRealScore.Length; lnIDX++)
             {
                 if (!Player.PlayerActive[lnIDX])
                     continue;
+                float lrX = Config.ScreenWidth / 2 + (lbCoop ? (lnIDX == 0 ? -130 : 130) : 0);
                 DrawStringWithShadow(new Vector2(lrX, lrY), "PLAYER " + (lnIDX + 1), Color.White, 1f, lBatch);
-                DrawStringWithShadow(new Vector2(lrX, lrY + 40), "SCORE " + mnRealScore[lnIDX], Color.White, 1f, lBatch);
-                DrawStringWithShadow(new Vector2(lrX, lrY + 80), "CHAIN " + mnKillChainAmount[lnIDX] + "  MAX " + mnMaxChain[lnIDX], Color.White, 1f, lBatch);
-                lrY += 160;
+                DrawStringWithShadow(new Vector2(lrX, lrY + 35), "SCORE " + mnRealScore[lnIDX], Color.White, 1f, lBatch);
+                DrawStringWithShadow(new Vector2(lrX, lrY + 70), "CHAIN " + mnKillChainAmount[lnIDX], Color.White, 1f, lBatch);
             }
             lBatch.End();
         }
