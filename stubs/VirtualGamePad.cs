@@ -73,6 +73,10 @@ namespace Microsoft.Xna.Framework.Input
         {
             for (int p = 0; p < maJoysticks.Length; p++)
             {
+                if (maJoysticks[p] == IntPtr.Zero)
+                {
+                    continue; // a real controller is connected there
+                }
                 Keys[] laKeys = maPadKeys[p];
                 for (int i = 0; i < 15; i++)
                 {
