@@ -114,12 +114,11 @@ namespace Chronoblast
 					{
 						this.mDrawColor.A = 10;
 					}
-					// Adding 5 below 255 can reach at most 255, since the byte stays a multiple of
-					// 5 once it starts at 10.
+					// Adding 5 below 255 is capped at 255, so the byte never wraps.
 					bool flag5 = this.mDrawColor.A < 255;
 					if (flag5)
 					{
-						this.mDrawColor.A += 5;
+						this.mDrawColor.A = (byte)System.Math.Min(255, this.mDrawColor.A + 5);
 					}
 					// Two copies stacked one screen apart cover the gap left by the scroll offset,
 					// so the strip tiles seamlessly.
