@@ -3083,11 +3083,10 @@ namespace Chronoblast
                 }
             }
 
-            if (!mbVectorLocked)
+            if (!mbVectorLocked && Target != -1)
             {
-                // Target is used directly as an index here, so this needs a held target.
-                // TANK_Form1 reaches this path only when calls are past 400, not after a Target
-                // check.
+                // Target is used directly as an index here, so this needs a held target;
+                // TANK_Form1 reaches this path past 400 calls without checking one.
                 mLockedVector = PlayerShip.PlayerShips[Target].Position;
                 mbVectorLocked = true;
             }

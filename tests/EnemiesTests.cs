@@ -157,8 +157,18 @@ namespace Tests
             BossObj lBoss = Game1.LevelBoss;
             lBoss.SpawnBoss(2);
             lBoss.mbBossIntroDone = true;
+            System.Collections.Generic.List<GameNode> lShips = new System.Collections.Generic.List<GameNode>(PlayerShip.PlayerShips);
             try
             {
+                // With no ship to aim at, as between a death and the respawn, the first form
+                // reaches its rear guns (past 400 attacks) and goes on.
+                PlayerShip.PlayerShips.Clear();
+                for (int i = 0; i < 420; i++)
+                {
+                    lBoss.UpdateEntireBoss(Game1.timeStep);
+                }
+                PlayerShip.PlayerShips.AddRange(lShips);
+
                 // Tank: 10000 health, enrage every 6000.
                 lBoss.mHealth = 4500f;
                 lBoss.UpdateEntireBoss(Game1.timeStep);
@@ -177,6 +187,8 @@ namespace Tests
             }
             finally
             {
+                PlayerShip.PlayerShips.Clear();
+                PlayerShip.PlayerShips.AddRange(lShips);
                 lBoss.mbBossActive = false;
                 LevelManager.mbLevelEndTriggered = false;
                 ClearEnemies();
