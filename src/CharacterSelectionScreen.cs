@@ -508,9 +508,9 @@ namespace Chronoblast
 					num--;
 				}
 			}
-			// Wraps around: expert (3) is reachable only when enabled. Otherwise the range is 0–2,
-			// so going up from hard returns to easy.
-			if (Config.mbExpertModeEnabled) {
+			// Wraps around: expert (3) is reachable only when enabled or in boss attack. Otherwise
+			// the range is 0–2, so going up from hard returns to easy.
+			if (Config.mbExpertModeEnabled || GameModeManager.mbBossAttack) {
 				if (num > 3) {
 					num = 0;
 				}
