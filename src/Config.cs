@@ -308,7 +308,7 @@ namespace Chronoblast
         public static SpriteSheet[] BOMB = new SpriteSheet[3] 
         { 
             new SpriteSheet(@"Graphics\Bomb\bomblayer1", 1, 1, 1, SpriteSheetMode.NoDamageTexture),
-            new SpriteSheet(@"Graphics\Bomb\bomblayer3", 1, 1, 1, SpriteSheetMode.NoDamageTexture),
+            new SpriteSheet(@"Graphics\Bomb\bomblayer2", 1, 1, 1, SpriteSheetMode.NoDamageTexture),
             new SpriteSheet(@"Graphics\Bomb\bomblayer3", 1, 1, 1, SpriteSheetMode.NoDamageTexture)
         };
 
