@@ -2174,10 +2174,9 @@ namespace Chronoblast
 
         public void OrderBossUpdate(Vector2 lBossPosition)
         {
-            // The += also changes the local lBossPosition, so mOffsetPos gets the weld offset
-            // added twice.
-            mPosition = lBossPosition += mWeldOffset;
-            mOffsetPos = (lBossPosition += mWeldOffset);
+            // Both positions are the boss position plus the weld offset.
+            mPosition = lBossPosition + mWeldOffset;
+            mOffsetPos = (lBossPosition + mWeldOffset);
         }
 
 
