@@ -38,8 +38,8 @@ namespace Chronoblast
 
         /// <summary>
         /// Builds a head and numChildren body links. Each link is parented to the link before it,
-        /// giving a chain head -&gt; child1 -&gt; child2 and so on. Every link, head included, gets
-        /// mHeadHealth; mBodyHealth is never read here.
+        /// giving a chain head -&gt; child1 -&gt; child2 and so on. The head gets mHeadHealth and
+        /// every body link gets mBodyHealth.
         /// </summary>
         public static void SpawnTrain(bool lbCanCollide, int numChildren, SpriteSheet ssHead, SpriteSheet ssBody,SpriteSheet lTurretSheet    , Vector2 mPosition, Vector2 mDirection, float mHeadHealth, float mBodyHealth, float mVelocity, eEnemyBehaviour masterBehaviour, bool mOrganic, eHitBoxName mHBName)
         {
@@ -98,7 +98,7 @@ namespace Chronoblast
                     mLink.Behaviour = eEnemyBehaviour.trainChild;
                     mLink.mPosition = mLastLink.mPosition + mOffset;
                     mLink.Direction = mDirection;
-                    mLink.Health = mHeadHealth;
+                    mLink.Health = mBodyHealth;
                     mLink.Velocity = mVelocity;
                     mLink.Asleep = false;
                     ActiveEnemies.Add(mLink);
@@ -121,7 +121,7 @@ namespace Chronoblast
                     InactiveEnemies[mLastIndex].SetSpriteSheet(ssBody);
                     InactiveEnemies[mLastIndex].Behaviour = eEnemyBehaviour.trainChild;
                     InactiveEnemies[mLastIndex].Direction = mDirection;
-                    InactiveEnemies[mLastIndex].Health = mHeadHealth;
+                    InactiveEnemies[mLastIndex].Health = mBodyHealth;
                     InactiveEnemies[mLastIndex].Velocity = mVelocity;
                     InactiveEnemies[mLastIndex].Asleep = false;
                     InactiveEnemies[mLastIndex].Reset(mDirection, mOrganic, mHBName, lTurretSheet, lbCanCollide);
@@ -414,11 +414,15 @@ namespace Chronoblast
             PruneIndexes.Sort((p1, p2) => p1.CompareTo(p2));
             for (int i = PruneIndexes.Count-1; i >= 0; i--)
             {
+                if (i < PruneIndexes.Count - 1 && PruneIndexes[i] == PruneIndexes[i + 1])
+                {
+                    continue;
+                }
                 
 
                 InactiveEnemies.Add(ActiveEnemies[PruneIndexes[i]]);
-                // Remove(object) removes the first matching reference. Queuing the same index
-                // twice would move two different enemies.
+                // Remove(object) removes the first matching reference. A repeated index is
+                // skipped above so it moves only one enemy.
                 ActiveEnemies.Remove(ActiveEnemies[PruneIndexes[i]]);
             }
            
