@@ -162,7 +162,7 @@ namespace Chronoblast
                 }
             }
             //set num neighbours
-            m_grid[index] = lNumNeighbours;
+            m_grid[index] = curIndex - nextIndex;
 
             return nextIndex;
         }

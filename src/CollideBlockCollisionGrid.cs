@@ -104,8 +104,8 @@ namespace Chronoblast
                 return cacheStart;
             }
             ++mnCacheMisses;
-            // lNumNeighbours is not reset here, so the caller must pass 0. Otherwise the count,
-            // and the stored cache count, start from the passed value.
+            // lNumNeighbours is not reset here, so a caller's nonzero value is added to the count;
+            // the stored cache count holds only the entries found.
             for (int index1 = -1; index1 < 2; ++index1)
             {
                 for (int index2 = -1; index2 < 2; ++index2)
@@ -131,7 +131,7 @@ namespace Chronoblast
                     }
                 }
             }
-            m_grid[countIndex] = lNumNeighbours;
+            m_grid[countIndex] = cacheIndex - cacheStart;
             return cacheStart;
         }
 

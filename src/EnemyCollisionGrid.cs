@@ -173,9 +173,8 @@ namespace Chronoblast
 					}
 				}
 			}
-            // Caches the total as seen here, so a non-zero value passed in by the caller becomes
-            // part of the cached count.
-            m_grid[cellStore] = lNumNeighbours;
+            // Caches only the entries found here, not a value passed in by the caller.
+            m_grid[cellStore] = fupdate - rt;
 			return rt;
 		}
 

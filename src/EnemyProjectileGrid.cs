@@ -207,7 +207,7 @@ namespace Chronoblast
             }
             // Stores the result in slot 1 so later queries for this cell return the cached list
             // until the next Refresh.
-            m_grid[nyLow * Width * mnCellSize + nxLow * mnCellSize+1] = lNumNeighbours;
+            m_grid[nyLow * Width * mnCellSize + nxLow * mnCellSize+1] = cIndex - ci1;
             return ci1;
         }
         /// <summary>

@@ -169,7 +169,7 @@ namespace Chronoblast
                 }
             }
             //set num neighbours
-            m_grid[index] = lNumNeighbours;
+            m_grid[index] = curIndex - nextIndex;
 
             // Entries from nextIndex to nextIndex plus the count are indices into
             // ActiveProjectiles.

@@ -155,7 +155,7 @@ namespace Chronoblast
                     }
                 }
             }
-            m_grid[arraypos] = lNumNeighbours;
+            m_grid[arraypos] = cachepos - cacheposroot;
             return cacheposroot;
         }
 
