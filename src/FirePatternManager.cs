@@ -397,7 +397,14 @@ namespace Chronoblast
 
             maAngles[2] = 0;
             float ang = maAngles[2];
-            NormPartObjManager.DoParticle(Config.ParticleShockWave_NONPREMUL, lvSrcPos, Vector2.Zero, 0f, eEffectObjType.shockwavesmall, 90);
+            if (mnCounters[0] > 1)
+            {
+                EndAttackSequence();
+            }
+            if (mnCounters[0] == 1)
+            {
+                NormPartObjManager.DoParticle(Config.ParticleShockWave_NONPREMUL, lvSrcPos, Vector2.Zero, 0f, eEffectObjType.shockwavesmall, 90);
+            }
         }
 
         public void PRESET_TB9K_ResetSideLasers()
