@@ -335,6 +335,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Easy.Add(lEntry);
+			CleanUpEasyForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}
@@ -366,6 +367,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Easy_Super.Add(lEntry);
+			CleanUpEasySuperForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}
@@ -397,6 +399,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Standard.Add(lEntry);
+			CleanUpStandardForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}
@@ -428,6 +431,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Standard_Super.Add(lEntry);
+			CleanUpStandardSuperForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}
@@ -459,6 +463,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Hard.Add(lEntry);
+			CleanUpHardForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}
@@ -490,6 +495,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Hard_Super.Add(lEntry);
+			CleanUpHardSuperForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}
@@ -521,6 +527,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Expert.Add(lEntry);
+			CleanUpExpertForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}
@@ -552,6 +559,7 @@ namespace Chronoblast
 			
 			mbNewScoreReceived = true;
 			mHighScores_Expert_Super.Add(lEntry);
+			CleanUpExpertSuperForGamerTag(lEntry.mGamerTag);
 			PruneExcessEntries();
 			mbScoresLocked = false;
 		}

@@ -57,6 +57,8 @@ namespace Tests
                 // As LevelManager.EndGameSession records solo and co-op runs, then ReturnToLobby saves.
                 lGame.mHighScoreManager.CreateAndInsertScore("Alice", 500, ePlayDifficulty.hard, ePilotClass.Sacha, eSuperStyle.soloplay);
                 lGame.mHighScoreManager.CreateAndInsertScore("Bob", 900, ePlayDifficulty.hard, ePilotClass.Grace, eSuperStyle.soloplay);
+                // A lower score than every entry keeps only the gamer's best.
+                lGame.mHighScoreManager.CreateAndInsertScore("Alice", 300, ePlayDifficulty.hard, ePilotClass.Sacha, eSuperStyle.soloplay);
                 lGame.mHighScoreManager.CreateAndInsertCoopScore("Alice,Bob", 700, ePlayDifficulty.normal, ePilotClass.Grace, ePilotClass.Akane, eSuperStyle.coop);
                 lGame.mSaveManager.SaveHighScores();
                 WaitForSaves(lGame.mSaveManager);
