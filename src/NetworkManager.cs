@@ -591,6 +591,13 @@ namespace Chronoblast
                     Stopwatch lSearchTimer = new Stopwatch();
 
                     lSearchTimer.Start();
+
+                    if (mNetworkSession != null)
+                    {
+                        mNetworkSession.Dispose();
+                        mNetworkSession = null;
+                    }
+
                     BeginSearch();
 
                     if (lSearchTimer.Elapsed.TotalMilliseconds > 1)
@@ -669,7 +676,10 @@ namespace Chronoblast
                 {
                     mNetworkSession.LocalGamers[i].ReceiveData(mPacketReader, out mIncomingSender);                    
 
-                    ReadDataPacket((float)mIncomingSender.RoundtripTime.TotalMilliseconds, mIncomingSender);
+                    if (mIncomingSender != null)
+                    {
+                        ReadDataPacket((float)mIncomingSender.RoundtripTime.TotalMilliseconds, mIncomingSender);
+                    }
                     
                 }                
             }
