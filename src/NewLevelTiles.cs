@@ -56,10 +56,10 @@ namespace Chronoblast
         {
             // Starts at the horizontal middle and the bottom of the level. With 15 columns and 100
             // rows of 64-pixel tiles and a 720-pixel screen, this gives X = 7 * 64 = 448 and Y =
-            // 6400 - 360 / 64 = 6400 - 5 = 6395.
+            // 6400 - 360 = 6040.
             mCameraPosition = new Vector2(
                     (mnMAX_X / 2) * TILE_SIZE,
-                    (mnMAX_Y * TILE_SIZE) - (((Config.ScreenHeight / 2) / TILE_SIZE)));
+                    (mnMAX_Y * TILE_SIZE) - (Config.ScreenHeight / 2));
         }
 
         public void DrawTheLevel(SpriteBatch lBatch)
