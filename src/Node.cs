@@ -214,6 +214,9 @@ namespace Chronoblast
         {
             // The node stays in Nodes until CleanUp; children are marked and queued too,
             // recursively.
+            if (dead)
+                return;
+
             dead = true;
             PruneIndexes.Add(Nodes.IndexOf(this));
 
