@@ -54,9 +54,8 @@ namespace Chronoblast
         {
             this.mbFaceDir = true;
             Vector2 vector = new Vector2(this.mMomentum.X, this.mMomentum.Y);
-            // Zero in either axis takes the else branch, so pure horizontal or vertical motion
-            // gets rotation 0 rather than its angle.
-            if ((vector.X != 0f) && (vector.Y != 0f))
+            // Only zero momentum takes the else branch and gets rotation 0.
+            if ((vector.X != 0f) || (vector.Y != 0f))
             {
                 vector.Normalize();
                 this.mrRotation = this.VectorToAngle(vector);
