@@ -80,9 +80,9 @@ namespace Chronoblast
             int lnNewAlpha;
             if (World.StasisCycle <= 0)
             {
-                // The int cast truncates timeStep*60 before multiplying, so a step shorter than
-                // 1/60 s decays by nothing this frame.
-                lnNewAlpha = Alpha - (AlphaDec * (int)(Game1.timeStep * 60));
+                // The int cast comes after the multiply, so a step shorter than 1/60 s still
+                // decays by its share of AlphaDec.
+                lnNewAlpha = Alpha - (int)(AlphaDec * (Game1.timeStep * 60));
             }
             else
             {
