@@ -107,9 +107,9 @@ namespace Chronoblast
                 // the ratio is unchanged.
                 float num = ((float) item.mStopWatch.ElapsedTicks) / 100f;
                 num /= Stopwatch.Frequency / 100f;
-                // Stored as a fraction of a 60 Hz frame, averaged with the previous raw seconds
-                // value. Example: 0.004 s now and 0.004 s before gives (0.24 + 0.004) / 2 = 0.122.
-                item.mrPreviousTimes[this.NumUpdates % this.mnNumSamples] = ((num * 60f) + item.mrPreviousTime) / 2f;
+                // Stored as a fraction of a 60 Hz frame, averaged with the previous value as a
+                // frame fraction. Example: 0.004 s now and 0.004 s before gives (0.24 + 0.24) / 2 = 0.24.
+                item.mrPreviousTimes[this.NumUpdates % this.mnNumSamples] = ((num * 60f) + (item.mrPreviousTime * 60f)) / 2f;
                 item.mrPreviousTime = num;
                 if (item.mStopWatch.IsRunning)
                 {
