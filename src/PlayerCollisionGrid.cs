@@ -97,9 +97,9 @@ namespace Chronoblast
 
                     int current = m_grid[index];
                     current++;
-                    // The guard admits only depth minus one items, so at most 3 per cell here;
+                    // The guard admits up to depth items, so at most 4 per cell here;
                     // extra ships in a full cell are silently left out of the grid.
-                    if (current < mnMaxCellDepth)
+                    if (current <= mnMaxCellDepth)
                     {
                         m_grid[index]++;
 
