@@ -103,6 +103,7 @@ namespace Chronoblast
             mRect_LaserSrc.Y = mnLaserAnim;
             int lnCounterSafe = 0;
             int lnRefreshAmount = 12;
+            int lnLaserSrcY = mRect_LaserSrc.Y;
 
             //Scroll the laser texture
             mnLaserAnim += lnRefreshAmount;
@@ -129,6 +130,8 @@ namespace Chronoblast
                 // Each pass restarts at the ship, but the safety counter is shared, so every pass
                 // counts toward the 9000 limit.
                 lnBeamDrawPositionY = (int)Position.Y;
+                mRect_LaserSrc.Y = lnLaserSrcY;
+                mRect_LaserSrc.Height = 64;
                 while (lnBeamDrawPositionY > lnBeamEnd)
                 {
                     lnCounterSafe++;
@@ -150,11 +153,11 @@ namespace Chronoblast
                         {
                             int lnDistanceToBeam = (lnBeamDrawPositionY - lnBeamEnd);
                             // The last segment is shorter than a tile, so the source rectangle is
-                            // trimmed by the same amount as the destination, which keeps the
+                            // trimmed to the same height as the destination, which keeps the
                             // texture from being squashed. For example, 40 pixels left gives a
-                            // 40-high destination, and the source moves down 40 and shrinks by 40.
-                            mRect_LaserSrc.Y += lnDistanceToBeam;                       
-                            mRect_LaserSrc.Height -= lnDistanceToBeam;
+                            // 40-high destination, and the source moves down 24 and is 40 high.
+                            mRect_LaserSrc.Y += 64 - lnDistanceToBeam;                       
+                            mRect_LaserSrc.Height = lnDistanceToBeam;
                         
                             mRect_LaserDest.Height = lnDistanceToBeam;
                             lnBeamDrawPositionY -= lnDistanceToBeam;
