@@ -112,7 +112,7 @@ namespace Chronoblast
         public void SecFacePoint(Vector2 lTgtPos, float lrDivide)
         {
             Vector2 lhDir = Vector2.Normalize(mSecPos - lTgtPos);
-            Vector2 lhDelta = mSecDir - lhDir;
+            Vector2 lhDelta = lhDir - mSecDir;
             lhDelta /= lrDivide;
             mSecDir += lhDelta;
             mSecDir.Normalize();
