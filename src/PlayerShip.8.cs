@@ -645,7 +645,7 @@ mGunDamage, Config.nulltexture, false, MyPlayerIndex, true, eProjectileBehaviour
                 return;
 
             mrHealEffectTimer++;
-            if (mrHealEffectTimer > mrHealFlashInterval)
+            if (mrHealEffectTimer > mrHealFlashInterval && Player.Players[(int)lPlayerIndex].Ship != null)
             {
                 Vector2 lPos = Player.Players[(int)lPlayerIndex].Ship.Position;
                 Game1.PGParticleSystem.AddDirectionalExpandingParticle(lPos, Vector2.Zero, Config.ParticleSmallSimple.Textures[0], false, true,
