@@ -79,6 +79,7 @@ namespace Chronoblast
         {
             GetRoot();
             PlayerShip.PlayerShips.Remove(this);
+            ActiveRearGuns.Remove(this);
             base.Remove();
         }
 
