@@ -375,7 +375,7 @@ namespace Chronoblast
                     // We do this here because it is more guaranteed
                     // This prevents it from happening twice, or not before the start
                     // of the next level like it would do if it was while entering popstate.
-                    foreach (PlayerShip ship  in PlayerShip.PlayerShips )
+                    foreach (PlayerShip ship  in PlayerShip.PlayerShips.ToList() )
                     {
                         PlayerShip.PlayerShips.Remove( ship );
                     }
