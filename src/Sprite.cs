@@ -123,6 +123,7 @@ namespace Chronoblast
             mSheetMode = eSpriteDrawMode.singlespritesheet;
             mrScale = 1f;
             sheet = spriteSheet;
+            textureIndex = 0;
 
             if (sheet.mode == SpriteSheetMode.packed)
             {
