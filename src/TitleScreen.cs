@@ -82,6 +82,15 @@ namespace Chronoblast
 
 		public void MoveMenu(eMenuDirection lDir)
 		{
+			int lnCount = this.mMenuGraphics.Length;
+			if (lDir == eMenuDirection.Left)
+			{
+				this.mnChosenMenuItem = (this.mnChosenMenuItem + lnCount - 1) % lnCount;
+			}
+			else if (lDir == eMenuDirection.Right)
+			{
+				this.mnChosenMenuItem = (this.mnChosenMenuItem + 1) % lnCount;
+			}
 			// Blocks all input, including confirm, for mnDebounceSpeed updates after any move.
 			this.mnMoveDeBouncer = this.mnDebounceSpeed;
 		}
