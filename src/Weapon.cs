@@ -28,7 +28,7 @@ namespace Chronoblast
         public Weapon(Ship ship)
         {
             this.Ship = ship;
-            Offset = new Vector2(Ship.Position.X, Ship.Position.Y - Ship.Sprite.Origin.Y);
+            Offset = new Vector2(0, -Ship.Sprite.Origin.Y);
             // Default direction is up the screen (negative Y); owners may replace it.
             Direction = new Vector2(0,-1.0f);
         }
