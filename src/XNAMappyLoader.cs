@@ -75,6 +75,8 @@ namespace Chronoblast
 
             // Open the file for reading
             mFileStream = new BinaryReader(new FileStream(lLevelName, FileMode.Open, FileAccess.Read));
+            try
+            {
 
             // Read the header
             mnMapX = mFileStream.ReadInt32();
@@ -132,6 +134,11 @@ namespace Chronoblast
             }
 
             mbInitialised = true;
+            }
+            finally
+            {
+                mFileStream.Close();
+            }
         }
 
         public void SetTileIndex(int x, int y, int lnMapLevel, int lnValue)
