@@ -37,23 +37,20 @@ namespace Chronoblast
 
 		public int GetBGImg(eSupportClass lSupportClass)
 		{
-			bool flag = lSupportClass == eSupportClass.aoe;
 			int result;
-			if (flag)
+			if (lSupportClass == eSupportClass.aoe)
 			{
 				result = 1;
 			}
 			else
 			{
-				bool flag2 = lSupportClass == eSupportClass.bulletwipe;
-				if (flag2)
+				if (lSupportClass == eSupportClass.bulletwipe)
 				{
 					result = 0;
 				}
 				else
 				{
-					bool flag3 = lSupportClass == eSupportClass.defensive;
-					if (flag3)
+					if (lSupportClass == eSupportClass.defensive)
 					{
 						result = 2;
 					}
@@ -73,8 +70,7 @@ namespace Chronoblast
 
 		public void DrawStringWithShadow(SpriteFont lFont, Vector2 lPos, string lString, Color lCol, float lrScale, SpriteBatch mSpriteBatch)
 		{
-			bool flag = lFont == null;
-			if (flag)
+			if (lFont == null)
 			{
 				lFont = Game1.font;
 			}
@@ -84,7 +80,7 @@ namespace Chronoblast
 			
 			// Shadow sits 4 units down and right per unit of scale, at half the text's alpha;
 			// drawing it first keeps it behind the text.
-			mSpriteBatch.DrawString(lFont, lString, lPos + new Vector2(lrScale * 4f, lrScale * 4f), new Color(0, 0, 0, (int)(lCol.A / 2)), 0f, origin, lrScale, SpriteEffects.None, 0.5f);
+			mSpriteBatch.DrawString(lFont, lString, lPos + new Vector2(lrScale * 4f, lrScale * 4f), new Color(0, 0, 0, lCol.A / 2), 0f, origin, lrScale, SpriteEffects.None, 0.5f);
 			
 			mSpriteBatch.DrawString(lFont, lString, lPos + new Vector2(0f, 0f), lCol, 0f, origin, lrScale, SpriteEffects.None, 0.5f);
 		}
@@ -92,57 +88,48 @@ namespace Chronoblast
 		public void Draw(SpriteBatch spriteBatch, GameTime gameTime, int width, int height)
 		{
 			// Lines show only while the stage is ending or in the first 6 seconds of the intro.
-			bool flag = !LevelManager.mbLevelEndTriggered && LevelManager.mrLevelIntroTime > 6f;
-			if (!flag)
+			if (LevelManager.mbLevelEndTriggered || LevelManager.mrLevelIntroTime <= 6f)
 			{
 				// Scroll offset wraps into 0..height-1; e.g. time 2.5 gives 2.5*64*60 = 9600,
 				// which is 240 when height is 480.
-				int num = (int)(World.mrCumulativeGameTime * this.speed * 60f) % height;
-				bool flag2 = LevelManager.mrLevelIntroTime < 4f;
-				if (flag2)
+				int lnScrollOffset = (int)(World.mrCumulativeGameTime * this.speed * 60f) % height;
+				if (LevelManager.mrLevelIntroTime < 4f)
 				{
 					// Before 4 seconds the lines are forced fully opaque.
 					this.mDrawColor.A = 255;
 				}
-				bool flag3 = LevelManager.mbLevelEndTriggered || LevelManager.mrLevelIntroTime < 3.25f;
-				if (flag3)
+				if (LevelManager.mbLevelEndTriggered || LevelManager.mrLevelIntroTime < 3.25f)
 				{
 					// Floor at 10 before adding 5, so fading in from the Reset value of 1 skips
 					// the invisible range.
-					bool flag4 = this.mDrawColor.A < 10;
-					if (flag4)
+					if (this.mDrawColor.A < 10)
 					{
 						this.mDrawColor.A = 10;
 					}
 					// Adding 5 below 255 is capped at 255, so the byte never wraps.
-					bool flag5 = this.mDrawColor.A < 255;
-					if (flag5)
+					if (this.mDrawColor.A < 255)
 					{
 						this.mDrawColor.A = (byte)System.Math.Min(255, this.mDrawColor.A + 5);
 					}
 					// Two copies stacked one screen apart cover the gap left by the scroll offset,
 					// so the strip tiles seamlessly.
-					spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num, width, height), color: this.mDrawColor);
-					spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num - height, width, height), color: this.mDrawColor);
+					spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, lnScrollOffset, width, height), color: this.mDrawColor);
+					spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, lnScrollOffset - height, width, height), color: this.mDrawColor);
 					this.DrawIntroText(spriteBatch);
 				}
 				else
 				{
-					bool flag6 = World.mbChronoBlastActive && this.mDrawColor.A < this.mnChronoBlastAlpha;
-					if (flag6)
+					if (World.mbChronoBlastActive && this.mDrawColor.A < this.mnChronoBlastAlpha)
 					{
 						this.mDrawColor.A += 5;
 					}
 					// Above 10 the lines keep drawing while fading; at 10 or below they stop, so
 					// the fade ends there.
-					bool flag7 = this.mDrawColor.A > 10;
-					if (flag7)
+					if (this.mDrawColor.A > 10)
 					{
-						bool mbChronoBlastActive = World.mbChronoBlastActive;
-						if (mbChronoBlastActive)
+						if (World.mbChronoBlastActive)
 						{
-							bool flag8 = this.mDrawColor.A > this.mnChronoBlastAlpha;
-							if (flag8)
+							if (this.mDrawColor.A > this.mnChronoBlastAlpha)
 							{
 								this.mDrawColor.A -= 5;
 							}
@@ -153,8 +140,8 @@ namespace Chronoblast
 							// intro.
 							this.mDrawColor.A -= 1;
 						}
-						spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num, width, height), color: this.mDrawColor);
-						spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, num - height, width, height), color: this.mDrawColor);
+						spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, lnScrollOffset, width, height), color: this.mDrawColor);
+						spriteBatch.Draw(texture: ActionLines.texture, destinationRectangle: new Rectangle(0, lnScrollOffset - height, width, height), color: this.mDrawColor);
 						this.DrawIntroText(spriteBatch);
 					}
 				}
@@ -166,11 +153,9 @@ namespace Chronoblast
 			Color col = new Color((int)Color.Gold.R, (int)Color.Gold.G, (int)Color.Gold.B, (int)this.mDrawColor.A);
 			// Text is hidden while alpha is below 100 so the banner shows only on the brighter
 			// part of the fade.
-			bool flag = col.A < 100;
-			if (!flag)
+			if (col.A >= 100)
 			{
-				bool mbLevelEndTriggered = LevelManager.mbLevelEndTriggered;
-				if (mbLevelEndTriggered)
+				if (LevelManager.mbLevelEndTriggered)
 				{
 					string lString = "STAGE " + Config.CurrentLevel + " COMPLETE";
 					this.DrawStringWithShadow(null, new Vector2((float)(Config.ScreenWidth / 2), 300f), lString, col, 1.25f, spriteBatch);
