@@ -29,8 +29,7 @@ namespace Chronoblast
 
 		public void Update(GameTime gameTime)
 		{
-			bool flag = this.mnMoveDeBouncer > 0;
-			if (flag)
+			if (this.mnMoveDeBouncer > 0)
 			{
 				this.mnMoveDeBouncer--;
 			}
@@ -41,23 +40,20 @@ namespace Chronoblast
 				for (int i = 0; i < 2; i++)
 				{
 					GamePadState state = GamePad.GetState((PlayerIndex)i);
-					bool isConnected = state.IsConnected;
-					if (isConnected)
+					if (state.IsConnected)
 					{
 						// Stick threshold of 0.5 ignores small drift; left takes priority over
 						// right.
-						bool flag2 = state.ThumbSticks.Left.X < -0.5f || state.IsButtonDown(Buttons.DPadLeft);
-						bool flag3 = state.ThumbSticks.Left.X > 0.5f || state.IsButtonDown(Buttons.DPadRight);
+						bool lbLeft = state.ThumbSticks.Left.X < -0.5f || state.IsButtonDown(Buttons.DPadLeft);
+						bool lbRight = state.ThumbSticks.Left.X > 0.5f || state.IsButtonDown(Buttons.DPadRight);
 						this.mbIsOKPressed[i] = (state.IsButtonDown(Buttons.Start) || state.IsButtonDown(Buttons.A));
-						bool flag4 = flag2;
-						if (flag4)
+						if (lbLeft)
 						{
 							this.MoveMenu(eMenuDirection.Left);
 						}
 						else
 						{
-							bool flag5 = flag3;
-							if (flag5)
+							if (lbRight)
 							{
 								this.MoveMenu(eMenuDirection.Right);
 							}
@@ -65,8 +61,7 @@ namespace Chronoblast
 							{
 								// Confirm acts only on the frame the button goes down, not while
 								// it is held.
-								bool flag6 = this.mbIsOKPressed[i] && !this.mbWasOKPressed[i];
-								if (flag6)
+								if (this.mbIsOKPressed[i] && !this.mbWasOKPressed[i])
 								{
 									this.ProcessMenu();
 								}
