@@ -80,22 +80,22 @@ namespace Chronoblast
                     {
                         // Positions outside the domain clamp to the edge cells, so off-screen
                         // shots still land in a valid cell.
-                        int xcell = (int)MathHelper.Clamp((float)Math.Floor((ProjectileObjManager.ActivePlayer[i].Position.X  / CellSpace)), 0f, (float)(Width - 1));
-                        int ycell = (int)MathHelper.Clamp((float)Math.Floor((ProjectileObjManager.ActivePlayer[i].Position.Y / CellSpace)), 0f, (float)(Height - 1));
+                        int xcell = (int)MathHelper.Clamp((float)Math.Floor((ProjectileObjManager.ActivePlayer[i].Position.X  / CellSpace)), 0f, Width - 1);
+                        int ycell = (int)MathHelper.Clamp((float)Math.Floor((ProjectileObjManager.ActivePlayer[i].Position.Y / CellSpace)), 0f, Height - 1);
                         ProjectileObjManager.ActivePlayer[i].mnGridX = xcell;
                         ProjectileObjManager.ActivePlayer[i].mnGridY = ycell;
                         int arraypos = (ycell * Width * mnCellSize) + (xcell * mnCellSize);
-                        int arrype = m_grid[arraypos];
-                        arrype++;
+                        int lnCount = m_grid[arraypos];
+                        lnCount++;
                         // Items past depth 31 in one cell are dropped and never collide.
-                        if (arrype < mnMaxCellDepth)
+                        if (lnCount < mnMaxCellDepth)
                         {
                             m_grid[arraypos]++;
-                            m_grid[arraypos] = arrype;
+                            m_grid[arraypos] = lnCount;
                             // Writes the index at offset count+1 from the block start, so item n
                             // (from 1) sits at block+1+n. The first item lands in slot 2, after
                             // the cached count.
-                            arraypos += arrype;
+                            arraypos += lnCount;
                             arraypos++;
                             m_grid[arraypos] = i;
                             mnNumItems = i +1;
@@ -113,19 +113,17 @@ namespace Chronoblast
         /// </summary>
         public int GetNeighbourIndices(Vector2 lPos, ref int lNumNeighbours)
         {
-            int xcell = (int)MathHelper.Clamp((float)Math.Floor((lPos.X / CellSpace)), 0f, (float)(Width - 1));
-            int ycell = (int)MathHelper.Clamp((float)Math.Floor((lPos.Y / CellSpace)), 0f, (float)(Height - 1));
-            int xcell2 = xcell;
-            int ycell2 = ycell;
-            int arraypos = (ycell2 * Width * mnCellSize) + (xcell2 * mnCellSize);
+            int xcell = (int)MathHelper.Clamp((float)Math.Floor((lPos.X / CellSpace)), 0f, Width - 1);
+            int ycell = (int)MathHelper.Clamp((float)Math.Floor((lPos.Y / CellSpace)), 0f, Height - 1);
+            int arraypos = (ycell * Width * mnCellSize) + (xcell * mnCellSize);
             arraypos++;
-            int num = m_grid[arraypos];
-            int cacheposroot = (ycell2 * Width * mnMaxCellDepth * 9) + (xcell2 * mnMaxCellDepth * 9);
+            int lnCachedCount = m_grid[arraypos];
+            int cacheposroot = (ycell * Width * mnMaxCellDepth * 9) + (xcell * mnMaxCellDepth * 9);
             int cachepos = cacheposroot;
             // A cell with no neighbouring items stores 0 and is rescanned on every call.
-            if (num > 0)
+            if (lnCachedCount > 0)
             {
-                lNumNeighbours = num;
+                lNumNeighbours = lnCachedCount;
                 mnCacheHits++;
                 return cacheposroot;
             }
@@ -134,21 +132,21 @@ namespace Chronoblast
             {
                 for (int j = -1; j < 2; j++)
                 {
-                    int xcell3 = xcell + i;
-                    int ycell3 = ycell + j;
-                    if (xcell3 > -1 && xcell3 < Width && ycell3 > -1 && ycell3 < Height)
+                    int lnNeighbourX = xcell + i;
+                    int lnNeighbourY = ycell + j;
+                    if (lnNeighbourX > -1 && lnNeighbourX < Width && lnNeighbourY > -1 && lnNeighbourY < Height)
                     {
-                        m_gridAccesses[xcell3, ycell3]++;
-                        int arraypos2 = ycell3 * Width * mnCellSize + xcell3 * mnCellSize;
-                        int num2 = m_grid[arraypos2];
-                        if (num2 > 0)
+                        m_gridAccesses[lnNeighbourX, lnNeighbourY]++;
+                        int lnNeighbourPos = lnNeighbourY * Width * mnCellSize + lnNeighbourX * mnCellSize;
+                        int lnInCell = m_grid[lnNeighbourPos];
+                        if (lnInCell > 0)
                         {
-                            arraypos2 += 2;
-                            for (int k = 0; k < num2; k++)
+                            lnNeighbourPos += 2;
+                            for (int k = 0; k < lnInCell; k++)
                             {
-                                m_gridcache[cachepos] = m_grid[arraypos2];
+                                m_gridcache[cachepos] = m_grid[lnNeighbourPos];
                                 cachepos++;
-                                arraypos2++;
+                                lnNeighbourPos++;
                                 lNumNeighbours++;
                             }
                         }
@@ -168,16 +166,14 @@ namespace Chronoblast
             lNumNeighbours = 0;
             int xcell = lcProjectile.mnGridX;
             int ycell = lcProjectile.mnGridY;
-            int xcell2 = xcell;
-            int ycell2 = ycell;
-            int arraypos = (ycell2 * Width * mnCellSize) + (xcell2 * mnCellSize);
+            int arraypos = (ycell * Width * mnCellSize) + (xcell * mnCellSize);
             arraypos++;
-            int num = m_grid[arraypos];
-            int cacheposroot = (ycell2 * Width * mnMaxCellDepth * 9) + (xcell2 * mnMaxCellDepth * 9);
+            int lnCachedCount = m_grid[arraypos];
+            int cacheposroot = (ycell * Width * mnMaxCellDepth * 9) + (xcell * mnMaxCellDepth * 9);
             int cachepos = cacheposroot;
-            if (num > 0)
+            if (lnCachedCount > 0)
             {
-                lNumNeighbours = num;
+                lNumNeighbours = lnCachedCount;
                 mnCacheHits++;
                 return cacheposroot;
             }
@@ -186,21 +182,21 @@ namespace Chronoblast
             {
                 for (int j = -1; j < 2; j++)
                 {
-                    int xcell3 = lcProjectile.mnGridX + i;
-                    int ycell3 = lcProjectile.mnGridY + j;
-                    if (xcell3 > -1 && xcell3 < Width && ycell3 > -1 && ycell3 < Height)
+                    int lnNeighbourX = lcProjectile.mnGridX + i;
+                    int lnNeighbourY = lcProjectile.mnGridY + j;
+                    if (lnNeighbourX > -1 && lnNeighbourX < Width && lnNeighbourY > -1 && lnNeighbourY < Height)
                     {
-                        m_gridAccesses[xcell3, ycell3]++;
-                        int arraypos2 = ycell3 * Width * mnCellSize + xcell3 * mnCellSize;
-                        int num2 = m_grid[arraypos2];
-                        if (num2 > 0)
+                        m_gridAccesses[lnNeighbourX, lnNeighbourY]++;
+                        int lnNeighbourPos = lnNeighbourY * Width * mnCellSize + lnNeighbourX * mnCellSize;
+                        int lnInCell = m_grid[lnNeighbourPos];
+                        if (lnInCell > 0)
                         {
-                            arraypos2 += 2;
-                            for (int k = 0; k < num2; k++)
+                            lnNeighbourPos += 2;
+                            for (int k = 0; k < lnInCell; k++)
                             {
-                                m_gridcache[cachepos] = m_grid[arraypos2];
+                                m_gridcache[cachepos] = m_grid[lnNeighbourPos];
                                 cachepos++;
-                                arraypos2++;
+                                lnNeighbourPos++;
                                 lNumNeighbours++;
                             }
                         }
