@@ -2176,7 +2176,7 @@ namespace Chronoblast
         {
             // Both positions are the boss position plus the weld offset.
             mPosition = lBossPosition + mWeldOffset;
-            mOffsetPos = (lBossPosition + mWeldOffset);
+            mOffsetPos = lBossPosition + mWeldOffset;
         }
 
 
