@@ -99,8 +99,8 @@ namespace Chronoblast
             }
             // Position is stored without the horizontal world offset, so the offset is added only
             // at draw time. The Hitbox and mOffsetPos in Update do the same.
-            Vector2 vector2 = Position;
-            vector2.X = vector2.X + World.mrHorizontalOffset;
+            Vector2 lvDrawPos = Position;
+            lvDrawPos.X = lvDrawPos.X + World.mrHorizontalOffset;
 
             // Gems and both token types are drawn at alpha 10 and every other pickup is drawn
             // fully opaque.
@@ -113,7 +113,7 @@ namespace Chronoblast
                 alpha = 10;
             }
 
-            Sprite.DrawWithAlpha(spriteBatch, vector2, Rotation, 0.5f, (byte)255, (byte)255, (byte)255, alpha, 0f, 48);
+            Sprite.DrawWithAlpha(spriteBatch, lvDrawPos, Rotation, 0.5f, 255, 255, 255, alpha, 0f, 48);
         }
 
         /// <summary>

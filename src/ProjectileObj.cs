@@ -968,7 +968,6 @@ namespace Chronoblast
                 {
                     Vector4 tavec4 = Vector4.Zero;
                     Vector2 tavec2 = Vector2.Zero;
-                    Vector2 vector5 = Vector2.Zero;
                     float tarScale2 = 0.75f;
                     float tarscale = 1.0f;
                     tavec4.X = this.mcRed / 255f;
@@ -981,8 +980,7 @@ namespace Chronoblast
 
                     tavec2.Y = 250;
                     tarscale = 1f;
-                    vector5 = this.Position;
-                    Game1.PGParticleSystem.AddDirectionalExpandingParticle(vector5, tavec2, Config.mSmallGlow.Textures[0], false, true, tarscale, tarScale2, tavec4, 0f, tarscale, -0.1f, 0f);
+                    Game1.PGParticleSystem.AddDirectionalExpandingParticle(this.Position, tavec2, Config.mSmallGlow.Textures[0], false, true, tarscale, tarScale2, tavec4, 0f, tarscale, -0.1f, 0f);
                     this.mrRocketTrailTimer = 0f;
                 }
                 // When the target is lost, the nearest eligible enemy within 320 px (20*16) is
