@@ -99,18 +99,17 @@ namespace Chronoblast
                 }
                 if (item == null)
                 {
-                    ProfileItem item2 = new ProfileItem(this.mnNumSamples, lName, lColor);
-                    this.mUpdateItems.Add(lName, item2);
-                    item = item2;
+                    item = new ProfileItem(this.mnNumSamples, lName, lColor);
+                    this.mUpdateItems.Add(lName, item);
                 }
                 // Ticks to seconds: ElapsedTicks / Frequency, with both sides divided by 100 so
                 // the ratio is unchanged.
-                float num = ((float) item.mStopWatch.ElapsedTicks) / 100f;
-                num /= Stopwatch.Frequency / 100f;
+                float lrElapsed = ((float) item.mStopWatch.ElapsedTicks) / 100f;
+                lrElapsed /= Stopwatch.Frequency / 100f;
                 // Stored as a fraction of a 60 Hz frame, averaged with the previous value as a
                 // frame fraction. Example: 0.004 s now and 0.004 s before gives (0.24 + 0.24) / 2 = 0.24.
-                item.mrPreviousTimes[this.NumUpdates % this.mnNumSamples] = ((num * 60f) + (item.mrPreviousTime * 60f)) / 2f;
-                item.mrPreviousTime = num;
+                item.mrPreviousTimes[this.NumUpdates % this.mnNumSamples] = ((lrElapsed * 60f) + (item.mrPreviousTime * 60f)) / 2f;
+                item.mrPreviousTime = lrElapsed;
                 if (item.mStopWatch.IsRunning)
                 {
                     throw new Exception("Error, " + lName + " is already running!");
@@ -155,14 +154,13 @@ namespace Chronoblast
                 }
                 if (item == null)
                 {
-                    ProfileItem item2 = new ProfileItem(this.mnNumSamples, lName, lColor);
-                    this.mRenderItems.Add(lName, item2);
-                    item = item2;
+                    item = new ProfileItem(this.mnNumSamples, lName, lColor);
+                    this.mRenderItems.Add(lName, item);
                 }
-                float num = ((float) item.mStopWatch.ElapsedTicks) / 100f;
-                num /= Stopwatch.Frequency / 100f;
-                item.mrPreviousTimes[this.NumUpdates % this.mnNumSamples] = (num * 60f);
-                item.mrPreviousTime = num;
+                float lrElapsed = ((float) item.mStopWatch.ElapsedTicks) / 100f;
+                lrElapsed /= Stopwatch.Frequency / 100f;
+                item.mrPreviousTimes[this.NumUpdates % this.mnNumSamples] = (lrElapsed * 60f);
+                item.mrPreviousTime = lrElapsed;
                 if (item.mStopWatch.IsRunning)
                 {
                     throw new Exception("Error, " + lName + " is already running!");
@@ -183,19 +181,18 @@ namespace Chronoblast
             {
                 this.NumUpdates++;
                 // Seconds measured by the previous Start/EndUpdate pair.
-                float num = ((float) this.mTotalUpdateTime.ElapsedTicks) / 100f;
-                num /= Stopwatch.Frequency / 100f;
+                float lrElapsed = ((float) this.mTotalUpdateTime.ElapsedTicks) / 100f;
+                lrElapsed /= Stopwatch.Frequency / 100f;
                 // Physics and named sub-updates are removed so the update total holds only
                 // untracked work and the stacked graph does not count them twice.
-                num -= this.mrLastPhysicsTime;
-                Dictionary<string, ProfileItem>.ValueCollection values = this.mUpdateItems.Values;
-                foreach (ProfileItem item in values)
+                lrElapsed -= this.mrLastPhysicsTime;
+                foreach (ProfileItem item in this.mUpdateItems.Values)
                 {
-                    num -= item.mrPreviousTime;
+                    lrElapsed -= item.mrPreviousTime;
                 }
                 // Moves halfway toward the new value each frame, a simple exponential smoothing.
                 // Example: last 0.010, new 0.020 gives 0.015.
-                this.mrLastUpdateTime += (num - this.mrLastUpdateTime) / 2f;
+                this.mrLastUpdateTime += (lrElapsed - this.mrLastUpdateTime) / 2f;
                 // Times 60 turns seconds into a fraction of a 60 Hz frame; 1.0 means a full frame.
                 this.mrPreviousUpdateTimes[this.NumUpdates % this.mnNumSamples] = this.mrLastUpdateTime * 60f;
                 this.mTotalUpdateTime.Reset();
@@ -217,14 +214,13 @@ namespace Chronoblast
             {
                 // Named render items are subtracted below for the same reason as in StartUpdate.
                 // Physics is not subtracted here.
-                float num = ((float) this.mTotalRenderTime.ElapsedTicks) / 100f;
-                num /= Stopwatch.Frequency / 100f;
-                Dictionary<string, ProfileItem>.ValueCollection values = this.mRenderItems.Values;
-                foreach (ProfileItem item in values)
+                float lrElapsed = ((float) this.mTotalRenderTime.ElapsedTicks) / 100f;
+                lrElapsed /= Stopwatch.Frequency / 100f;
+                foreach (ProfileItem item in this.mRenderItems.Values)
                 {
-                    num -= item.mrPreviousTime;
+                    lrElapsed -= item.mrPreviousTime;
                 }
-                this.mrLastRenderTime += (num - this.mrLastRenderTime) / 2f;
+                this.mrLastRenderTime += (lrElapsed - this.mrLastRenderTime) / 2f;
                 this.mrPreviousRenderTimes[this.NumUpdates % this.mnNumSamples] = this.mrLastRenderTime * 60f;
                 this.mTotalRenderTime.Reset();
                 this.mTotalRenderTime.Start();
@@ -247,9 +243,9 @@ namespace Chronoblast
         {
             if (!this.mbReleaseMode)
             {
-                float num = ((float) this.mTotalPhysicsTime.ElapsedTicks) / 100f;
-                num /= Stopwatch.Frequency / 100f;
-                this.mrLastPhysicsTime += (num - this.mrLastPhysicsTime) / 2f;
+                float lrElapsed = ((float) this.mTotalPhysicsTime.ElapsedTicks) / 100f;
+                lrElapsed /= Stopwatch.Frequency / 100f;
+                this.mrLastPhysicsTime += (lrElapsed - this.mrLastPhysicsTime) / 2f;
                 this.mrPreviousPhysicsTimes[this.NumUpdates % this.mnNumSamples] = this.mrLastPhysicsTime * 60f;
                 this.mTotalPhysicsTime.Reset();
                 this.mTotalPhysicsTime.Start();
@@ -276,81 +272,81 @@ namespace Chronoblast
                 if (lFont != null)
                 {
                     this.mSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
-                    int num = 0;
+                    int lnStart = 0;
                     // Without rolling samples the whole buffer is drawn, including slots not yet
                     // written this lap.
-                    int mnNumSamples = this.mnNumSamples;
+                    int lnEnd = this.mnNumSamples;
                     if (this.mbRollingSamples)
                     {
                         // Rolling mode shows at most mnRollingSamples slots ending at the current
                         // slot. It does not wrap, so just after the index wraps to 0 few or no
                         // samples show.
-                        num = (this.NumUpdates % this.mnNumSamples) - this.mnRollingSamples;
-                        if (num < 0)
+                        lnStart = (this.NumUpdates % this.mnNumSamples) - this.mnRollingSamples;
+                        if (lnStart < 0)
                         {
-                            num = 0;
+                            lnStart = 0;
                         }
-                        mnNumSamples = this.NumUpdates % this.mnNumSamples;
+                        lnEnd = this.NumUpdates % this.mnNumSamples;
                     }
-                    int index = num;
-                    while (index < mnNumSamples)
+                    int index = lnStart;
+                    while (index < lnEnd)
                     {
-                        float num4 = this.mrPreviousUpdateTimes[index];
+                        float lrUpdateTotal = this.mrPreviousUpdateTimes[index];
                         Dictionary<string, ProfileItem>.ValueCollection values = this.mUpdateItems.Values;
                         foreach (ProfileItem item in values)
                         {
-                            num4 += item.mrPreviousTimes[index];
+                            lrUpdateTotal += item.mrPreviousTimes[index];
                         }
-                        float num5 = this.mrPreviousRenderTimes[index];
+                        float lrRenderTotal = this.mrPreviousRenderTimes[index];
                         values = this.mRenderItems.Values;
-                        foreach (ProfileItem item2 in values)
+                        foreach (ProfileItem lRenderItem in values)
                         {
-                            num5 += item2.mrPreviousTimes[index];
+                            lrRenderTotal += lRenderItem.mrPreviousTimes[index];
                         }
                         // X spreads the whole buffer across 1280 pixels. Example: 1280 samples
                         // gives 1 pixel each.
                         Rectangle destinationRectangle = new Rectangle(0, 0, 8, 8) {
                             X = (int) (index * (1280f / this.mnNumSamples)),
-                            Y = (int) (num4 * this.mrScale)
+                            Y = (int) (lrUpdateTotal * this.mrScale)
                         };
-                        Color white = Color.Green;
+                        Color lCol = Color.Green;
                         destinationRectangle.Width = 0x18;
                         destinationRectangle.Height = 4;
                         // index + 1 equals the current slot, so the most recently completed sample
                         // is highlighted and labelled.
                         if ((index + 1) == (this.NumUpdates % this.mnNumSamples))
                         {
-                            white = Color.White;
+                            lCol = Color.White;
                             this.mSpriteBatch.DrawString(lFont, "---Update", new Vector2((float) (destinationRectangle.X + 0x20), (float) destinationRectangle.Y), Color.Green, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
                         }
-                        this.mSpriteBatch.Draw(lTex, destinationRectangle, white);
+                        this.mSpriteBatch.Draw(lTex, destinationRectangle, lCol);
                         destinationRectangle.Y = (int) (this.mrPreviousPhysicsTimes[index] * this.mrScale);
-                        white = Color.Orange;
+                        lCol = Color.Orange;
                         if ((index + 1) == (this.NumUpdates % this.mnNumSamples))
                         {
-                            white = Color.White;
+                            lCol = Color.White;
                             destinationRectangle.X -= 8;
                             destinationRectangle.Y -= 8;
                             destinationRectangle.Width += 0x10;
                             destinationRectangle.Height += 0x10;
                             this.mSpriteBatch.DrawString(lFont, "---Physics", new Vector2((float) (destinationRectangle.X + 0x20), (float) destinationRectangle.Y), Color.Orange, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
                         }
-                        this.mSpriteBatch.Draw(lTex, destinationRectangle, white);
-                        destinationRectangle.Y = (int) (num5 * this.mrScale);
-                        white = Color.Cyan;
+                        this.mSpriteBatch.Draw(lTex, destinationRectangle, lCol);
+                        destinationRectangle.Y = (int) (lrRenderTotal * this.mrScale);
+                        lCol = Color.Cyan;
                         if ((index + 1) == (this.NumUpdates % this.mnNumSamples))
                         {
-                            white = Color.White;
+                            lCol = Color.White;
                             destinationRectangle.Y -= 8;
                             this.mSpriteBatch.DrawString(lFont, "---Render", new Vector2((float) (destinationRectangle.X + 0x20), (float) destinationRectangle.Y), Color.Blue, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
                         }
-                        this.mSpriteBatch.Draw(lTex, destinationRectangle, white);
+                        this.mSpriteBatch.Draw(lTex, destinationRectangle, lCol);
                         // Total is update plus sub-updates, render plus sub-renders, plus physics,
                         // all as frame fractions.
-                        float num7 = num4 + num5;
-                        num7 += this.mrPreviousPhysicsTimes[index];
-                        num7 *= this.mrScale;
-                        destinationRectangle.Y = (int) num7;
+                        float lrTotal = lrUpdateTotal + lrRenderTotal;
+                        lrTotal += this.mrPreviousPhysicsTimes[index];
+                        lrTotal *= this.mrScale;
+                        destinationRectangle.Y = (int) lrTotal;
                         if ((index + 1) == (this.NumUpdates % this.mnNumSamples))
                         {
                             destinationRectangle.Y -= 8;
@@ -360,8 +356,7 @@ namespace Chronoblast
                         // Red markers every 16 samples sit at y = mrScale, the one-frame line.
                         if ((index % 0x10) == 0)
                         {
-                            Rectangle rectangle2 = new Rectangle((int) (index * (1280f / this.mnNumSamples)), (int) this.mrScale, 0x10, 0x10);
-                            this.mSpriteBatch.Draw(lTex, rectangle2, Color.Red);
+                            this.mSpriteBatch.Draw(lTex, new Rectangle((int) (index * (1280f / this.mnNumSamples)), (int) this.mrScale, 0x10, 0x10), Color.Red);
                         }
                         index += this.mnDetail;
                     }
@@ -380,28 +375,28 @@ namespace Chronoblast
             {
                 if (lFont != null)
                 {
-                    float num5;
+                    float lrUntrackedHeight;
                     this.mSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                     this.mSpriteBatch.Draw(lTex, new Vector2(640f, 460f), Color.White);
                     float y = 0f;
                     Rectangle destinationRectangle = new Rectangle(0, 0, 0, 0);
                     for (int i = 0; i < 0x500; i++)
                     {
-                        int num2 = i;
+                        int lnSlot = i;
                         // Offsets by the current slot so the column just after it, the oldest, is
                         // drawn first.
-                        num2 += this.NumUpdates % this.mnNumSamples;
-                        num2 %= 0x500;
+                        lnSlot += this.NumUpdates % this.mnNumSamples;
+                        lnSlot %= 0x500;
                         y = 0f;
                         destinationRectangle.X = i;
                         destinationRectangle.Width = 1;
                         Dictionary<string, ProfileItem>.ValueCollection values = this.mUpdateItems.Values;
                         foreach (ProfileItem item in values)
                         {
-                            float num3 = item.mrPreviousTimes[num2] * this.mrScale;
+                            float lrUpdateHeight = item.mrPreviousTimes[lnSlot] * this.mrScale;
                             destinationRectangle.Y = (int) y;
-                            destinationRectangle.Height = (int) num3;
-                            y += num3;
+                            destinationRectangle.Height = (int) lrUpdateHeight;
+                            y += lrUpdateHeight;
                             // Segments 3 pixels or shorter are skipped, but y still advances so
                             // later segments keep their place.
                             if (destinationRectangle.Height > 3)
@@ -415,7 +410,7 @@ namespace Chronoblast
                                 }
                                 else
                                 {
-                                    item.mrAverageY += (y - (num3 / 1f));
+                                    item.mrAverageY += (y - (lrUpdateHeight / 1f));
                                 }
                                 if (i == 0x4ff)
                                 {
@@ -424,56 +419,56 @@ namespace Chronoblast
                                     // segment was skipped adds nothing, so the label drifts
                                     // upward.
                                     item.mrAverageY /= 1180f;
-                                    float num4 = 960f;
+                                    float lrLabelX = 960f;
                                     // Thin segments move the label left so it does not collide
                                     // with the other labels at x 960.
-                                    if ((item.mrPreviousTimes[num2] * this.mrScale) < 8f)
+                                    if ((item.mrPreviousTimes[lnSlot] * this.mrScale) < 8f)
                                     {
-                                        num4 = 800f;
+                                        lrLabelX = 800f;
                                     }
                                     // Drawn twice, offset by (2,2) in black, to give the label a
                                     // drop shadow.
-                                    this.mSpriteBatch.DrawString(lFont, item.mName, new Vector2(num4, item.mrAverageY) + (Vector2.One + Vector2.One), Color.Black, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
-                                    this.mSpriteBatch.DrawString(lFont, item.mName, new Vector2(num4, item.mrAverageY), item.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
+                                    this.mSpriteBatch.DrawString(lFont, item.mName, new Vector2(lrLabelX, item.mrAverageY) + (Vector2.One + Vector2.One), Color.Black, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
+                                    this.mSpriteBatch.DrawString(lFont, item.mName, new Vector2(lrLabelX, item.mrAverageY), item.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
                                 }
                             }
                         }
                         values = this.mRenderItems.Values;
-                        foreach (ProfileItem item2 in values)
+                        foreach (ProfileItem lRenderItem in values)
                         {
-                            float num6 = item2.mrPreviousTimes[num2] * this.mrScale;
+                            float lrRenderHeight = lRenderItem.mrPreviousTimes[lnSlot] * this.mrScale;
                             destinationRectangle.Y = (int) y;
-                            destinationRectangle.Height = (int) num6;
-                            y += num6;
+                            destinationRectangle.Height = (int) lrRenderHeight;
+                            y += lrRenderHeight;
                             if (destinationRectangle.Height > 3)
                             {
-                                this.mSpriteBatch.Draw(lTex, destinationRectangle, item2.mCol);
+                                this.mSpriteBatch.Draw(lTex, destinationRectangle, lRenderItem.mCol);
                                 if (i < 100)
                                 {
-                                    item2.mrAverageY = 0f;
+                                    lRenderItem.mrAverageY = 0f;
                                 }
                                 else
                                 {
-                                    item2.mrAverageY += (y - (num6 / 1f));
+                                    lRenderItem.mrAverageY += (y - (lrRenderHeight / 1f));
                                 }
                                 if (i == 0x4ff)
                                 {
-                                    item2.mrAverageY /= 1180f;
-                                    this.mSpriteBatch.DrawString(lFont, item2.mName, new Vector2(960f, item2.mrAverageY), item2.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
+                                    lRenderItem.mrAverageY /= 1180f;
+                                    this.mSpriteBatch.DrawString(lFont, lRenderItem.mName, new Vector2(960f, lRenderItem.mrAverageY), lRenderItem.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
                                 }
                             }
                         }
                         // Untracked update and render time go on top of the named segments and are
                         // always drawn, whatever their height.
-                        num5 = this.mrPreviousUpdateTimes[num2] * this.mrScale;
+                        lrUntrackedHeight = this.mrPreviousUpdateTimes[lnSlot] * this.mrScale;
                         destinationRectangle.Y = (int) y;
-                        destinationRectangle.Height = (int) num5;
-                        y += num5;
+                        destinationRectangle.Height = (int) lrUntrackedHeight;
+                        y += lrUntrackedHeight;
                         this.mSpriteBatch.Draw(lTex, destinationRectangle, Color.Red);
-                        num5 = this.mrPreviousRenderTimes[num2] * this.mrScale;
+                        lrUntrackedHeight = this.mrPreviousRenderTimes[lnSlot] * this.mrScale;
                         destinationRectangle.Y = (int) y;
-                        destinationRectangle.Height = (int) num5;
-                        y += num5;
+                        destinationRectangle.Height = (int) lrUntrackedHeight;
+                        y += lrUntrackedHeight;
                         this.mSpriteBatch.Draw(lTex, destinationRectangle, Color.RoyalBlue);
                     }
                     this.mSpriteBatch.End();
@@ -492,24 +487,24 @@ namespace Chronoblast
                 if (lFont != null)
                 {
                     this.mSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
-                    int num = 0;
-                    int mnNumSamples = this.mnNumSamples;
+                    int lnStart = 0;
+                    int lnEnd = this.mnNumSamples;
                     if (this.mbRollingSamples)
                     {
-                        num = (this.NumUpdates % this.mnNumSamples) - this.mnRollingSamples;
-                        if (num < 0)
+                        lnStart = (this.NumUpdates % this.mnNumSamples) - this.mnRollingSamples;
+                        if (lnStart < 0)
                         {
-                            num = 0;
+                            lnStart = 0;
                         }
-                        mnNumSamples = this.NumUpdates % this.mnNumSamples;
+                        lnEnd = this.NumUpdates % this.mnNumSamples;
                     }
-                    for (int i = num; i < mnNumSamples; i += this.mnDetail)
+                    for (int i = lnStart; i < lnEnd; i += this.mnDetail)
                     {
                         Rectangle destinationRectangle = new Rectangle(0, 0, 8, 8) {
                             X = (int) (i * (1280f / this.mnNumSamples)),
                             Y = (int) (this.mrPreviousUpdateTimes[i] * this.mrScale)
                         };
-                        Color white = Color.Green;
+                        Color lCol = Color.Green;
                         destinationRectangle.Width = 0x18;
                         destinationRectangle.Height = 0x18;
                         // Here the current slot itself is highlighted, not index + 1 as for
@@ -517,51 +512,51 @@ namespace Chronoblast
                         // columns.
                         if (i == (this.NumUpdates % this.mnNumSamples))
                         {
-                            white = Color.White;
+                            lCol = Color.White;
                         }
-                        this.mSpriteBatch.Draw(lTex, destinationRectangle, white);
+                        this.mSpriteBatch.Draw(lTex, destinationRectangle, lCol);
                         destinationRectangle.Y = (int) (this.mrPreviousPhysicsTimes[i] * this.mrScale);
-                        white = Color.Orange;
+                        lCol = Color.Orange;
                         if ((i + 1) == (this.NumUpdates % this.mnNumSamples))
                         {
-                            white = Color.White;
+                            lCol = Color.White;
                             destinationRectangle.X -= 8;
                             destinationRectangle.Y -= 8;
                             destinationRectangle.Width += 0x10;
                             destinationRectangle.Height += 0x10;
                             this.mSpriteBatch.DrawString(lFont, "---Physics", new Vector2((float) (destinationRectangle.X + 0x20), (float) destinationRectangle.Y), Color.Orange, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
                         }
-                        this.mSpriteBatch.Draw(lTex, destinationRectangle, white);
+                        this.mSpriteBatch.Draw(lTex, destinationRectangle, lCol);
                         destinationRectangle.Y = (int) (this.mrPreviousRenderTimes[i] * this.mrScale);
-                        white = Color.Cyan;
+                        lCol = Color.Cyan;
                         if (i == (this.NumUpdates % this.mnNumSamples))
                         {
-                            white = Color.White;
+                            lCol = Color.White;
                             destinationRectangle.Y -= 8;
                         }
-                        this.mSpriteBatch.Draw(lTex, destinationRectangle, white);
-                        float num5 = this.mrPreviousUpdateTimes[i] + this.mrPreviousRenderTimes[i];
-                        num5 += this.mrPreviousPhysicsTimes[i];
+                        this.mSpriteBatch.Draw(lTex, destinationRectangle, lCol);
+                        float lrTotal = this.mrPreviousUpdateTimes[i] + this.mrPreviousRenderTimes[i];
+                        lrTotal += this.mrPreviousPhysicsTimes[i];
                         Dictionary<string, ProfileItem>.ValueCollection values = this.mUpdateItems.Values;
                         foreach (ProfileItem item in values)
                         {
-                            num5 += item.mrPreviousTimes[i];
+                            lrTotal += item.mrPreviousTimes[i];
                             destinationRectangle.Width = 8;
                             destinationRectangle.Height = 8;
                             destinationRectangle.Y = (int) (item.mrPreviousTimes[i] * this.mrScale);
                             this.mSpriteBatch.Draw(lTex, destinationRectangle, item.mCol);
                         }
                         values = this.mRenderItems.Values;
-                        foreach (ProfileItem item2 in values)
+                        foreach (ProfileItem lRenderItem in values)
                         {
-                            num5 += item2.mrPreviousTimes[i];
+                            lrTotal += lRenderItem.mrPreviousTimes[i];
                             destinationRectangle.Width = 8;
                             destinationRectangle.Height = 8;
-                            destinationRectangle.Y = (int) (item2.mrPreviousTimes[i] * this.mrScale);
-                            this.mSpriteBatch.Draw(lTex, destinationRectangle, item2.mCol);
+                            destinationRectangle.Y = (int) (lRenderItem.mrPreviousTimes[i] * this.mrScale);
+                            this.mSpriteBatch.Draw(lTex, destinationRectangle, lRenderItem.mCol);
                         }
-                        num5 *= this.mrScale;
-                        destinationRectangle.Y = (int) num5;
+                        lrTotal *= this.mrScale;
+                        destinationRectangle.Y = (int) lrTotal;
                         if ((i + 1) == (this.NumUpdates % this.mnNumSamples))
                         {
                             destinationRectangle.Y -= 8;
@@ -570,30 +565,29 @@ namespace Chronoblast
                         this.mSpriteBatch.Draw(lTex, destinationRectangle, Color.Purple);
                         if ((i % 0x10) == 0)
                         {
-                            Rectangle rectangle2 = new Rectangle((int) (i * (1280f / this.mnNumSamples)), (int) this.mrScale, 0x10, 0x10);
-                            this.mSpriteBatch.Draw(lTex, rectangle2, Color.Red);
+                            this.mSpriteBatch.Draw(lTex, new Rectangle((int) (i * (1280f / this.mnNumSamples)), (int) this.mrScale, 0x10, 0x10), Color.Red);
                         }
                     }
                     this.mSpriteBatch.End();
                     // The additive batch is ended and an alpha-blended one begun so the name
                     // labels draw normally.
                     this.mSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-                    int num9 = this.NumUpdates % this.mnNumSamples;
+                    int lnSlot = this.NumUpdates % this.mnNumSamples;
                     Dictionary<string, ProfileItem>.ValueCollection valueCollection = this.mUpdateItems.Values;
-                    foreach (ProfileItem item3 in valueCollection)
+                    foreach (ProfileItem lUpdateItem in valueCollection)
                     {
-                        Vector2 position = Vector2.Zero;
-                        position.X = (int) (num9 * (1280f / this.mnNumSamples));
-                        position.Y = (int) (item3.mrPreviousTimes[num9] * this.mrScale);
-                        this.mSpriteBatch.DrawString(lFont, item3.mName, position, item3.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
+                        Vector2 lPosition = Vector2.Zero;
+                        lPosition.X = (int) (lnSlot * (1280f / this.mnNumSamples));
+                        lPosition.Y = (int) (lUpdateItem.mrPreviousTimes[lnSlot] * this.mrScale);
+                        this.mSpriteBatch.DrawString(lFont, lUpdateItem.mName, lPosition, lUpdateItem.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
                     }
                     valueCollection = this.mRenderItems.Values;
-                    foreach (ProfileItem item4 in valueCollection)
+                    foreach (ProfileItem lRenderItem in valueCollection)
                     {
-                        Vector2 vector2 = Vector2.Zero;
-                        vector2.X = (int) (num9 * (1280f / this.mnNumSamples));
-                        vector2.Y = (int) (item4.mrPreviousTimes[num9] * this.mrScale);
-                        this.mSpriteBatch.DrawString(lFont, item4.mName, vector2, item4.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
+                        Vector2 lPosition = Vector2.Zero;
+                        lPosition.X = (int) (lnSlot * (1280f / this.mnNumSamples));
+                        lPosition.Y = (int) (lRenderItem.mrPreviousTimes[lnSlot] * this.mrScale);
+                        this.mSpriteBatch.DrawString(lFont, lRenderItem.mName, lPosition, lRenderItem.mCol, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.5f);
                     }
                     this.mSpriteBatch.End();
                 }
