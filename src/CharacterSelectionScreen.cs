@@ -29,8 +29,8 @@ namespace Chronoblast
 		/// </summary>
 		public void Reset ()
 		{
-			int num = 2;
-			for (int i = 0; i < num; i++) {
+			int lnSlotCount = 2;
+			for (int i = 0; i < lnSlotCount; i++) {
 				mPlayerSelectionProgress [i] = 1;
 				mbIsLeftPressed [i] = false;
 				mbIsRightPressed [i] = false;
@@ -82,8 +82,8 @@ namespace Chronoblast
 			for (int j = 0; j < EnemyObjManager.ActiveEnemies.Count; j++) {
 				EnemyObjManager.ActiveEnemies [j].mbLaserOn = false;
 			}
-			mStylePos [0] = new Vector2 (Config.VertBorderWidth + (float)13, 124f);
-			mStylePos [1] = new Vector2 (Config.VertBorderWidth + (float)283, 124f);
+			mStylePos [0] = new Vector2 (Config.VertBorderWidth + 13, 124f);
+			mStylePos [1] = new Vector2 (Config.VertBorderWidth + 283, 124f);
 		}
 
 		public void LoadContent ()
@@ -194,7 +194,7 @@ namespace Chronoblast
 			for (int j = 0; j < 4; j++) {
 				if (!mbFUCKINGWEIRDHACK) {
 					GamePadState gamePadState = GamePad.GetState ((PlayerIndex)j, GamePadDeadZone.Circular);
-					int num = -1;
+					int lnFreeSlot = -1;
 					// Once the start countdown has passed 1.5 seconds, pressing A jumps the timer
 					// to 99. The timer only matters as "greater than 1.5" or "less than or equal
 					// to 0", so 99 just ends the wait.
@@ -204,12 +204,12 @@ namespace Chronoblast
 					// Joining is allowed only before the countdown starts. After everyone is ready
 					// the timer is above zero and late joins are ignored.
 					if (gamePadState.IsButtonDown (Buttons.Start) && mrStartGameTimer <= 0f) {
-						num = Player.GetFirstAvailablePlayer ();
+						lnFreeSlot = Player.GetFirstAvailablePlayer ();
 						// Both slots are taken; skip this pad without looking at its Back button.
-						if (num == -1) {
+						if (lnFreeSlot == -1) {
 							continue;
 						}
-						HandleSignIn (num, (PlayerIndex)j);
+						HandleSignIn (lnFreeSlot, (PlayerIndex)j);
 					}
 					// Because of the second Back test, this condition reduces to "Back held", so B
 					// alone does not leave.
@@ -218,19 +218,19 @@ namespace Chronoblast
 					}
 				}
 			}
-			int num2 = 0;
-			int num3 = 0;
+			int lnActiveCount = 0;
+			int lnReadyCount = 0;
 			for (int i = 0; i < mnPlayerCount; i++) {
 				if (Player.PlayerActive [i]) {
-					num2++;
+					lnActiveCount++;
 				}
 				if (mPlayerSelectionProgress [i] >= 2) {
-					num3++;
+					lnReadyCount++;
 				}
 			}
 			// Everyone who has joined is ready, and at least one player is needed so an empty
 			// screen never starts.
-			if (num3 >= num2 && num2 > 0) {
+			if (lnReadyCount >= lnActiveCount && lnActiveCount > 0) {
 				if (!mbGetReadyPlayed) {
 					AudioManager.PlaySound (SoundType.AnnounceGetReady);
 					mbGetReadyPlayed = true;
@@ -251,7 +251,7 @@ namespace Chronoblast
 				GameModeManager.mDifficulty = lHighestDifficulty;
 				// The style comes from the head count: two players always means co-op, one means
 				// solo, whatever was picked on the style screen.
-				if (num2 > 1) {
+				if (lnActiveCount > 1) {
 					mSuperStyle [0] = eSuperStyle.coop;
 					mSuperStyle [1] = eSuperStyle.coop;
 					Player.mSuperStyle [0] = eSuperStyle.coop;
@@ -295,28 +295,28 @@ namespace Chronoblast
 			// Progress is 1 or 2 after a reset, so this always runs for both slots, even slots
 			// that haven't joined.
 			if (mPlayerSelectionProgress [lnPlayer] >= 1) {
-				int num = 0;
-				int num2 = 35;
-				int num3 = mnCurrentlySelected [lnPlayer];
+				int lnTargetX = 0;
+				int lnStep = 35;
+				int lnPortrait = mnCurrentlySelected [lnPlayer];
 				if (mPlayerSelectionProgress [lnPlayer] == 2) {
-					num3 = mnSelectedPilot [lnPlayer];
+					lnPortrait = mnSelectedPilot [lnPlayer];
 				}
 				// Slides the source rectangle toward the chosen face, 35 px a frame, or 70 when
 				// more than one 245 px portrait width away. Each portrait point is a multiple of
 				// 35 (245 = 7 × 35), so it lands exactly. For example, going from 0 to 735 takes 7
 				// steps of 70 to reach 490, then 7 steps of 35.
-				num = mPortraitPoints [num3];
-				if (mSrcPortraitRect [lnPlayer].X < num) {
-					if (num - mSrcPortraitRect [lnPlayer].X > 245) {
-						num2 *= 2;
+				lnTargetX = mPortraitPoints [lnPortrait];
+				if (mSrcPortraitRect [lnPlayer].X < lnTargetX) {
+					if (lnTargetX - mSrcPortraitRect [lnPlayer].X > 245) {
+						lnStep *= 2;
 					}
-					mSrcPortraitRect [lnPlayer].X += num2;
+					mSrcPortraitRect [lnPlayer].X += lnStep;
 				}
-				if (mSrcPortraitRect [lnPlayer].X > num) {
-					if (mSrcPortraitRect [lnPlayer].X - num > 245) {
-						num2 *= 2;
+				if (mSrcPortraitRect [lnPlayer].X > lnTargetX) {
+					if (mSrcPortraitRect [lnPlayer].X - lnTargetX > 245) {
+						lnStep *= 2;
 					}
-					mSrcPortraitRect [lnPlayer].X -= num2;
+					mSrcPortraitRect [lnPlayer].X -= lnStep;
 				}
 			}
 		}
@@ -471,11 +471,11 @@ namespace Chronoblast
 						return;
 					}
 				}
-				bool flag = false;
+				bool lbNoProfile = false;
 				if (Gamer.SignedInGamers [controllerIndex] == null) {
-					flag = true;
+					lbNoProfile = true;
 				}
-				if (flag) {
+				if (lbNoProfile) {
 					// With no profile on that pad, the guide opens and the player is not joined.
 					// They must press Start again after signing in.
 					Guide.ShowSignIn (1, false);
@@ -581,9 +581,8 @@ namespace Chronoblast
 
 		public void FinalizeSelection (int lnPlayerIndex)
 		{
-			int chosenShip = mnSelectedShip [lnPlayerIndex];
 			// Ship 3 has no case, so that ship class is left as it was.
-			switch (chosenShip) {
+			switch (mnSelectedShip [lnPlayerIndex]) {
 			case 0:
 				Player.Players [lnPlayerIndex].Inventory.SetClass (eChosenShip.type1);
 				Player.Players [lnPlayerIndex].Inventory.SetPrimaryClass (eChosenShip.type1);
@@ -597,8 +596,7 @@ namespace Chronoblast
 				Player.Players [lnPlayerIndex].Inventory.SetPrimaryClass (eChosenShip.gundam);
 				break;
 			}
-			int chosenPilot = mnSelectedPilot [lnPlayerIndex];
-			switch (chosenPilot) {
+			switch (mnSelectedPilot [lnPlayerIndex]) {
 			case 0:
 				Player.Players [lnPlayerIndex].Inventory.SetSecondaryClass (ePilotClass.Grace);
 				break;
@@ -614,14 +612,14 @@ namespace Chronoblast
 			}
 			// Expert counts only when expert mode is enabled; otherwise the chosen value is copied
 			// as it is.
-			bool b = false;
+			bool lbExpert = false;
 			if (mPlayStyle [lnPlayerIndex] == ePlayDifficulty.expert) {
-				b = true;
+				lbExpert = true;
 			}
 			if (!Config.mbExpertModeEnabled) {
-				b = false;
+				lbExpert = false;
 			}
-			if (b) {
+			if (lbExpert) {
 				mPlayStyle [lnPlayerIndex] = ePlayDifficulty.expert;
 				mSuperStyle [lnPlayerIndex] = eSuperStyle.soloplay;
 				Player.mDifficulty [lnPlayerIndex] = ePlayDifficulty.expert;
@@ -705,11 +703,11 @@ namespace Chronoblast
 				// Buttons are captured only after A has been released, so the A that opened this
 				// menu isn't bound straight away. Row 3 is OK and binds nothing.
 				if (!mbAntiMong [lnPLR]) {
-					int num = mnSelectedControlsMenu [lnPLR];
-					if (num != 0) {
-						if (num == 1) {
+					int lnRow = mnSelectedControlsMenu [lnPLR];
+					if (lnRow != 0) {
+						if (lnRow == 1) {
 							CheckForButtons (lnPLR, padState, ButtonInstruction.bomb);
-						} else if (num == 2) {
+						} else if (lnRow == 2) {
 							CheckForButtons (lnPLR, padState, ButtonInstruction.shot);
 						}
 					} else {
@@ -816,75 +814,75 @@ namespace Chronoblast
 
 		private void DrawButtonConfig (SpriteBatch lBatch)
 		{
-			Vector2 vector = new Vector2 (Config.VertBorderWidth + (float)13, 124f + 96f);
-			Vector2 vector2 = new Vector2 (Config.VertBorderWidth + (float)283, 124f + 96f);
-			Vector2 vector3 = Vector2.Zero;
+			Vector2 lP1Pos = new Vector2 (Config.VertBorderWidth + 13, 124f + 96f);
+			Vector2 lP2Pos = new Vector2 (Config.VertBorderWidth + 283, 124f + 96f);
+			Vector2 lRowPos = Vector2.Zero;
 			for (int i = 0; i < 2; i++) {
 				// Shows the mapping list for each slot still choosing buttons, with the
 				// highlighted row in orange-red. The rows are spaced 64 px apart starting 16 px
 				// below the panel.
 				if (mbCUSTOMISE_CONTROLS [i] && Player.PlayerActive [i] && !mbControls_Are_Set [i]) {
 					if (i == 0) {
-						vector3 = vector;
+						lRowPos = lP1Pos;
 					}
 					if (i == 1) {
-						vector3 = vector2;
+						lRowPos = lP2Pos;
 					}
-					vector3.Y += 16f;
+					lRowPos.Y += 16f;
 					if (!mbControls_Are_Set [i]) {
-						DrawButton (vector3, Player.Players [i].mButtMan.maInputs [ButtonInstruction.laser], lBatch);
+						DrawButton (lRowPos, Player.Players [i].mButtMan.maInputs [ButtonInstruction.laser], lBatch);
 						if (mnSelectedControlsMenu [i] == 0) {
-							lBatch.Draw (mTex_ControlLASER, vector3, Color.OrangeRed);
+							lBatch.Draw (mTex_ControlLASER, lRowPos, Color.OrangeRed);
 						} else {
-							lBatch.Draw (mTex_ControlLASER, vector3, Color.White);
+							lBatch.Draw (mTex_ControlLASER, lRowPos, Color.White);
 						}
-						vector3.Y += 64f;
+						lRowPos.Y += 64f;
 					}
 					if (!mbControls_Are_Set [i]) {
-						DrawButton (vector3, Player.Players [i].mButtMan.maInputs [ButtonInstruction.bomb], lBatch);
+						DrawButton (lRowPos, Player.Players [i].mButtMan.maInputs [ButtonInstruction.bomb], lBatch);
 						if (mnSelectedControlsMenu [i] == 1) {
-							lBatch.Draw (mTex_ControlBOMB, vector3, Color.OrangeRed);
+							lBatch.Draw (mTex_ControlBOMB, lRowPos, Color.OrangeRed);
 						} else {
-							lBatch.Draw (mTex_ControlBOMB, vector3, Color.White);
+							lBatch.Draw (mTex_ControlBOMB, lRowPos, Color.White);
 						}
-						vector3.Y += 64f;
+						lRowPos.Y += 64f;
 					}
 					if (!mbControls_Are_Set [i]) {
-						DrawButton (vector3, Player.Players [i].mButtMan.maInputs [ButtonInstruction.shot], lBatch);
+						DrawButton (lRowPos, Player.Players [i].mButtMan.maInputs [ButtonInstruction.shot], lBatch);
 						if (mnSelectedControlsMenu [i] == 2) {
-							lBatch.Draw (mTex_ControlSHOT, vector3, Color.OrangeRed);
+							lBatch.Draw (mTex_ControlSHOT, lRowPos, Color.OrangeRed);
 						} else {
-							lBatch.Draw (mTex_ControlSHOT, vector3, Color.White);
+							lBatch.Draw (mTex_ControlSHOT, lRowPos, Color.White);
 						}
-						vector3.Y += 64f;
+						lRowPos.Y += 64f;
 					}
 					if (mnSelectedControlsMenu [i] == 3) {
-						lBatch.Draw (mTex_ControlOK, vector3, Color.OrangeRed);
+						lBatch.Draw (mTex_ControlOK, lRowPos, Color.OrangeRed);
 					} else {
-						lBatch.Draw (mTex_ControlOK, vector3, Color.White);
+						lBatch.Draw (mTex_ControlOK, lRowPos, Color.White);
 					}
 				} else if (mbSELECT_STYLE [i] && Player.PlayerActive [i] && !mbSTYLE_IS_SET [i]) {
 					if (i == 0) {
-						vector3 = vector;
+						lRowPos = lP1Pos;
 					}
 					if (i == 1) {
-						vector3 = vector2;
+						lRowPos = lP2Pos;
 					}
-					Color color = Color.White;
-					vector3.Y += 64f;
+					Color lCol = Color.White;
+					lRowPos.Y += 64f;
 					if (mnSelectedSuperStyle [i] == 0) {
-						color = Color.White;
+						lCol = Color.White;
 					} else {
-						color = Color.DarkGray;
+						lCol = Color.DarkGray;
 					}
-					lBatch.Draw (mSuperStyles [0], vector3, color);
-					vector3.Y += 128f;
+					lBatch.Draw (mSuperStyles [0], lRowPos, lCol);
+					lRowPos.Y += 128f;
 					if (mnSelectedSuperStyle [i] == 1) {
-						color = Color.White;
+						lCol = Color.White;
 					} else {
-						color = Color.DarkGray;
+						lCol = Color.DarkGray;
 					}
-					lBatch.Draw (mSuperStyles [1], vector3, color);
+					lBatch.Draw (mSuperStyles [1], lRowPos, lCol);
 				}
 			}
 		}
@@ -912,8 +910,8 @@ namespace Chronoblast
 
 		private void DrawScroller (SpriteBatch lSpriteBatch)
 		{
-			Vector2 vector = new Vector2 (Config.VertBorderWidth + (float)13, 124f);
-			Vector2 vector2 = new Vector2 (Config.VertBorderWidth + (float)283, 124f);
+			Vector2 lP1Pos = new Vector2 (Config.VertBorderWidth + 13, 124f);
+			Vector2 lP2Pos = new Vector2 (Config.VertBorderWidth + 283, 124f);
 			// The two panels scroll in opposite directions, one pixel per draw call, and wrap
 			// within the 438 px texture height.
 			P1scrollerY++;
@@ -924,17 +922,17 @@ namespace Chronoblast
 			if (P1scrollerY > 438) {
 				P1scrollerY = 1;
 			}
-			Rectangle rectangle = new Rectangle (0, P1scrollerY, 256, 438);
-			Rectangle rectangle2 = new Rectangle (0, P2scrollerY, 256, 438);
-			Vector2 position = Vector2.Zero;
+			Rectangle lP1SrcRect = new Rectangle (0, P1scrollerY, 256, 438);
+			Rectangle lP2SrcRect = new Rectangle (0, P2scrollerY, 256, 438);
+			Vector2 lPanelPos = Vector2.Zero;
 			for (int i = 0; i < 2; i++) {
 				if (i == 0) {
-					position = vector;
-					lSpriteBatch.Draw (mScroller, position, new Rectangle?(rectangle), Color.White);
+					lPanelPos = lP1Pos;
+					lSpriteBatch.Draw (mScroller, lPanelPos, new Rectangle?(lP1SrcRect), Color.White);
 				}
 				if (i == 1) {
-					position = vector2;
-					lSpriteBatch.Draw (mScroller, position, new Rectangle?(rectangle2), Color.White);
+					lPanelPos = lP2Pos;
+					lSpriteBatch.Draw (mScroller, lPanelPos, new Rectangle?(lP2SrcRect), Color.White);
 				}
 			}
 		}
