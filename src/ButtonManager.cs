@@ -68,11 +68,14 @@ namespace Chronoblast
 		}
 		
 		/// <summary>
-		/// The pressed flags are rebuilt from scratch on each call. mString keeps the last match in
-		/// dictionary enumeration order.
+		/// The pressed flags are rebuilt from scratch on each call, after the was flags take the
+		/// previous call's values. mString keeps the last match in dictionary enumeration order.
 		/// </summary>
 		public void Update()
 		{
+			mbWasLaser = mbLaserPressed;
+			mbWasBomb = mbBombPressed;
+			mbWasShot = mbShotPressed;
 			mString = "";
 			mbLaserPressed = false;
 			mbShotPressed = false;
@@ -114,10 +117,6 @@ namespace Chronoblast
 				}
 
 			}
-			
-			mbWasLaser = mbLaserPressed;
-			mbWasBomb = mbBombPressed;
-			mbWasShot = mbShotPressed;
 		}
 		
 		/// <summary>
