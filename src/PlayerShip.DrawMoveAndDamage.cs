@@ -292,6 +292,7 @@ namespace Chronoblast
                     mRect_LaserDest.X -= 6;
                     mRect_LaserDest.Width += 12;
                 }
+                lBatch.Draw(Config.mAlphaLaser[0].Textures[0], mRect_LaserDest, mRect_LaserSrc, col);
             }
         }
 

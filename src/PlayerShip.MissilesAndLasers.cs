@@ -1082,8 +1082,9 @@ namespace Chronoblast
         }
 
         /// <summary>
-        /// Sizes the source and destination rectangles for the strip laser. This only applies in
-        /// alt-fire mode while the ship is alive and the level has not ended.
+        /// Sizes the source and destination rectangles for the strip laser and draws it once per
+        /// pass. This only applies in alt-fire mode while the ship is alive and the level has not
+        /// ended.
         /// </summary>
         public void DrawNewStripLaser(SpriteBatch lBatch, int lnPasses, byte lAlpha)
         {
@@ -1156,6 +1157,7 @@ namespace Chronoblast
                 // widths lean right by one pixel.
                 mRect_LaserDest.Width += mnLaserLevel * 5;
                 mRect_LaserDest.X -= (mnLaserLevel * 5) / 2;
+                lBatch.Draw(Config.mAlphaLaser[0].Textures[0], mRect_LaserDest, mRect_LaserSrc, lDrawColor);
             }
             return;
         }
