@@ -15,7 +15,8 @@ namespace Chronoblast
             while (!m_Disposed)
             {
                 // Manual-reset event: Go sets it, and the finally block resets it after one pass,
-                // so each Go triggers one pass.
+                // before IsWorking clears, so each Go triggers one pass and a Go made once
+                // IsWorking reads false is kept for the next.
                 m_Todo.WaitOne();
                 int i = startIdx;
                 try
@@ -54,8 +55,8 @@ namespace Chronoblast
                 }
                 finally
                 {
-                    IsWorking = false;
                     m_Todo.Reset();
+                    IsWorking = false;
 
                 }
             }
@@ -118,6 +119,7 @@ namespace Chronoblast
         }
         public void Go()
         {
+            IsWorking = true;
             m_Todo.Set();
         }
         
@@ -188,8 +190,8 @@ namespace Chronoblast
                 }
                 finally
                 {
-                    IsWorking = false;
                     m_Todo.Reset();
+                    IsWorking = false;
 
                 }
             }
@@ -208,6 +210,7 @@ namespace Chronoblast
         }
         public void Go()
         {
+            IsWorking = true;
             m_Todo.Set();
         }
 
