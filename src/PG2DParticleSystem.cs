@@ -398,9 +398,9 @@ namespace Chronoblast
         public void Render(BlendState lBlend, float lrScale)
         {
             mSpriteBatch.Begin(SpriteSortMode.Deferred, lBlend);
-            // Scales the stored camera position in place, not a local copy.
-            mCamPos.X *= lrScale;
-            mCamPos.Y *= lrScale;
+            // Scales a copy of the camera position, so a frame with no Update does not scale it
+            // again.
+            Vector2 lCamPos = mCamPos * lrScale;
             Vector2 lPos;
             PG2DParticle lParticle = null;
             Color lDrawColor;
@@ -413,7 +413,7 @@ namespace Chronoblast
                     lPos = new Vector2(lParticle.mPos.X, lParticle.mPos.Y);
                     lPos.X *= lrScale;
                     lPos.Y *= lrScale;
-                    lPos += mCamPos;
+                    lPos += lCamPos;
 
                     // Same 512 px margin as the other overload, but tested after scaling.
                     if (lPos.X < -512 || lPos.Y < -512 || lPos.X > mCurrentViewportWidth + 512 || lPos.Y > mCurrentViewportHeight + 512)
