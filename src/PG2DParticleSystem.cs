@@ -700,12 +700,14 @@ namespace Chronoblast
                 lrTimeStep *= 8.0f;
             }
 
-            // The values are written before Set so the worker reads them after it wakes.
+            // The values are written before Set so the worker reads them after it wakes. The flag
+            // is raised here, so HoldUntilProcessingHasFinished straight after this call waits
+            // for the worker even before it wakes.
             mrThreadedUpdateTime = lrTimeStep;
             mThreadedCamPosX = lCamPos.X;
             mThreadedCamPosY = lCamPos.Y;
 
-
+            mbUpdateIsProcessing = true;
             ewh.Set();
         }
 
@@ -723,10 +725,11 @@ namespace Chronoblast
                 // The flag covers the whole Update so the main thread can wait for it or skip.
                 mbUpdateIsProcessing = true;
                 Update(mrThreadedUpdateTime, new Vector2(mThreadedCamPosX, mThreadedCamPosY));
-                mbUpdateIsProcessing = false;
                 // The loop checks mbQuit only after a wake-up, so a stopped loop needs one last
-                // Set to exit.
+                // Set to exit. The event is reset before the flag clears, so a Set made once the
+                // flag reads false is kept.
                 ewh.Reset();
+                mbUpdateIsProcessing = false;
             } while (mbQuit == false);
         }
         #endregion
