@@ -181,12 +181,12 @@ namespace Chronoblast
             bool lbOK = false;
             bool lbCancel = false;
             bool lbBack = false;
-            lState = GamePad.GetState(lnPlayerIndex, GamePadDeadZone.None);
+            lState = GamePad.GetState(lnPlayerIndex, GamePadDeadZone.Circular);
 
             bool lbIsSignedIn;
 
-            // Any nonzero stick value counts as a direction, because the pad state is read with no
-            // dead zone.
+            // Any stick value past the circular dead zone counts as a direction; a resting stick's
+            // drift reads as zero.
             mKey = Keyboard.GetState();
             lbUp = lState.ThumbSticks.Left.Y > 0 || lState.DPad.Up == ButtonState.Pressed || mKey.IsKeyDown(Keys.Up);
             lbDown = lState.ThumbSticks.Left.Y < 0 || lState.DPad.Down == ButtonState.Pressed || mKey.IsKeyDown(Keys.Down);

@@ -524,9 +524,9 @@ namespace Chronoblast
             bool yellowPressed = false;
             #endregion
 
-            // Dead zone None gives raw stick values; the 0.5 thresholds further down act as the
-            // dead zone.
-            padState = GamePad.GetState(controllerIndex, GamePadDeadZone.None);
+            // The circular dead zone reads a resting stick's drift as zero, so the D-pad path
+            // further down still steers the ship.
+            padState = GamePad.GetState(controllerIndex, GamePadDeadZone.Circular);
 
             #region Assign button presses to variables
             keyState = Keyboard.GetState();

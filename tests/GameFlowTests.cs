@@ -1,4 +1,6 @@
+using System;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Chronoblast;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -26,6 +28,20 @@ namespace Tests
             Assert.True(mFixture.StepUntil(() => Game1.GameState == eGameState.MainMenu, 300));
             mFixture.Hold();
             mFixture.Step(70);
+        }
+
+        [DllImport("libSDL2-2.0.so.0")] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+        [DllImport("libSDL2-2.0.so.0")] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+
+        /// <summary>
+        /// Rests pad one's left stick this far off centre (SDL units, of 32767), as a worn stick
+        /// drifts.
+        /// </summary>
+        private static void Drift(short lnX, short lnY)
+        {
+            IntPtr lPad = SDL_JoystickOpen(0);
+            SDL_JoystickSetVirtualAxis(lPad, 0, lnX);
+            SDL_JoystickSetVirtualAxis(lPad, 1, lnY);
         }
 
         private void ChooseMenuItem(int lnItem, eGameState lExpected)
@@ -77,6 +93,13 @@ namespace Tests
         [Fact]
         public void EachMainMenuItemReachesItsScreenAndBack()
         {
+            // A slightly drifting stick does not move the menu.
+            int lnItem = mGame.mMainMenu.mnChosenMenuItem;
+            Drift(0, 1500);
+            mFixture.Step(40);
+            Drift(0, 0);
+            Assert.Equal(lnItem, mGame.mMainMenu.mnChosenMenuItem);
+
             ChooseMenuItem(0, eGameState.CharSelect);
             mFixture.Step(100);
             BackToMenu(Keys.Tab);
@@ -96,7 +119,15 @@ namespace Tests
             StartLevelOne();
             mFixture.Step(300);
             Assert.Equal(eGameState.Playing, Game1.GameState);
-            Assert.NotNull(Player.Players[0].Ship);
+            PlayerShip lShip = ShipInControl();
+            // The D-pad steers while the stick rests with a little drift the other way.
+            float lrX = lShip.Position.X;
+            Drift(1500, 0);
+            mFixture.Hold(Keys.J);
+            mFixture.Step(10);
+            Assert.True(lShip.Position.X < lrX, "moved from " + lrX + " to " + lShip.Position.X);
+            Drift(0, 0);
+            mFixture.Hold();
             LevelManager.ReturnToLobby();
         }
 
